@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using Janus.Windows.GridEX;
+
+using AlertLib.RealPDM;
+using AlertLib.Ctrls;
+namespace AlertLib.DebugPDM
+{
+    /// <summary>
+    /// Layout versions of the thermal compensation test data.
+    /// </summary>
+    public enum ThermoCompensationDataVersion
+    {
+        V1,
+        V2
+    }
+}

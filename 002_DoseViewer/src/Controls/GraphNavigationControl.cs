@@ -1,0 +1,32 @@
+using System.Resources;
+using System.Windows.Forms;
+using DevExpress.XtraCharts;
+using DoseViewer.Properties;
+using Nortatix.Selvodor.Helpers.Translation;
+
+namespace DoseViewer.Controls
+{
+    /// <summary>
+    /// Navigation modes, from free movement to whole calendar periods.
+    /// </summary>
+    public enum GraphNavigationMode
+    {
+        Free,
+        Day,
+        Week,
+        Month,
+        Year
+    }
+
+    public enum GraphNavigationActionType
+    {
+        Pan,
+
+        Zoom,
+    }
+
+    internal enum IntersectionMode
+    {
+        Outside, Inside, Intersects
+    }
+}

@@ -1,0 +1,48 @@
+namespace VelroRia.Controls
+{
+	using System.Windows.Forms;
+	using Janus.Windows.GridEX;
+	using Janus.Windows.GridEX.EditControls;
+	using Janus.Windows.Ribbon;
+	using VelroRia.Data;
+	using Janus.Windows.UI.CommandBars;
+	using Janus.Windows.EditControls;
+	using Management = System.Management;
+	using Janus.Windows.UI.Dock;
+
+	public partial class FormattedRibbonGroup : RibbonGroup, IFormattedCommonControls
+	{
+		private FormattedTextBox currentTextBox_;
+		
+		public FormattedTextBox CurrentTextBox {
+			get {
+				return currentTextBox_;
+			}
+			set {
+				currentTextBox_ = value;
+			}
+		}
+		
+		public bool ControlsEnabled {
+			get {
+				return this.Enabled;
+			}
+			set {
+				// While the font, size or colour control has focus, every command stays enabled
+				// whatever value is assigned.
+				if (keepCommandsEnabled_) {
+					foreach (Janus.Windows.Ribbon.CommandBase c in this.Commands) {
+						c.Enabled = true;					
+					}
+				} else {
+					// Only the top-level command boxes are set; their nested groups are not
+					// visited.
+					foreach (Janus.Windows.Ribbon.CommandBase c in this.Commands) {
+						c.Enabled = value;					
+					}
+				}
+			}
+		}
+		
+	}
+}
