@@ -213,6 +213,7 @@ namespace VelroRia.Ftd2xx
             ref uint id, ref uint locId, ref string serialNumber, ref string description,
             ref IntPtr handle)
         {
+            CheckStatus(FT_GetDeviceInfoDetail(index, ref flags, ref type, ref id, ref locId, ref serialNumber, ref description, ref handle));
         }
 
         public static void ListDevices(IntPtr arg1, IntPtr arg2, uint flags)

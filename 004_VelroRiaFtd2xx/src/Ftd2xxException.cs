@@ -19,6 +19,7 @@ namespace VelroRia.Ftd2xx {
 		/// The message is the status member's Description attribute text when it has one.
 		/// </summary>
 		public Ftd2xxException(FtStatus status) : base(GetEnumDescription(status)) {
+			this.status = status;
 		}
 
 

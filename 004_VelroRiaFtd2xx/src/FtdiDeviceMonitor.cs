@@ -106,8 +106,8 @@ namespace VelroRia.Ftd2xx
         /// </summary>
         public void Abort()
         {
-            // Needs the polling thread to have run already, because connectedDevices is null
-            // before that.
+            // connectedDevices is null until the polling thread has run.
+            if (connectedDevices != null)
             foreach (FtdiPort port in connectedDevices) {
                 if (port.IsOpen) {
                     port.Close();

@@ -58,15 +58,15 @@ namespace VelroRia.Ftd2xx
                     ftdiPort = new FtdiPort() { SerialNumber = info[0].SerialNumber };
                     ftdiPort.DataReceived += ftdiPort_DataReceived;
 
-                    ftdiPort.Open();
-
-                    // Line settings are applied after Open, giving 115200 baud, 8 data bits, no
-                    // parity, one stop bit, no handshake.
+                    // Line settings are applied inside Open, so they are set before it: 115200 baud,
+                    // 8 data bits, no parity, one stop bit, no handshake.
                     ftdiPort.BaudRate = 115200;
                     ftdiPort.DataBits = 8;
                     ftdiPort.Parity = System.IO.Ports.Parity.None;
                     ftdiPort.StopBits = System.IO.Ports.StopBits.One;
                     ftdiPort.Handshake = System.IO.Ports.Handshake.None;
+
+                    ftdiPort.Open();
 
                     ftdiPort.Write(data, 0, data.Length);
 
