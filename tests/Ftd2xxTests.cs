@@ -53,9 +53,11 @@ namespace Tests
             FtdiDeviceMonitor.PollInterval = 100;
             FtdiDeviceMonitor.DeviceConnected += onConnect;
             FtdiDeviceMonitor.DeviceDisconnected += onDisconnect;
+            // An own monitor: the shared one starts only once per process (CradleManager uses it).
+            var monitor = new FtdiDeviceMonitor();
             try
             {
-                FtdiDeviceMonitor.Start();
+                monitor.StartPolling();
                 Assert.True(StandIn.WaitFor(() => connected == StandIn.AdapterSerial));
                 StandIn.Plugged = false;
                 Assert.True(StandIn.WaitFor(() => disconnected == StandIn.AdapterSerial));
@@ -67,7 +69,7 @@ namespace Tests
             {
                 FtdiDeviceMonitor.DeviceConnected -= onConnect;
                 FtdiDeviceMonitor.DeviceDisconnected -= onDisconnect;
-                FtdiDeviceMonitor.Instance.Abort();
+                monitor.Abort();
             }
         }
 

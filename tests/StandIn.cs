@@ -27,7 +27,14 @@ namespace Tests
             Environment.SetEnvironmentVariable("FTSTUB_UNPLUGGED", UnpluggedFlag);
             Environment.SetEnvironmentVariable("FTSTUB_PDM_UNDOCKED", UndockedFlag);
             Environment.SetEnvironmentVariable("FTSTUB_PDM_FLASH", FlashFile);
+            // Application.StartupPath is the test host's folder; the program's data files sit next to the tests.
+            var args = Environment.GetCommandLineArgs();
+            args[0] = typeof(StandIn).Assembly.Location;
+            mono_runtime_set_main_args(args.Length, args);
         }
+
+        [System.Runtime.InteropServices.DllImport("__Internal")]
+        private static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
         public static void Init() { }
 

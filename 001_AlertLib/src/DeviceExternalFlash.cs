@@ -49,7 +49,7 @@ namespace AlertLib
 				Name = "Log Data";
 				PriorityIndex = -1;
 				// This segment is read-only, so log records are only read from the device here.
-				Access = VelroRia.SegmentAccess.read;
+				Access = VelroRia.SegmentAccess.Read;
 			}
 
 			/// Each item has two uint fields

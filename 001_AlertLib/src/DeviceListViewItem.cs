@@ -1,7 +1,6 @@
 using System;
 using AlertLib;
 using System.Windows.Forms;
-using VelroRia.GuiControls;
 
 namespace AlertLib
 {

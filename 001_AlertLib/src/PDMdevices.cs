@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VelroRia;
 using System.Windows.Forms;
 using System.Threading;
-using DeviceExternalFlash;
+using static AlertLib.DeviceExternalFlash;
 using AlertLib.DeviceProtocol;
 
 namespace AlertLib

@@ -390,7 +390,7 @@ namespace AlertLib
                     connected = true;
                     // Bytes from offset 9 to the end of the data are read as the name, replacing
                     // any flash name.
-                    Name = BinConverter.ReadString(sf.data, 9, sf.DataSize - 9);
+                    Name = BinConverter.ReadString(sf.data, 9, sf.DataSize);
                     return true;
                 }
                 else if (sf.Sub == DeviceProtocol.ApplicationCommandFrame.SubCommand.Stop)

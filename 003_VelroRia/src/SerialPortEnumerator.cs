@@ -156,8 +156,8 @@ namespace VelroRia
             //If NULL port is attached add it now.
             if (nullport != null)
                 Add(nullport);
-            //Find the friendly names of registered ports
-            findfriendlynames();
+            //Find the friendly names of registered ports; without WMI (Mono) the ports keep their plain names
+            try { findfriendlynames(); } catch (NotImplementedException) { }
             //Add serial ports, find friendly names for them
             foreach (string portname in System.IO.Ports.SerialPort.GetPortNames())
             {

@@ -374,7 +374,7 @@ namespace VelroRia
                                 case 1:
                                     // Hex or decimal output follows IsHex, which was last set when
                                     // the getter read the value text.
-                                    if (IsHex) this.sourcestrings[2] = "0x"+value[0].ToString("X2"); else this.sourcestrings[2] = value[0].ToString();
+                                    if (IsHex) this.sourcestrings[2] = "0x"+value[0].ToString("X2"); else this.sourcestrings[2] = ((sbyte)value[0]).ToString();
                                     break;
                                 case 2:
                                     if (IsHex) this.sourcestrings[2] = "0x" + BitConverter.ToInt16(value,0).ToString("X4"); else this.sourcestrings[2] = BitConverter.ToInt16(value, 0).ToString();

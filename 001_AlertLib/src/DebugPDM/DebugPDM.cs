@@ -3,16 +3,14 @@ using System.ComponentModel;
 
 using VelroRia;
 
-using AlertLib.BSB;
 using AlertLib.DeviceProtocol;
 using AlertLib.Commands;
 using AlertLib.RealPDM;
 using AlertLib.Util;
+using DoseLog = AlertLib.Commands.DoseLog;
 
 namespace AlertLib.DebugPDM
 {
-    using MemSegments;
-
     /// <summary>
     /// Flags byte for the ASIC bias; only the low 7 bits hold the adjust value, so one raw byte
     /// backs the whole segment.

@@ -6,10 +6,8 @@ using System.Threading;
 
 using AlertLib.DebugPDM;
 using AlertLib.RealPDM;
-using AlertLib.BSB;
 using AlertLib.DeviceProtocol;
 using AlertLib.PAL;
-using AlertLib.Kernel;
 using AlertLib.Commands;
 
 using VelroRia;

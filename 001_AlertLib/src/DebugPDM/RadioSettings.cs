@@ -1,13 +1,10 @@
 using System.ComponentModel;
 using VelroRia;
-using AlertLib.BSB;
 using AlertLib.RealPDM;
 using TypeConverter = System.ComponentModel.TypeConverterAttribute;
 
 namespace AlertLib.DebugPDM
 {
-    using MemSegments;
-
     /// <summary>
     /// Radio settings block at external flash offset 620, fields stored in member order.
     /// </summary>

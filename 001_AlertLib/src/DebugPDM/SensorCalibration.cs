@@ -1,13 +1,10 @@
 using System.ComponentModel;
 using VelroRia;
-using AlertLib.BSB;
 using AlertLib.RealPDM;
 using TypeConverter = System.ComponentModel.TypeConverterAttribute;
 
 namespace AlertLib.DebugPDM
 {
-    using MemSegments;
-
     /// <summary>
     /// Calibration block at external flash offset 568; both arrays hold four values stored as
     /// 16-bit floats, so precision is lost on write.

@@ -5,8 +5,6 @@ using AlertLib.RealPDM;
 
 namespace AlertLib.DebugPDM
 {
-    using MemSegments;
-
     /// <summary>
     /// Four timestamps at external flash offset 512, each written by UTCDateTimeSerializer in
     /// member order.

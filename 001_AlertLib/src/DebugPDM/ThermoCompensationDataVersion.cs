@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Janus.Windows.GridEX;
 
 using AlertLib.RealPDM;
-using AlertLib.Ctrls;
 namespace AlertLib.DebugPDM
 {
     /// <summary>

@@ -114,7 +114,6 @@ namespace AlertLib.DeviceProtocol
         /// </summary>
         protected void HidReaderWork()
         {
-            readerRunning = true;
             while (readerRunning)
             {
                 try
@@ -194,7 +193,8 @@ namespace AlertLib.DeviceProtocol
         }
 
         /// <summary>
-        /// Open means the reader thread is running, not that the device is connected.
+        /// Open from Open until Close (the reader thread runs meanwhile), not that the device is
+        /// connected.
         /// </summary>
         public bool IsOpen
         {
@@ -217,6 +217,7 @@ namespace AlertLib.DeviceProtocol
             
             try
             {
+                readerRunning = true;
                 hidReader = new Thread(this.HidReaderWork);
                 hidReader.IsBackground = true;
                 hidReader.Start();

@@ -45,7 +45,7 @@ namespace AlertLib.DeviceProtocol
                 if (State == TransferStatus.ACK || State == TransferStatus.NAK) return State;
                 // A timeout overwrites State, so a later caller sees Timeout instead of the
                 // previous value.
-                if (!Wait(millisecondstimeout)) return State = TransferStatus.Timeout;
+                if (!Wait(millisecondstimeout)) return State = TransferStatus.TIMEOUT;
                 return State;
             }
         }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
-using AlertLib.Log;
 using AlertLib.RealPDM;
 
 namespace AlertLib.PAL {

@@ -1,5 +1,6 @@
 namespace AlertLib.RealPDM
 {
+    using AlertLib.DebugPDM;
     using AlertLib.Util;
     using System;
     using System.ComponentModel;

@@ -1,6 +1,5 @@
 using AlertLib.PAL;
 using System;
-using VelroRia.FTD2XX;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 

@@ -180,7 +180,7 @@ namespace AlertLib.RealPDM
           if (PDMConnected != null)
             PDMConnected(this, new PDMEventArgs<T>(pdm));
         }
-        else if (PDM.State == PDMState.Operational)
+        else if (PDM.State == PDMState.Disconnected)
         {
           if (PDMDisconnected != null)
             PDMDisconnected(this, new PDMEventArgs<T>(pdm));

@@ -73,6 +73,7 @@ namespace AlertLib.RealPDM
 
         public void CleanUp()
         {
+            foreach (Cradle<RealPDM> c in ftdiCradles.Values) c.Dispose();
             ftdiCradles.Clear();
             FtdiDeviceMonitor.Instance.Abort();
 

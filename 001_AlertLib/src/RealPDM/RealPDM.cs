@@ -13,7 +13,6 @@ using System.Text;
 using System.Xml.Serialization;
 
 using VelroRia;
-using comparer = VelroRia.Plant.ClrTypeComparer;
 
 namespace AlertLib.RealPDM
 {

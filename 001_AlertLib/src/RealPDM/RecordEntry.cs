@@ -1,7 +1,7 @@
 using System.IO;
 using VelroRia;
 using AlertLib.DeviceProtocol;
-using AlertLib.DeviceProtocol.ApplicationCommandFrame;
+using static AlertLib.DeviceProtocol.ApplicationCommandFrame;
 using AlertLib.PAL;
 
 namespace AlertLib.RealPDM

@@ -5,6 +5,7 @@ namespace AlertLib.RealPDM
     /// </summary>
     public enum RecordEntryId : ushort
     {
+        Invalid = 0,
         DosimeterId = 2,
         AlertViewVersion = 5,
         BaseStationVersion = 6,

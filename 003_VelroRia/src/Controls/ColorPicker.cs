@@ -83,10 +83,10 @@ namespace VelroRia.Controls
 			pnlCustomColorS.Add(pnlCustomColor5);
 			pnlCustomColorS.Add(pnlCustomColor6);
 			pnlCustomColorS.Add(pnlCustomColor7);
-			hue                        = new Bitmap(huePicBox.Height, 360, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-			saturation                 = new Bitmap(picBoxSaturation.Width, 360, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-			luminance                  = new Bitmap(picBoxLuminance.Width, 360, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-			RGB                        = new Bitmap(picBoxRGB.Width, picBoxRGB.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+			hue                        = new Bitmap(huePicBox.Height, 360, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			saturation                 = new Bitmap(picBoxSaturation.Width, 360, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			luminance                  = new Bitmap(picBoxLuminance.Width, 360, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			RGB                        = new Bitmap(picBoxRGB.Width, picBoxRGB.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
 			// The bitmaps above must exist before these assignments, since each one raises
 			// ValueChanged, which rewrites a number box and calls GenerateImages.
 			uiHueTrackBar.Value        = initialHue;

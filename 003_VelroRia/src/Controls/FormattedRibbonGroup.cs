@@ -4,7 +4,6 @@ namespace VelroRia.Controls
 	using Janus.Windows.GridEX;
 	using Janus.Windows.GridEX.EditControls;
 	using Janus.Windows.Ribbon;
-	using VelroRia.Data;
 	using Janus.Windows.UI.CommandBars;
 	using Janus.Windows.EditControls;
 	using Management = System.Management;

@@ -7,7 +7,6 @@ namespace VelroRia.Controls
 	using System.IO;
 	using System.Windows.Forms;
 	using Janus.Windows.Ribbon;
-	using VelroRia.Data;
 	using Janus.Windows.EditControls;
 	using Management = System.Management;
 	
