@@ -11,25 +11,19 @@
  *   FTSTUB_PDM_FLASH     file that holds the dosimeter's 128 KiB external flash (0xFF when new)
  *   FTSTUB_PDM_UNDOCKED  flag file: while it exists the cradle is empty (no dosimeter answers)
  *
+ * The dosimeter's model is in dosimeter.c; stub.h holds what the parts share.
+ *
  * Cradle framing (PC -> device): 5A A5 L ~L frame crcLo crcHi, crc = 16-bit sum of the frame;
  * the PC's 06 acknowledge bytes are skipped. Replies: A5 5A L ~L frame crc, with bit 7 of the
  * sub command set, sent from a device thread a moment after the write.
  */
-#include <pthread.h>
-#include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
-#include <time.h>
-#include <unistd.h>
+#include "stub.h"
 
 #define FT_OK 0
 #define FT_INVALID_HANDLE 1
 #define FT_DEVICE_NOT_FOUND 2
 #define FT_IO_ERROR 4
 #define EV_RXCHAR 1
-#define FLASH_SIZE 0x20000
-#define EPOCH2000 946684800L
 
 /* ---------------------------------------------------------------- kernel32 events */
 
@@ -81,89 +75,26 @@ int CloseHandle(void *handle)
 
 /* ---------------------------------------------------------------- settings */
 
-static const char *setting(const char *name, const char *fallback)
+const char *setting(const char *name, const char *fallback)
 {
 	const char *v = getenv(name);
 	return v && *v ? v : fallback;
 }
 
-static int flag_set(const char *name)
+int flag_set(const char *name)
 {
 	const char *path = getenv(name);
 	return path && *path && access(path, F_OK) == 0;
 }
 
-static int adapter_present(void) { return !flag_set("FTSTUB_UNPLUGGED"); }
 
-/* ---------------------------------------------------------------- the dosimeter */
-
-typedef struct {
-	uint32_t serial;
-	long clock_offset;  /* device clock minus real clock, seconds */
-	uint8_t flash[FLASH_SIZE];
-	const char *flash_file;
-} dosimeter_t;
-
-static dosimeter_t pdm;
 static pthread_once_t pdm_once = PTHREAD_ONCE_INIT;
-
-static void pdm_init(void)
-{
-	pdm.serial = (uint32_t)strtoul(setting("FTSTUB_PDM_SERIAL", "12345"), NULL, 0);
-	memset(pdm.flash, 0xFF, FLASH_SIZE);
-	pdm.flash_file = getenv("FTSTUB_PDM_FLASH");
-	if (pdm.flash_file && *pdm.flash_file) {
-		FILE *f = fopen(pdm.flash_file, "rb");
-		if (f) {
-			fread(pdm.flash, 1, FLASH_SIZE, f);
-			fclose(f);
-		}
-	} else {
-		pdm.flash_file = NULL;
-	}
-}
-
-static void pdm_save_flash(void)
-{
-	if (!pdm.flash_file) return;
-	FILE *f = fopen(pdm.flash_file, "wb");
-	if (f) {
-		fwrite(pdm.flash, 1, FLASH_SIZE, f);
-		fclose(f);
-	}
-}
-
-/* Seconds since 2000-01-01 on the device clock. */
-static int32_t pdm_now(void) { return (int32_t)(time(NULL) - EPOCH2000 + pdm.clock_offset); }
-
-static void put16(uint8_t *p, uint32_t v) { p[0] = v; p[1] = v >> 8; }
-static void put32(uint8_t *p, uint32_t v) { put16(p, v); put16(p + 2, v >> 16); }
-static uint32_t get16(const uint8_t *p) { return p[0] | p[1] << 8; }
-static uint32_t get32(const uint8_t *p) { return get16(p) | get16(p + 2) << 16; }
 
 /* ---------------------------------------------------------------- ports */
 
-#define QSIZE 65536
+pthread_mutex_t device_lock = PTHREAD_MUTEX_INITIALIZER;
 
-typedef struct port {
-	pthread_mutex_t lock;        /* guards rx, event, mask */
-	uint8_t rx[QSIZE];           /* device -> PC */
-	int rx_head, rx_count;
-	event_t *event;
-	uint32_t mask;
-	pthread_mutex_t txlock;      /* guards tx, open */
-	pthread_cond_t wake;
-	uint8_t tx[QSIZE];           /* PC -> device, not parsed yet */
-	int tx_count;
-	int open;
-	uint8_t in[QSIZE];           /* the device thread's own parse buffer */
-	int in_count;
-	pthread_t thread;
-} port_t;
-
-static pthread_mutex_t device_lock = PTHREAD_MUTEX_INITIALIZER;
-
-static void rx_push(port_t *p, const uint8_t *data, int n)
+void rx_push(port_t *p, const uint8_t *data, int n)
 {
 	pthread_mutex_lock(&p->lock);
 	for (int i = 0; i < n && p->rx_count < QSIZE; i++, p->rx_count++)
@@ -174,7 +105,7 @@ static void rx_push(port_t *p, const uint8_t *data, int n)
 }
 
 /* Sends one local frame: main, sub (with the response bit) and data. */
-static void reply(port_t *p, uint8_t main, uint8_t sub, const uint8_t *data, int n)
+void reply(port_t *p, uint8_t main, uint8_t sub, const uint8_t *data, int n)
 {
 	uint8_t buf[4 + 3 + 252 + 2];
 	int len = 3 + n, crc = 0;
@@ -186,67 +117,9 @@ static void reply(port_t *p, uint8_t main, uint8_t sub, const uint8_t *data, int
 	rx_push(p, buf, len + 6);
 }
 
-static void reply_status(port_t *p, uint8_t main, uint8_t sub, uint8_t status)
+void reply_status(port_t *p, uint8_t main, uint8_t sub, uint8_t status)
 {
 	reply(p, main, sub, &status, 1);
-}
-
-/* 40-byte connection status (RemoteConnection 0x21 / 0x23). */
-static void connection_status(uint8_t *s)
-{
-	memset(s, 0, 40);
-	put32(s, pdm_now());
-}
-
-/* Answers one request frame of the dosimeter; data holds n bytes after main and sub. */
-static void pdm_request(port_t *p, uint8_t main, uint8_t sub, const uint8_t *data, int n)
-{
-	int get = sub & 0x40, code = sub & 0x3F;
-	uint8_t out[252];
-
-	if (main == 0x41 && code == 0x21 && get) {          /* serial number */
-		put32(out, pdm.serial);
-		reply(p, main, sub, out, 4);
-	} else if (main == 0x4B && code == 0x21 && get) {   /* current time: DateTime, PLT time */
-		put32(out, pdm_now());
-		put32(out + 4, 0);
-		reply(p, main, sub, out, 8);
-	} else if (main == 0x4B && !get && code >= 0x21 && code <= 0x24 && n >= 4) { /* set time */
-		pdm.clock_offset += (int32_t)get32(data) - pdm_now();
-		if (code == 0x21) {
-			reply_status(p, main, sub, 1);
-		} else {
-			put32(out, pdm_now());
-			out[4] = 0; /* SetDateTimeResultCode.Ok */
-			reply(p, main, sub, out, 5);
-		}
-	} else if (main == 0x21 && code == 0x23 && get) {   /* connection status */
-		connection_status(out);
-		reply(p, main, sub, out, 40);
-	} else if (main == 0x7A && code == 0x21 && get) {   /* energy counters, reset time */
-		memset(out, 0, 20);
-		reply(p, main, sub, out, 20);
-	} else if (main == 0x43 && get && (code == 0x21 || code == 0x22) && n >= 6) { /* flash read */
-		uint32_t addr = get32(data), len = get16(data + 4);
-		uint32_t chunk = code == 0x21 ? 42 : 246;
-		if (addr >= FLASH_SIZE) return;
-		if (addr + len > FLASH_SIZE) len = FLASH_SIZE - addr;
-		do {
-			uint32_t k = len < chunk ? len : chunk;
-			put32(out, addr); put16(out + 4, k);
-			memcpy(out + 6, pdm.flash + addr, k);
-			reply(p, main, sub, out, 6 + k);
-			addr += k; len -= k;
-		} while (len > 0 && code == 0x22);
-	} else if (main == 0x43 && !get && code == 0x21 && n >= 6) { /* flash write */
-		uint32_t addr = get32(data), len = get16(data + 4);
-		if (addr + len > FLASH_SIZE || 6 + (int)len > n) { reply_status(p, main, sub, 0); return; }
-		memcpy(pdm.flash + addr, data + 6, len);
-		pdm_save_flash();
-		reply_status(p, main, sub, 1);
-	} else if (!get) {
-		reply_status(p, main, sub, 1);
-	}
 }
 
 /* Takes whole cradle frames off the PC's byte stream. */
@@ -274,6 +147,29 @@ static void cradle_parse(port_t *p)
 	p->in_count -= i;
 }
 
+/* The adapters this driver lists; each parses its own byte stream. */
+typedef struct adapter {
+	const char *serial_setting, *serial_default, *unplugged_setting, *description;
+	void (*parse)(port_t *p);
+} adapter_t;
+
+static const adapter_t adapters[] = {
+	{ "FTSTUB_SERIAL", "FTSTUB01", "FTSTUB_UNPLUGGED", "Dosimeter cradle (stand-in)", cradle_parse },
+};
+#define ADAPTERS (int)(sizeof(adapters) / sizeof(adapters[0]))
+
+static const char *adapter_serial(const adapter_t *a) { return setting(a->serial_setting, a->serial_default); }
+static int adapter_present(const adapter_t *a) { return !flag_set(a->unplugged_setting); }
+
+/* The adapters plugged in now, in list order. */
+static int present_adapters(const adapter_t **list)
+{
+	int n = 0;
+	for (int i = 0; i < ADAPTERS; i++)
+		if (adapter_present(&adapters[i])) list[n++] = &adapters[i];
+	return n;
+}
+
 static void *device_thread(void *arg)
 {
 	port_t *p = arg;
@@ -292,7 +188,7 @@ static void *device_thread(void *arg)
 		memmove(p->tx, p->tx + n, p->tx_count - n);
 		p->tx_count -= n;
 		pthread_mutex_unlock(&p->txlock);
-		cradle_parse(p);
+		p->adapter->parse(p);
 		if (p->in_count == QSIZE) p->in_count = 0; /* garbage only */
 		pthread_mutex_lock(&p->txlock);
 	}
@@ -309,25 +205,25 @@ typedef struct {
 	void *ftHandle;
 } node_t;
 
-static int device_count(void) { return adapter_present() ? 1 : 0; }
-
 uint32_t FT_CreateDeviceInfoList(uint32_t *num)
 {
-	*num = device_count();
+	const adapter_t *list[ADAPTERS];
+	*num = present_adapters(list);
 	return FT_OK;
 }
 
 uint32_t FT_GetDeviceInfoList(node_t *nodes, uint32_t *num)
 {
-	uint32_t n = device_count();
+	const adapter_t *list[ADAPTERS];
+	uint32_t n = present_adapters(list);
 	if (*num < n) n = *num;
 	for (uint32_t i = 0; i < n; i++) {
 		memset(&nodes[i], 0, sizeof(node_t));
 		nodes[i].Type = 5;          /* FT232R */
 		nodes[i].ID = 0x04036001;   /* VID 0403, PID 6001 */
-		nodes[i].LocId = 0x11 + i;
-		strncpy(nodes[i].SerialNumber, setting("FTSTUB_SERIAL", "FTSTUB01"), 15);
-		strncpy(nodes[i].Description, "Dosimeter cradle (stand-in)", 63);
+		nodes[i].LocId = 0x11 + (list[i] - adapters);
+		strncpy(nodes[i].SerialNumber, adapter_serial(list[i]), 15);
+		strncpy(nodes[i].Description, list[i]->description, 63);
 	}
 	*num = n;
 	return FT_OK;
@@ -344,10 +240,11 @@ static void put_text(char **dest, const char *text)
 uint32_t FT_GetDeviceInfoDetail(uint32_t index, uint32_t *flags, uint32_t *type, uint32_t *id,
 	uint32_t *locId, char **serial, char **description, void **handle)
 {
-	node_t node;
-	uint32_t n = 1;
-	if (index >= (uint32_t)device_count()) return FT_DEVICE_NOT_FOUND;
-	FT_GetDeviceInfoList(&node, &n);
+	node_t nodes[ADAPTERS];
+	uint32_t n = ADAPTERS;
+	FT_GetDeviceInfoList(nodes, &n);
+	if (index >= n) return FT_DEVICE_NOT_FOUND;
+	node_t node = nodes[index];
 	*flags = node.Flags; *type = node.Type; *id = node.ID; *locId = node.LocId;
 	put_text(serial, node.SerialNumber);
 	put_text(description, node.Description);
@@ -357,14 +254,17 @@ uint32_t FT_GetDeviceInfoDetail(uint32_t index, uint32_t *flags, uint32_t *type,
 
 uint32_t FT_OpenEx(const char *arg, uint32_t flags, void **handle)
 {
-	if (!adapter_present() || strcmp(arg, setting("FTSTUB_SERIAL", "FTSTUB01")) != 0)
-		return FT_DEVICE_NOT_FOUND;
+	const adapter_t *a = NULL;
+	for (int i = 0; i < ADAPTERS; i++)
+		if (adapter_present(&adapters[i]) && strcmp(arg, adapter_serial(&adapters[i])) == 0) a = &adapters[i];
+	if (!a) return FT_DEVICE_NOT_FOUND;
 	pthread_once(&pdm_once, pdm_init);
 	port_t *p = calloc(1, sizeof(port_t));
 	pthread_mutex_init(&p->lock, NULL);
 	pthread_mutex_init(&p->txlock, NULL);
 	pthread_cond_init(&p->wake, NULL);
 	p->open = 1;
+	p->adapter = a;
 	pthread_create(&p->thread, NULL, device_thread, p);
 	*handle = p;
 	return FT_OK;
@@ -383,7 +283,7 @@ uint32_t FT_Close(port_t *p)
 
 uint32_t FT_Write(port_t *p, const uint8_t *buf, uint32_t n, uint32_t *written)
 {
-	if (!adapter_present()) return FT_IO_ERROR;
+	if (!adapter_present(p->adapter)) return FT_IO_ERROR;
 	pthread_mutex_lock(&p->txlock);
 	if (n > (uint32_t)(QSIZE - p->tx_count)) n = QSIZE - p->tx_count;
 	memcpy(p->tx + p->tx_count, buf, n);
@@ -409,7 +309,7 @@ uint32_t FT_Read(port_t *p, uint8_t *buf, uint32_t n, uint32_t *got)
 
 uint32_t FT_GetQueueStatus(port_t *p, uint32_t *rx)
 {
-	if (!adapter_present()) return FT_IO_ERROR;
+	if (!adapter_present(p->adapter)) return FT_IO_ERROR;
 	pthread_mutex_lock(&p->lock);
 	*rx = p->rx_count;
 	pthread_mutex_unlock(&p->lock);
