@@ -17,6 +17,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Program")]
     public class AlertLibTests : IDisposable
     {
         public AlertLibTests()
@@ -73,13 +74,16 @@ namespace Tests
             manager.PDMDisconnected += onDisconnect;
             try
             {
-                manager.Initialize();
+                // The program's window started the cradle manager; Refresh reports a dosimeter already docked.
+                ProgramFixture.Start();
+                manager.Refresh();
                 Assert.True(StandIn.WaitFor(() => connected != null));
                 Assert.Equal(StandIn.PdmSerial, connected.ID);
                 Assert.Equal(PDMState.InCradle, connected.State);
                 Assert.Same(connected, manager.CurrentPDM);
 
                 connected.Socket.ResponseTimeout = 300;
+                disconnected = null;
                 StandIn.Docked = false;
                 Assert.True(StandIn.WaitFor(() => disconnected != null, 15000));
                 Assert.Same(connected, disconnected);
@@ -89,7 +93,6 @@ namespace Tests
             {
                 manager.PDMConnected -= onConnect;
                 manager.PDMDisconnected -= onDisconnect;
-                manager.CleanUp();
             }
         }
 
@@ -107,8 +110,9 @@ namespace Tests
                 Assert.InRange((clock.GetCurrent().DateTime - time).TotalSeconds, 0, 2);
                 clock.SetCurrent(DateTime.UtcNow);
 
-                Assert.Equal(0, new RadioModuleConnection(socket).ConnectionStatus.Hp10Dose);
-                Assert.Equal(0, new Energy(socket).EnergyCounters.Total);
+                var hourLog = ((Dose)pdm.Dose).LogHeaders.Single(h => h.LogType == LogType.Hp10DeltaHour);
+                Assert.Equal(hourLog.CurrentPointer, new RadioModuleConnection(socket).ConnectionStatus.CurrentPointerHp10Hour);
+                Assert.Equal(hourLog.StartTime, new Energy(socket).EnergyCounters.ResetTime);
 
                 var data = Enumerable.Range(0, 300).Select(i => (byte)(i * 7)).ToArray();
                 Assert.Equal(300, socket.WriteExtFlash(0x10000, 300, 0, data));

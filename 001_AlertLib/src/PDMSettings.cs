@@ -738,7 +738,7 @@ namespace AlertLib
                 // A minor set is tried first. If the device refuses it, the user may force a major
                 // set, which also clears the dose log, so the counters are rebuilt and logReset is
                 // raised.
-                if (commandCurrentDateTime.MinorSet(UTCDateTimeSerializer.SubtractDaylightChanges(DateTime.Now)).ResultCode != ResultCodeTypes.Success)
+                if (commandCurrentDateTime.MinorSet(UTCDateTimeSerializer.SubtractDaylightChanges(DateTime.Now)).ResultCode != SetDateTimeResultCode.Ok)
                 {
                     if (InfoDialog.Show(ForceTimeConfirmationText, ForceTimeConfirmationTitle, MessageBoxIcon.Question, MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
@@ -805,7 +805,7 @@ namespace AlertLib
             {
                 try
                 {
-                    Commands.DoseLog logCommand = new DoseLog(pdm.Socket);
+                    Commands.DoseLog logCommand = new Commands.DoseLog(pdm.Socket);
                     logCommand.ResetLog(ResetLogFlags.All, ResetDoseFlags.ResetHp10);
                     InitializeAfterReset();
                     logReset = true;
@@ -1054,7 +1054,7 @@ namespace AlertLib
                 if (DoseManagerMode)
                 {
                     Info info = (Info)pdm.Info;
-                    MiscSettings miscSettings = info.MiscSettings;
+                    DebugPDM.MiscSettings miscSettings = info.MiscSettings;
                     var dose = PDM.Dose.Current[PAL.RadiationType.Hp10];
                     AlertLib.Commands.PDMTime rtcPDMTime = new CurrentDateTime(pdm.Socket) { PDM = pdm }.GetCurrent();
                     UpdateDoseInfo(pdmInfo, dose.Value);

@@ -27,6 +27,7 @@ using Janus.Windows.UI;
 using Janus.Windows.UI.Dock;
 using VelroRia;
 using VelroRia.Controls;
+using VelroRia.Ftd2xx;
 
 namespace DoseViewer
 {
@@ -130,11 +131,11 @@ namespace DoseViewer
                     pdm.SynchronizeCache();
 
                     RecordEntryCollection entries = pdm.Record.Header.RecordEntries;
-                    RecordEntryCollection syncEntries = entries.GetById(RecordEntryId.SyncOccasions);
-                    // Only the last SyncOccasions entry is marked.
+                    RecordEntryCollection syncEntries = entries.GetById(RecordEntryId.CradleSyncOccasion);
+                    // Only the last CradleSyncOccasion entry is marked.
                     var syncEntry = syncEntries[syncEntries.Count - 1] as MemSegmentRecordEntry<SyncOccasion>;
                     SyncOccasion occasion = syncEntry.Data;
-                    occasion.Status |= SyncStatus.HasError;
+                    occasion.Status |= SyncStatus.Error;
                     occasion.Message = ex.Message;
 
                     try
@@ -143,13 +144,12 @@ namespace DoseViewer
                     }
                     catch (Exception retryEx)
                     {
-                        // When the retry also fails, Completed is cleared and Failed plus HasError
-                        // are set, with the retry's message replacing the first one.
-                        occasion.Status &= ~SyncStatus.Completed;
-                        occasion.Status |= SyncStatus.Failed;
-                        occasion.Status |= SyncStatus.HasError;
+                        // When the retry also fails, Ok is cleared and Error stays set, with the
+                        // retry's message replacing the first one.
+                        occasion.Status &= ~SyncStatus.Ok;
+                        occasion.Status |= SyncStatus.Error;
                         occasion.Message = retryEx.Message;
-                        this.InvokeInfoDialog(this.InconsistentDoseHistoryText, string.Format(this.InconsistentDoseHistoryText, pdm.ID), MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+                        this.InvokeInfoDialog(string.Format(this.InconsistentDoseHistoryText, pdm.ID), this.InconsistentDoseHistoryTitleText, MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
                     }
                     finally
                     {
@@ -345,16 +345,16 @@ namespace DoseViewer
                     catch { };
                 }
 
-                // Stamps this application's version into the first SoftwareVersions entry, or adds
+                // Stamps this application's version into the first AlertViewVersion entry, or adds
                 // one if none exists. Each part is cast to short, so parts above 32767 wrap.
                 RecordEntryCollection entries = e.PDM.Record.Header.RecordEntries;
-                RecordEntryCollection verEntries = entries.GetById(RecordEntryId.SoftwareVersions);
+                RecordEntryCollection verEntries = entries.GetById(RecordEntryId.AlertViewVersion);
                 AssemblyName aName = Assembly.GetExecutingAssembly().GetName();
                 if (verEntries.Count > 0)
                     ((MemSegmentRecordEntry<LargeVersion>)verEntries[0]).Data = new LargeVersion { Major = (short)aName.Version.Major, Minor = (short)aName.Version.Minor, Build = (short)aName.Version.Build };
                 else
                 {
-                    entries.Add(new MemSegmentRecordEntry<LargeVersion> { Id = RecordEntryId.SoftwareVersions, TypeId = RecordEntryTypeId.Software, Data = new LargeVersion { Major = (short)aName.Version.Major, Minor = (short)aName.Version.Minor, Build = (short)aName.Version.Build } });
+                    entries.Add(new MemSegmentRecordEntry<LargeVersion> { Id = RecordEntryId.AlertViewVersion, TypeId = RecordEntryTypeId.Version, Data = new LargeVersion { Major = (short)aName.Version.Major, Minor = (short)aName.Version.Minor, Build = (short)aName.Version.Build } });
                 }
 
                 // The collection is assigned back to the header before SaveCache, so the saved
@@ -395,7 +395,7 @@ namespace DoseViewer
                 // The failed PDM is marked offline. Reporting 100% hides the progress bar and
                 // clears the status text. That is why InfoText is set after this call: the reverse
                 // order would wipe the error message.
-                e.PDM.State = PDMState.Offline;
+                e.PDM.State = PDMState.Disconnected;
                 cradle_ProgressChanged(this, new ProgressChangedEventArgs(100, null)); // 100%
 
                 // ReSharper disable LocalizableElement
@@ -427,7 +427,7 @@ namespace DoseViewer
                 if (!ignoreConnect) this.Text = this.DefaultWindowTitle;
 
                 this.uiProgressBar.Value = 0;
-                this.uiProgressBar.Visible = false;
+                this.cmdProgressBar.Visible = false;
             }
         }
 
@@ -583,7 +583,7 @@ namespace DoseViewer
             this.doseGraph.DoseRateSeries.Visible = this.cbcAccumulatedHistory.Checked;
             this.doseGraph.DoseSeries.Visible = this.cbcAccumulatedDose.Checked;
 
-            this.doseManager.LogType = LogType.All;
+            this.doseManager.LogType = LogType.Unused;
             // The diagram is null until the chart has series data, so the axis updates are skipped
             // then. SecondaryAxesY[0] requires one secondary axis to exist.
             if (this.doseGraph.ChartControl.Diagram != null)
@@ -603,7 +603,7 @@ namespace DoseViewer
         private void cbcAccumulatedHistory_CheckedChanged(object sender, CommandEventArgs e)
         {
             this.Cursor = Cursors.AppStarting;
-            this.doseManager.LogType = LogType.All;
+            this.doseManager.LogType = LogType.Unused;
             this.doseGraph.DoseRateSeries.Visible = this.cbcAccumulatedHistory.Checked;
             this.doseGraph.DoseSeries.Visible = this.cbcAccumulatedDose.Checked;
             if (this.doseGraph.ChartControl.Diagram != null)
@@ -620,7 +620,7 @@ namespace DoseViewer
         private void cbcDoseRateHistory_CheckedChanged(object sender, CommandEventArgs e)
         {
             this.Cursor = Cursors.AppStarting;
-            this.doseManager.LogType = LogType.All;
+            this.doseManager.LogType = LogType.Unused;
             this.doseGraph.UpdateTimeRange(false);
             this.doseGraph.UpdateYAxis();
             this.Cursor = Cursors.Default;
@@ -839,7 +839,7 @@ namespace DoseViewer
                 var UILanguageCode = UILang.TwoLetterISOLanguageName;
 
                 var assemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                var manualFiles = Directory.GetFiles(assemblyLocation + @"\Manuals");
+                var manualFiles = Directory.GetFiles(Path.Combine(assemblyLocation, "Manuals"));
 
                 foreach (var manual in manualFiles)
                 {

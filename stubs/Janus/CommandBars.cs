@@ -6,14 +6,18 @@ using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.EditControls;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VelroRia")]
+
 namespace Janus.Windows.UI.CommandBars
 {
     public enum CommandType { Command, CheckCommand, Separator, ComboBoxControl, FontPickerComboBox, ColorPicker }
     public enum CommandStyle { Default, ImageOnly, TextOnly, TextImage }
 
-    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
+    // Internal (seen by VelroRia only), so that a file importing this namespace and Janus.Windows.Ribbon
+    // names the ribbon's CommandEventArgs without ambiguity.
+    internal delegate void CommandEventHandler(object sender, CommandEventArgs e);
 
-    public class CommandEventArgs : EventArgs
+    internal class CommandEventArgs : EventArgs
     {
         public CommandEventArgs(UICommand command) { Command = command; }
         public UICommand Command { get; private set; }
@@ -145,7 +149,7 @@ namespace Janus.Windows.UI.CommandBars
         public InheritableBoolean ShowCustomizeButton { get; set; }
         public InheritableBoolean Wrappable { get; set; }
 
-        public event CommandEventHandler CommandClick;
+        internal event CommandEventHandler CommandClick;
 
         public void BeginInit() { }
 

@@ -19,10 +19,27 @@ namespace Janus.Windows.GridEX.EditControls
         public VisualStyle VisualStyle { get; set; }
     }
 
+    /// <summary>A text box that shows the ImageList image named by ImageKey at its left or right edge.</summary>
     public class EditBox : TextBox
     {
+        private readonly PictureBox picture = new PictureBox { Width = 18, SizeMode = PictureBoxSizeMode.CenterImage, Cursor = Cursors.Default };
+
         public bool ButtonEnabled { get; set; }
         public VisualStyle VisualStyle { get; set; }
+        public ImageList ImageList { get; set; }
+        public ImageHorizontalAlignment ImageHorizontalAlignment { get; set; }
+
+        public string ImageKey
+        {
+            get { return picture.Tag as string; }
+            set
+            {
+                picture.Tag = value;
+                picture.Image = ImageList != null && value != null ? ImageList.Images[value] : null;
+                picture.Dock = ImageHorizontalAlignment == ImageHorizontalAlignment.Left ? DockStyle.Left : DockStyle.Right;
+                if (picture.Parent == null) Controls.Add(picture);
+            }
+        }
     }
 
     /// <summary>

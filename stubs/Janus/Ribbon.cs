@@ -91,6 +91,7 @@ namespace Janus.Windows.Ribbon
         public bool Checked { get { return ((CheckBox)View).Checked; } set { ((CheckBox)View).Checked = value; } }
         public CommandStyle Style { get { return style; } set { style = value; UpdateView(); } }
         public CommandSizeStyle SizeStyle { get { return sizeStyle; } set { sizeStyle = value; UpdateView(); } }
+        public Image LargeImage { get; set; }
 
         protected override void UpdateView()
         {

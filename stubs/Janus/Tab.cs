@@ -58,6 +58,15 @@ namespace Janus.Windows.UI.Tab
             e.Graphics.Restore(state);
         }
 
+        /// <summary>
+        /// Mono's TabControl reads its selected page on Enter, which throws while it has no page
+        /// (focus moves on when the page holding it is removed).
+        /// </summary>
+        protected override void OnEnter(System.EventArgs e)
+        {
+            if (TabCount > 0) base.OnEnter(e);
+        }
+
         void ISupportInitialize.BeginInit()
         {
         }

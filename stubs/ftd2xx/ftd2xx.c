@@ -10,6 +10,9 @@
  *   FTSTUB_PDM_SERIAL    serial number of the dosimeter (default 12345)
  *   FTSTUB_PDM_FLASH     file that holds the dosimeter's 128 KiB external flash (0xFF when new)
  *   FTSTUB_PDM_UNDOCKED  flag file: while it exists the cradle is empty (no dosimeter answers)
+ *   FTSTUB_PDM_DOSE_RATE dose rate (uSv/h) of the dose log a new flash gets (default 0.256)
+ *   FTSTUB_PDM_INCONSISTENT  when set, a new flash gets a second log holding more dose than its hour
+ *   FTSTUB_RADIO_*       a second adapter, a radio base station (see radio.c)
  *
  * The dosimeter's model is in dosimeter.c; stub.h holds what the parts share.
  *
@@ -151,15 +154,17 @@ static void cradle_parse(port_t *p)
 typedef struct adapter {
 	const char *serial_setting, *serial_default, *unplugged_setting, *description;
 	void (*parse)(port_t *p);
+	void (*open)(port_t *p);     /* called when a program opens the adapter, or NULL */
 } adapter_t;
 
 static const adapter_t adapters[] = {
 	{ "FTSTUB_SERIAL", "FTSTUB01", "FTSTUB_UNPLUGGED", "Dosimeter cradle (stand-in)", cradle_parse },
+	{ "FTSTUB_RADIO_SERIAL", NULL, "FTSTUB_RADIO_UNPLUGGED", "Radio base station (stand-in)", radio_parse, radio_open },
 };
 #define ADAPTERS (int)(sizeof(adapters) / sizeof(adapters[0]))
 
 static const char *adapter_serial(const adapter_t *a) { return setting(a->serial_setting, a->serial_default); }
-static int adapter_present(const adapter_t *a) { return !flag_set(a->unplugged_setting); }
+static int adapter_present(const adapter_t *a) { return adapter_serial(a) && !flag_set(a->unplugged_setting); }
 
 /* The adapters plugged in now, in list order. */
 static int present_adapters(const adapter_t **list)
@@ -266,6 +271,7 @@ uint32_t FT_OpenEx(const char *arg, uint32_t flags, void **handle)
 	p->open = 1;
 	p->adapter = a;
 	pthread_create(&p->thread, NULL, device_thread, p);
+	if (a->open) a->open(p);
 	*handle = p;
 	return FT_OK;
 }

@@ -45,6 +45,10 @@ extern pthread_mutex_t device_lock;
 void pdm_init(void);
 void pdm_request(port_t *p, uint8_t main, uint8_t sub, const uint8_t *data, int n);
 
+/* The radio base station (radio.c). */
+void radio_parse(port_t *p);
+void radio_open(port_t *p);
+
 static inline void put16(uint8_t *p, uint32_t v) { p[0] = v; p[1] = v >> 8; }
 static inline void put32(uint8_t *p, uint32_t v) { put16(p, v); put16(p + 2, v >> 16); }
 static inline uint32_t get16(const uint8_t *p) { return p[0] | p[1] << 8; }

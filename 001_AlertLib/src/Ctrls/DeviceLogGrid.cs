@@ -48,12 +48,12 @@ namespace AlertLib.Ctrls
             get { return doseRate; }
             set
             {
-                // The layout is picked from displayUnit here. Any unit other than Micro falls back
+                // The layout is picked from displayUnit here. Any unit other than µSv falls back
                 // to the Nano layout.
                 doseRate = value;
                 // Nano = Nano Sieverts
                 // Micro = Micro Sieverts
-                gridEX.CurrentLayout = gridEX.Layouts[displayUnit == DeviceLogGridDisplayUnit.Micro ? "Micro" : "Nano"];
+                gridEX.CurrentLayout = gridEX.Layouts[displayUnit == DeviceLogGridDisplayUnit.µSv ? "Micro" : "Nano"];
                 // At most one rate column is shown. A DoseRate other than DeltaHp10 or
                 // UnpackedHp10 hides both.
                 gridEX.RootTable.Columns["DeltaHp10Rate"].Visible = doseRate == DeviceLogGridDoseRate.DeltaHp10;

@@ -7,6 +7,8 @@ namespace AlertLib.DeviceProtocol
     /// </summary>
     public class DeviceProtocolException : Exception
     {
+        public DeviceProtocolException() { }
+
         public DeviceProtocolException(string message) : base(message) { }
 
         public DeviceProtocolException(string message, Exception innerException) : base(message, innerException) { }

@@ -146,7 +146,7 @@ namespace AlertLib.DeviceViews
             this.nfoAudio.Location = new System.Drawing.Point(119, 6);
             this.nfoAudio.Name = "nfoAudio";
             this.nfoAudio.Padding = new System.Windows.Forms.Padding(2, 2, 2, 3);
-            this.nfoAudio.Size = new System.Drawing.Size(720, 20);
+            this.nfoAudio.Size = new System.Drawing.Size(720, 22);
             this.nfoAudio.TabIndex = 21;
             this.nfoAudio.Text = "label2";
             // 
@@ -158,7 +158,7 @@ namespace AlertLib.DeviceViews
             this.nfoDose.Location = new System.Drawing.Point(119, 35);
             this.nfoDose.Name = "nfoDose";
             this.nfoDose.Padding = new System.Windows.Forms.Padding(2, 2, 2, 3);
-            this.nfoDose.Size = new System.Drawing.Size(720, 20);
+            this.nfoDose.Size = new System.Drawing.Size(720, 22);
             this.nfoDose.TabIndex = 22;
             this.nfoDose.Text = "label2";
             // 
@@ -170,7 +170,7 @@ namespace AlertLib.DeviceViews
             this.nfoDoseRate.Location = new System.Drawing.Point(119, 64);
             this.nfoDoseRate.Name = "nfoDoseRate";
             this.nfoDoseRate.Padding = new System.Windows.Forms.Padding(2, 2, 2, 3);
-            this.nfoDoseRate.Size = new System.Drawing.Size(720, 20);
+            this.nfoDoseRate.Size = new System.Drawing.Size(720, 22);
             this.nfoDoseRate.TabIndex = 23;
             this.nfoDoseRate.Text = "label2";
             // 

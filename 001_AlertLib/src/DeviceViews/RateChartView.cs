@@ -102,13 +102,13 @@ namespace AlertLib.DeviceViews {
 				return;						// Only care about our device being updated. Can be joined to more than one RateChartView
 
 			switch (e.DeviceEvent) {
-				case PDMdevices.eDeviceEvent.added: {
+				case PDMdevices.DeviceEvent.Data: {
 					PDMdevice dev = ((PDMdevices)sender).Find(e.Id);
 					if (dev != null)
 						samples.Add(new RateChartSample(dev.DoseRateConverter(), DateTime.Now));
 					break;
 				}
-				case PDMdevices.eDeviceEvent.removed: {
+				case PDMdevices.DeviceEvent.DeviceRemoved: {
 					break;
 				}
 			}

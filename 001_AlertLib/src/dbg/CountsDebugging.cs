@@ -56,7 +56,7 @@ namespace AlertLib.dbg
 
         private void CountsDebugGrid_FormClosed(object sender, FormClosedEventArgs e)
         {
-            protocolStack.IncomingFrame -= protocolStack_IncomingFrame;
+            protocolStack.GetDeviceSocket(pdm).IncomingFrame -= protocolStack_IncomingFrame;
         }
 
         /// <summary>

@@ -1025,9 +1025,9 @@ namespace DoseViewer.Controls
                 if (managedDoseSample != null)
                     numArray2[1] = managedDoseSample.DoseRateScaled;
                 AlertLib.ChartControlFormatter.FormatYAxis(axisY1, secondaryAxesY, numArray1, numArray2, flag1, flag2);
-                ((secondaryAxesY.Title as Title).Text = string.Format(this.DoseRateText, flag2 ? (object) "mSv" : (object) "µSv"));
+                (secondaryAxesY.Title as Title).Text = string.Format(this.DoseRateText, flag2 ? (object) "mSv" : (object) "µSv");
                 ((AxisBase) secondaryAxesY).NumericOptions.Precision = flag2 ? 2 : 0;
-                ((axisY1.Title as Title).Text = string.Format(this.DoseText, flag1 ? (object) "mSv" : (object) "µSv"));
+                (axisY1.Title as Title).Text = string.Format(this.DoseText, flag1 ? (object) "mSv" : (object) "µSv");
                 ((AxisBase) axisY1).NumericOptions.Precision = flag1 ? 2 : 0;
             }
         }

@@ -2,7 +2,6 @@ using System.Resources;
 using System.Windows.Forms;
 using DevExpress.XtraCharts;
 using DoseViewer.Properties;
-using Nortatix.Selvodor.Helpers.Translation;
 
 namespace DoseViewer.Controls
 {

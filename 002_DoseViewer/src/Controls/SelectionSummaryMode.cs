@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using Nortatix.Selvodor;
-using Nortatix.Selvodor.Handler;
-using Nortatix.Selvodor.Helpers.Translation;
-using Nortatix.Selvodor.Protocol;
 
 namespace DoseViewer.Controls
 {

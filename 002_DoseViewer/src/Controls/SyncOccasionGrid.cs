@@ -35,7 +35,7 @@ namespace DoseViewer.Controls
                 }
                 // Cleared first so assigning another PDM replaces the rows rather than appending.
                 syncOccasionBindingSource.Clear();
-                var enumerator = pdm.Record.Header.RecordEntries.GetById(RecordEntryId.SyncOccasions).GetEnumerator();
+                var enumerator = pdm.Record.Header.RecordEntries.GetById(RecordEntryId.CradleSyncOccasion).GetEnumerator();
                 try
                 {
                     while (enumerator.MoveNext())

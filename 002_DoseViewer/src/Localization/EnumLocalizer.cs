@@ -10,17 +10,17 @@ namespace DoseViewer.Localization
         {
             switch ( position )
             {
-                case AlertLib.PAL.PositionOnBody.HAND:
+                case AlertLib.PAL.PositionOnBody.Hand:
                     return Strings.PositionOnBody_HandText;
-                case AlertLib.PAL.PositionOnBody.HEAD:
+                case AlertLib.PAL.PositionOnBody.Head:
                     return Strings.PositionOnBody_HeadText;
-                case AlertLib.PAL.PositionOnBody.BELLY:
+                case AlertLib.PAL.PositionOnBody.Belly:
                     return Strings.PositionOnBody_BellyText;
-                case AlertLib.PAL.PositionOnBody.LEG:
+                case AlertLib.PAL.PositionOnBody.Leg:
                     return Strings.PositionOnBody_LegText;
-                case AlertLib.PAL.PositionOnBody.TORSO:
+                case AlertLib.PAL.PositionOnBody.Torso:
                     return Strings.PositionOnBody_TorsoText;
-                case AlertLib.PAL.PositionOnBody.OTHER:
+                case AlertLib.PAL.PositionOnBody.Other:
                     return Strings.PositionOnBody_OtherText;
                 default:
                     // Values without a case, including integers cast to the enum, give an empty
@@ -33,13 +33,13 @@ namespace DoseViewer.Localization
         {
             switch ( function )
             {
-                case AlertLib.PAL.Function.DOCTOR:
+                case AlertLib.PAL.Function.Doctor:
                     return Strings.WearerFunctionEnum_DoctorText;
-                case AlertLib.PAL.Function.NURSE:
+                case AlertLib.PAL.Function.Nurse:
                     return Strings.WearerFunctionEnum_NurseText;
-                case AlertLib.PAL.Function.TECHNICIAN:
+                case AlertLib.PAL.Function.Technician:
                     return Strings.WearerFunctionEnum_TechnicianText;
-                case AlertLib.PAL.Function.OTHER:
+                case AlertLib.PAL.Function.Other:
                     return Strings.WearerFunctionEnum_OtherText;
                 default:
                     // Same rule as for body positions: an unmapped role shows as an empty cell.

@@ -382,7 +382,8 @@ namespace AlertLib.Util.Ctrls
 
             // Clearing the items drops the current selection. Callers restore it through comx.
             port.Items.Clear();
-            findfriendlynames();
+            // Without WMI (Mono) the ports keep their plain names
+            try { findfriendlynames(); } catch (NotImplementedException) { }
 
             foreach (string sname in SerialPort.GetPortNames())
             {
