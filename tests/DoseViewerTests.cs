@@ -39,6 +39,9 @@ namespace Tests
                 return;
             StandIn.Init();
             StandIn.Plugged = StandIn.Docked = true;
+            // Mono posts every thread's BackgroundWorker results through one control, made on the thread
+            // that first needs it: that must not be the program's thread, which ends before later tests.
+            new WindowsFormsSynchronizationContext().Dispose();
             ui = new Thread(() => typeof(FrmMain).Assembly.EntryPoint.Invoke(null, null)) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
             DateTime since = DateTime.Now;
@@ -91,7 +94,7 @@ namespace Tests
             return (T)ProgramFixture.Form.Invoke(job);
         }
 
-        private static void Raise(Control control, string method, EventArgs e)
+        internal static void Raise(Control control, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
@@ -107,7 +110,7 @@ namespace Tests
             ProgramFixture.Form.BeginInvoke((Action)(() => Raise(ViewOf(command), "OnClick", EventArgs.Empty)));
         }
 
-        private static void Wait(Func<bool> condition, bool closeDialogs = false)
+        internal static void Wait(Func<bool> condition, bool closeDialogs = false)
         {
             Assert.True(StandIn.WaitFor(() => (!closeDialogs || CloseDialogs()) && UI(condition), 60000));
         }
@@ -126,7 +129,7 @@ namespace Tests
             });
         }
 
-        private static DoseManager Doses
+        internal static DoseManager Doses
         {
             get { return Field<DoseManager>("doseManager"); }
         }
@@ -140,7 +143,7 @@ namespace Tests
         /// Puts a dosimeter into the cradle (serial number, flash file, dose rate, consistency) and
         /// waits until the program has read it, cached it and shown it.
         /// </summary>
-        private static RealPDM Dock(uint serial, string flash, string rate, string inconsistent)
+        internal static RealPDM Dock(uint serial, string flash, string rate, string inconsistent)
         {
             DateTime since = DateTime.Now.AddSeconds(-1);
             Environment.SetEnvironmentVariable("FTSTUB_PDM_DOSE_RATE", rate);
@@ -292,6 +295,7 @@ namespace Tests
             pdm.Socket.ResponseTimeout = 300;
             StandIn.Docked = false;
             Wait(() => ProgramFixture.Form.Text == Strings.MainForm_DefaultWindowTitle && infoPanel.ReadOnly && ProgramFixture.Form.OwnedForms.Length == 0);
+            Assert.Equal(Strings.MainForm_NoDosimeterConnectedText, UI(() => ProgramFixture.Form.StatusText));
             pdm.Socket.ResponseTimeout = 5000;
             StandIn.Docked = true;
             Assert.Same(pdm, Loaded(7003, DateTime.Now));

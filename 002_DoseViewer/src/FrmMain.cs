@@ -70,7 +70,7 @@ namespace DoseViewer
 
             new ResourceTagMapper<Strings>().MapControlTree(this);
 
-            this.StatusText = "";
+            this.StatusText = this.NoDosimeterConnectedText;
 
             this.toolTip.SetToolTip(this.ccStartDate, this.StartDateToolTipText);
             this.toolTip.SetToolTip(this.ccEndDate, this.EndDateToolTipText);
@@ -428,6 +428,7 @@ namespace DoseViewer
 
                 this.uiProgressBar.Value = 0;
                 this.cmdProgressBar.Visible = false;
+                this.StatusText = this.NoDosimeterConnectedText;
             }
         }
 

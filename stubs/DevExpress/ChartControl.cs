@@ -220,10 +220,10 @@ namespace DevExpress.XtraCharts
             pane.XAxis.Type = AxisType.Date;
             pane.XAxis.Scale.FormatAuto = false;
             pane.XAxis.Scale.Format = axisX.DateTimeOptions.Format == DateTimeFormat.Custom ? axisX.DateTimeOptions.FormatString : "g";
+            DateUnit unit = DateUnit.Day;
             if (!axisX.GridSpacingAuto)
             {
                 double step = axisX.GridSpacing;
-                DateUnit unit = DateUnit.Day;
                 switch (axisX.DateTimeGridAlignment)
                 {
                     case DateTimeMeasurementUnit.Second: unit = DateUnit.Second; break;
@@ -300,6 +300,9 @@ namespace DevExpress.XtraCharts
                     curve.Line.Fill = new Fill(Color.FromArgb(128, color));
             }
             pane.AxisChange(g);
+            // AxisChange picks the date unit from the range even when the step is fixed.
+            if (!axisX.GridSpacingAuto)
+                pane.XAxis.Scale.MajorUnit = pane.XAxis.Scale.MinorUnit = unit;
             return pane;
         }
 

@@ -21,6 +21,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -47,6 +48,7 @@ namespace Janus.Windows.GridEX
         private InheritableBoolean allowEdit;
         private SelectionMode selectionMode = SelectionMode.SingleSelection;
         private bool columnAutoResize;
+        private bool keepSelection;
         private int initializing;
 
         public GridEX()
@@ -187,6 +189,47 @@ namespace Janus.Windows.GridEX
                 text.Append(cell);
             }
             text.Append('\r');
+        }
+
+        /// <summary>
+        /// Mono's grid binds its rows again when its window is created, the first time it is shown,
+        /// and selects the first row: the rows selected before stay selected, without SelectionChanged.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            List<GridEXSelectedItem> selected = new List<GridEXSelectedItem>(SelectedItems);
+            keepSelection = true;
+            base.OnHandleCreated(e);
+            ClearSelection();
+            foreach (GridEXSelectedItem item in selected)
+                SelectedItems.Add(item.Position);
+            keepSelection = false;
+        }
+
+        /// <summary>
+        /// When the bound list is replaced, Mono's grid goes back to the list's old position, which
+        /// Mono's CurrencyManager keeps, and fails when the new list is shorter: the position is
+        /// moved onto the new list's last row first (its setter would read the old item).
+        /// </summary>
+        protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+        {
+            BindingManagerBase manager = DataSource == null ? null : BindingContext[DataSource, DataMember];
+            if (manager != null && manager.Count > 0 && manager.Position >= manager.Count)
+                typeof(CurrencyManager).GetField("listposition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, manager.Count - 1);
+            base.OnRowsRemoved(e);
+        }
+
+        /// <summary>A right click opens the context menu on the selected rows: it selects nothing.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+                base.OnMouseDown(e);
+        }
+
+        protected override void OnSelectionChanged(EventArgs e)
+        {
+            if (!keepSelection)
+                base.OnSelectionChanged(e);
         }
 
         /// <summary>Rebuilds the columns from the layout string and binds the layout's data source.</summary>

@@ -10,6 +10,17 @@ namespace AlertLib.DeviceProtocol
     public abstract class ApplicationFrameData
     {
         public abstract byte[] AsBin { get; }
+
+        /// <summary>
+        /// A range's bytes followed by count bytes of data taken from data[srcIndex].
+        /// </summary>
+        protected static byte[] Append(byte[] range, byte[] data, int srcIndex, int count)
+        {
+            byte[] bin = new byte[range.Length + count];
+            range.CopyTo(bin, 0);
+            Array.Copy(data, srcIndex, bin, range.Length, count);
+            return bin;
+        }
     }
 
     /// <summary>
@@ -18,7 +29,7 @@ namespace AlertLib.DeviceProtocol
     public class ExternalFlashRange : ApplicationFrameData
     {
         private readonly int address;
-        private readonly ushort count;
+        protected readonly ushort count;
 
         public ExternalFlashRange(int address, ushort count)
         {
@@ -44,23 +55,18 @@ namespace AlertLib.DeviceProtocol
     public class ExternalFlashData : ExternalFlashRange
     {
         private readonly byte[] data;
+        private readonly int srcIndex;
 
         public ExternalFlashData(int address, ushort count, byte[] data, int srcIndex)
             : base(address, count)
         {
-            this.data = new byte[count];
-            Array.Copy(data, srcIndex, this.data, 0, count);
+            this.data = data;
+            this.srcIndex = srcIndex;
         }
 
         public override byte[] AsBin
         {
-            get
-            {
-                byte[] range = base.AsBin, bin = new byte[range.Length + data.Length];
-                range.CopyTo(bin, 0);
-                data.CopyTo(bin, range.Length);
-                return bin;
-            }
+            get { return Append(base.AsBin, data, srcIndex, count); }
         }
     }
 
@@ -100,23 +106,18 @@ namespace AlertLib.DeviceProtocol
     public class InternalFlashData : InternalFlashRange
     {
         private readonly byte[] data;
+        private readonly int srcIndex;
 
         public InternalFlashData(ushort address, ushort count, byte[] data, int srcIndex)
             : base(address, count)
         {
-            this.data = new byte[count];
-            Array.Copy(data, srcIndex, this.data, 0, count);
+            this.data = data;
+            this.srcIndex = srcIndex;
         }
 
         public override byte[] AsBin
         {
-            get
-            {
-                byte[] range = base.AsBin, bin = new byte[range.Length + data.Length];
-                range.CopyTo(bin, 0);
-                data.CopyTo(bin, range.Length);
-                return bin;
-            }
+            get { return Append(base.AsBin, data, srcIndex, Lenght); }
         }
     }
 }

@@ -415,7 +415,7 @@ namespace DoseViewer.Controls
             lblTimeSpan.Margin = new Padding(8, 0, 3, 8);
             lblTimeSpan.Name = "lblTimeSpan";
             lblTimeSpan.RightToLeft = RightToLeft.Yes;
-            lblTimeSpan.Size = new Size(114, 12);
+            lblTimeSpan.Size = new Size(114, 14);
             lblTimeSpan.TabIndex = 0;
             lblTimeSpan.Text = "[TIME SPAN]";
             lblStartTime.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
