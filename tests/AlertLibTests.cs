@@ -37,22 +37,6 @@ namespace Tests
         /// Joins the stand-in cradle as Cradle does (link, socket 0, a polled dosimeter) and runs
         /// the job; the link is closed before the test ends, as xunit waits for its workers.
         /// </summary>
-        private static void WithDosimeter(Action<RealPDM> job)
-        {
-            var link = new FtdiCradleDataLink { PortName = StandIn.AdapterSerial };
-            link.Open();
-            try
-            {
-                var pdm = new RealPDM(new DeviceSocketManager(link).GetDeviceSocket(0));
-                pdm.PollConnection();
-                job(pdm);
-            }
-            finally
-            {
-                link.Close();
-            }
-        }
-
         private static T RoundTrip<T>(T segment)
         {
             var ms = new MemoryStream();
@@ -99,7 +83,7 @@ namespace Tests
         [Fact]
         public void CommandsReachTheDosimeter()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 var socket = pdm.Socket;
                 Assert.Equal(StandIn.PdmSerial, new SerialNumber(socket).ID);
@@ -128,7 +112,7 @@ namespace Tests
         [Fact]
         public void AnEmptyCradleFailsCommandsAndDisconnects()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 pdm.Socket.ResponseTimeout = 200;
                 StandIn.Docked = false;
@@ -180,7 +164,7 @@ namespace Tests
         [Fact]
         public void SegmentsAreReadAndWrittenAtTheirFlashAddress()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 var user = pdm.Read<UserInfo>();
                 user.ShortName = "Ola";
@@ -227,7 +211,7 @@ namespace Tests
         [Fact]
         public void TheRecordCacheKeepsWhatASyncRead()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 FormatLogs(pdm);
                 pdm.SynchronizeCache();
@@ -255,7 +239,7 @@ namespace Tests
         [Fact]
         public void EventLogEntriesAreNamedByTheDefinitionFile()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 FormatLogs(pdm);
                 var entry = pdm.EventLog.Entries.Single();

@@ -46,22 +46,6 @@ namespace Tests
             PDMSettings.RememberPassword = false;
         }
 
-        private static void WithDosimeter(Action<RealPDM> job)
-        {
-            var link = new FtdiCradleDataLink { PortName = StandIn.AdapterSerial };
-            link.Open();
-            try
-            {
-                var pdm = new RealPDM(new DeviceSocketManager(link).GetDeviceSocket(0));
-                pdm.PollConnection();
-                job(pdm);
-            }
-            finally
-            {
-                link.Close();
-            }
-        }
-
         /// <summary>Runs the job on the dosimeter with the message loop's synchronization context, so
         /// that worker results come back through the message loop, as in a program.</summary>
         private static void WithDosimeterOnUi(Action<RealPDM> job)
@@ -70,17 +54,12 @@ namespace Tests
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
-                WithDosimeter(job);
+                StandIn.WithDosimeter(job);
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(old);
             }
-        }
-
-        private static bool Pump(Func<bool> condition, int ms = 10000)
-        {
-            return StandIn.WaitFor(() => { Application.DoEvents(); return condition(); }, ms);
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -144,7 +123,7 @@ namespace Tests
         [Fact]
         public void TheSettingsDialogShowsAndSavesTheDosimetersSettings()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 var user = pdm.Read<UserInfo>();
                 user.FullName = "Before";
@@ -182,7 +161,7 @@ namespace Tests
         [Fact]
         public void TheSettingsDialogSynchronizesTimeAndResetsTripsAndDoseHistory()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 var clock = new CurrentDateTime(pdm.Socket);
                 clock.SetCurrent(DateTime.UtcNow.AddHours(-3));
@@ -212,7 +191,7 @@ namespace Tests
                     AnswerYes();
                     Click(dialog, "btnResetDoseHistory");
                     Assert.True(dialog.LogReset);
-                    Assert.True(Pump(() => Find<UIButton>(dialog, "btnResetDoseHistory").Enabled && Find<UIButton>(dialog, "btnSynchronizeTime").Enabled));
+                    Assert.True(StandIn.Pump(() => Find<UIButton>(dialog, "btnResetDoseHistory").Enabled && Find<UIButton>(dialog, "btnSynchronizeTime").Enabled));
                 }
 
                 hour = pdm.Read<LogHeaders>().Headers[0];
@@ -230,7 +209,7 @@ namespace Tests
         [Fact]
         public void ALockedDialogOpensOnlyForTheRightPassword()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 Action<PDMSettings> locked = d => { d.UsePassword = true; d.Password = PasswordUtils.CalculateMD5("1234"); };
                 using (var dialog = Open(pdm, locked))
@@ -242,12 +221,12 @@ namespace Tests
 
                     password.Text = "12";
                     Assert.Equal("InvalidPassword", password.ImageKey);
-                    Assert.False(Pump(() => Find<UIButton>(dialog, "btnSave").Enabled, 1000));
+                    Assert.False(StandIn.Pump(() => Find<UIButton>(dialog, "btnSave").Enabled, 1000));
 
                     Find<UICheckBox>(dialog, "cbRememberPassword").Checked = true;
                     password.Text = "1234";
                     Assert.Equal("CorrectPassword", password.ImageKey);
-                    Assert.True(Pump(() => Find<UIButton>(dialog, "btnSave").Enabled));
+                    Assert.True(StandIn.Pump(() => Find<UIButton>(dialog, "btnSave").Enabled));
                     Assert.Equal(new[] { "uiTabPageUserInfo", "uiTabPageAppearance", "uiTabPageDosimeter" }, tab.TabPages.Cast<TabPage>().Select(p => p.Name));
                 }
                 // A remembered password, and a password that is the hash of no text, open at once.
@@ -262,7 +241,7 @@ namespace Tests
         [Fact]
         public void TheSettingsDialogClosesWhenTheDosimeterDoesNotAnswer()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 pdm.Socket.ResponseTimeout = 200;
                 StandIn.Docked = false;
@@ -279,7 +258,7 @@ namespace Tests
         [Fact]
         public void TheBatteryWearerAndPanelControlsShowTheirState()
         {
-            WithDosimeter(pdm =>
+            StandIn.WithDosimeter(pdm =>
             {
                 var battery = new BatteryStatus();
                 Image empty = battery.Image;
@@ -364,7 +343,7 @@ namespace Tests
         {
             operation();
             Assert.False(Find<DeviceLoaderCtrl>(view).Enabled);
-            Assert.True(Pump(() => !view.Loader.IsBusy, 30000));
+            Assert.True(StandIn.Pump(() => !view.Loader.IsBusy, 30000));
             Assert.True(Find<DeviceLoaderCtrl>(view).Enabled);
         }
 
@@ -411,7 +390,7 @@ namespace Tests
                 var loader = new DeviceLoader(pdm.Socket) { ProgramInfoMemory = true };
                 string log = "";
                 loader.ProgressInfo += (s, e) => log += e.info;
-                Action<Action> run = operation => { operation(); Assert.True(Pump(() => !loader.IsBusy, 30000)); };
+                Action<Action> run = operation => { operation(); Assert.True(StandIn.Pump(() => !loader.IsBusy, 30000)); };
 
                 loader.LoadSource(HexFile());
                 MemoryBuffer source = loader.sourcebuffer;
@@ -434,7 +413,7 @@ namespace Tests
                 MemoryBuffer target = loader.targetbuffer;
                 loader.ReadTarget();
                 loader.CancelAsync();
-                Assert.True(Pump(() => !loader.IsBusy, 5000));
+                Assert.True(StandIn.Pump(() => !loader.IsBusy, 5000));
                 Assert.Contains("Failed: Stopped", log);
                 Assert.Same(target, loader.targetbuffer);
                 new OperatingMode(pdm.Socket).RunMain();

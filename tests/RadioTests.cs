@@ -56,11 +56,6 @@ namespace Tests
         }
 
         /// <summary>Waits with the message loop running: the controls take device events on the UI thread.</summary>
-        private static bool Pump(Func<bool> condition, int ms = 10000)
-        {
-            return StandIn.WaitFor(() => { Application.DoEvents(); return condition(); }, ms);
-        }
-
         private static T Find<T>(Control parent, Func<T, bool> match = null) where T : Control
         {
             foreach (Control child in parent.Controls)
@@ -194,12 +189,12 @@ namespace Tests
                 editor.Close();
 
                 Func<uint, SmoothProgressBar> bar = id => Find<SmoothProgressBar>(bars, b => b.Name == "pgbBar" + id);
-                Assert.True(Pump(() => new uint[] { 20001, 20002, 20003 }.All(id => bar(id) != null) && bar(20002).Value == 5));
+                Assert.True(StandIn.Pump(() => new uint[] { 20001, 20002, 20003 }.All(id => bar(id) != null) && bar(20002).Value == 5));
                 Assert.Equal(Color.Yellow, bar(20002).BarColor);
 
                 ListView rows = Find<ListView>(list);
                 Func<ListViewItem> row = () => rows.Items.Cast<ListViewItem>().SingleOrDefault(r => r.Text == "20002");
-                Assert.True(Pump(() => rows.Items.Count == 3 && row() != null && double.Parse(row().SubItems[4].Text) > 100));
+                Assert.True(StandIn.Pump(() => rows.Items.Count == 3 && row() != null && double.Parse(row().SubItems[4].Text) > 100));
                 Assert.InRange(double.Parse(row().SubItems[4].Text), 800, 1200);   // Cr1 (Hz)
                 uint clicked = 0, doubleClicked = 0;
                 list.DeviceClick += (s, e) => clicked = e.Id;
@@ -214,7 +209,7 @@ namespace Tests
                 Assert.Equal(13, rows.Columns.Count);
                 Assert.True(long.Parse(row().SubItems[3].Text) > 0);                 // C1 (n)
 
-                Assert.True(Pump(() => log.Lines.Length > 3));
+                Assert.True(StandIn.Pump(() => log.Lines.Length > 3));
                 Assert.StartsWith("time (s)\tid\tHp(x) (µGy/s)", log.Lines[0]);
                 Assert.Equal("20002", log.Lines[1].Split('\t')[1]);
 
@@ -223,11 +218,11 @@ namespace Tests
                 Assert.Contains(Enumerable.Range(0, image.Width).Select(x => image.GetPixel(x, image.Height * 3 / 4)), c => c.B > 200 && c.R < 150);
 
                 GridEX frames = Find<GridEX>(counts);
-                Assert.True(Pump(() => frames.RowCount > 1));
+                Assert.True(StandIn.Pump(() => frames.RowCount > 1));
                 Assert.InRange(((CountsInfo)frames.GetRow(1).DataRow).CalculatedRate, 80, 120);   // 1 µSv/h
                 counts.Close();
                 long before = devices.Find(20002).Counts.C(1);
-                Assert.True(Pump(() => devices.Find(20002).Counts.C(1) > before, 3000));       // the link outlives the closed grid
+                Assert.True(StandIn.Pump(() => devices.Find(20002).Counts.C(1) > before, 3000));       // the link outlives the closed grid
 
                 bars.SaveSettings = true;
                 bars.SaveComponentSettings();
@@ -237,7 +232,7 @@ namespace Tests
                 Assert.Equal("Site", set.Name);
                 Assert.Equal(new[] { 3, 6, 10 }, again.StatusBarLevels.Select(l => l.Value));
                 devices.socfrmq.IsActive = false;
-                Pump(() => false, 300);
+                StandIn.Pump(() => false, 300);
             });
             chart.Dispose();
             form.Dispose();
@@ -254,7 +249,7 @@ namespace Tests
             form.Show();
             WithRadio(radio =>
             {
-                Assert.True(Pump(() => radio.ConnectedPDMs.Contains(20003)));
+                Assert.True(StandIn.Pump(() => radio.ConnectedPDMs.Contains(20003)));
                 DebugPDM pdm = radio.ConnectedPDMs.Find(20003);
                 grid.PDM = pdm;
                 var settings = new DeviceExternalFlash.AlarmSettings();
@@ -264,7 +259,7 @@ namespace Tests
                 Assert.Equal("  in interval 2.5 to 20.0  ", Find<Label>(alarms, l => l.Name == "nfoDoseRate").Text);
 
                 GridEX rows = Find<GridEX>(grid);
-                Assert.True(Pump(() => rows.RowCount > 2));
+                Assert.True(StandIn.Pump(() => rows.RowCount > 2));
                 Assert.Equal("Nano", rows.CurrentLayout.Key);
                 grid.DisplayUnit = DeviceLogGridDisplayUnit.µSv;
                 grid.DoseRate = DeviceLogGridDoseRate.UnpackedHp10;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using AlertLib.DeviceProtocol;
+using AlertLib.RealPDM;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,6 +47,29 @@ namespace Tests
         {
             if (on) File.WriteAllText(path, "");
             else File.Delete(path);
+        }
+
+        /// <summary>Polls until the condition holds, running the message loop in between.</summary>
+        public static bool Pump(Func<bool> condition, int ms = 10000)
+        {
+            return WaitFor(() => { System.Windows.Forms.Application.DoEvents(); return condition(); }, ms);
+        }
+
+        /// <summary>Runs the job on the docked dosimeter over its own link to the adapter.</summary>
+        public static void WithDosimeter(Action<RealPDM> job)
+        {
+            var link = new FtdiCradleDataLink { PortName = AdapterSerial };
+            link.Open();
+            try
+            {
+                var pdm = new RealPDM(new DeviceSocketManager(link).GetDeviceSocket(0));
+                pdm.PollConnection();
+                job(pdm);
+            }
+            finally
+            {
+                link.Close();
+            }
         }
 
         /// <summary>Polls until the condition holds or the time is up.</summary>
