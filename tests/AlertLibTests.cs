@@ -33,10 +33,6 @@ namespace Tests
             StandIn.Docked = true;
         }
 
-        /// <summary>
-        /// Joins the stand-in cradle as Cradle does (link, socket 0, a polled dosimeter) and runs
-        /// the job; the link is closed before the test ends, as xunit waits for its workers.
-        /// </summary>
         private static T RoundTrip<T>(T segment)
         {
             var ms = new MemoryStream();

@@ -55,7 +55,10 @@ namespace Tests
             return WaitFor(() => { System.Windows.Forms.Application.DoEvents(); return condition(); }, ms);
         }
 
-        /// <summary>Runs the job on the docked dosimeter over its own link to the adapter.</summary>
+        /// <summary>
+        /// Joins the stand-in cradle as Cradle does (link, socket 0, a polled dosimeter) and runs
+        /// the job; the link is closed before the test ends, as xunit waits for its workers.
+        /// </summary>
         public static void WithDosimeter(Action<RealPDM> job)
         {
             var link = new FtdiCradleDataLink { PortName = AdapterSerial };
