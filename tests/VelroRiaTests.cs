@@ -77,6 +77,12 @@ namespace Tests
             copy.AsInfoHex = m.AsInfoHex;
             Assert.True(copy.Equals(m, true));
             Assert.Throws<MemoryBufferParseException>(() => copy.AsInfoHex = "0x000100   00 01");
+
+            var shortRow = new MemorySegment(0x1000, 20);
+            for (int i = 0; i < 20; i++) shortRow[i] = (byte)(0x61 + i);
+            var shortCopy = new MemorySegment(0x1000, 20);
+            shortCopy.AsInfoHex = shortRow.AsInfoHex;
+            Assert.True(shortCopy.Equals(shortRow, true));
         }
 
         [Fact]

@@ -558,7 +558,7 @@ namespace VelroRia
 							// split into two parts
 							string[] part = newline.Split(new string[]{"   "}, StringSplitOptions.RemoveEmptyEntries);
 							// split each nibble...
-							string[] nibbles = new string[]{part[1], part[2].Split(new string[]{"  "}, StringSplitOptions.RemoveEmptyEntries)[0]};
+							string[] nibbles = (part.Length > 2) ? new string[]{part[1], part[2].Split(new string[]{"  "}, StringSplitOptions.RemoveEmptyEntries)[0]} : new string[]{part[1]};
 
 							colpos = "address";
 							// address is the first 8 bytes of the string...
