@@ -12,6 +12,7 @@ using AlertLib;
 using AlertLib.Models;
 using AlertLib.PAL;
 using AlertLib.RealPDM;
+using AlertLib.Util;
 using DoseViewer;
 using DoseViewer.Controls;
 using DoseViewer.Localization;
@@ -209,6 +210,57 @@ namespace Tests
             Settings.Default.Reload();
             Assert.Equal("en-US", Settings.Default.UserCulture);
             Assert.Contains(Strings.ProgramOptions_LanguageChangedCaption + "|" + Strings.ProgramOptions_LanguageChangedText, dialogs);
+        }
+
+        [Fact]
+        public void APasswordSetInTheProgramOptionsLocksTheDosimeterSettings()
+        {
+            PDMSettings.RememberPassword = false;
+            Click(Field<CommandBase>("cmdProgramOptions"));
+            ProgramOptions options = null;
+            Wait(() => (options = Application.OpenForms.OfType<ProgramOptions>().FirstOrDefault()) != null);
+            UI(() =>
+            {
+                foreach (string box in new[] { "txtNewPassword", "txtVerifyPassword" })
+                    ((TextBox)typeof(ProgramOptions).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(options)).Text = "1234";
+                ((Button)options.AcceptButton).PerformClick();
+                return 0;
+            });
+            Wait(() => !options.Visible);
+            try
+            {
+                var settings = Field<InfoPanel>("infoPanel").Controls.OfType<GroupBox>().First().Controls.OfType<Button>().Single();
+                ProgramFixture.Form.BeginInvoke((Action)(() => settings.PerformClick()));
+                PDMSettings dialog = null;
+                Wait(() => (dialog = ProgramFixture.Form.OwnedForms.OfType<PDMSettings>().FirstOrDefault()) != null && dialog.Visible);
+                UI(() =>
+                {
+                    var tab = (TabControl)typeof(PDMSettings).GetField("uiTab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Assert.Equal(new[] { "uiTabPageLocked" }, tab.TabPages.Cast<TabPage>().Select(p => p.Name));
+                    Assert.Equal(Strings.DosimeterSettingsDialog_ResetConfirmationText, dialog.ResetConfirmationText);
+                    dialog.Close();
+                    return 0;
+                });
+            }
+            finally
+            {
+                Settings.Default.Password = PasswordUtils.CalculateMD5(string.Empty);
+                Settings.Default.Save();
+            }
+        }
+
+        [Fact]
+        public void TheLanguageSurvivesASaveAndReloadOfTheSettings()
+        {
+            // A first start: the stored settings are gone, and the language read is the default one.
+            Settings.Default.Save();
+            File.Delete(new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData))
+                .GetFiles("user.config", SearchOption.AllDirectories).OrderBy(f => f.LastWriteTimeUtc).Last().FullName);
+            Settings.Default.Reload();
+            Assert.Equal("en-US", Settings.Default.UserCulture);
+            Settings.Default.Save();
+            Settings.Default.Reload();
+            Assert.Equal("en-US", Settings.Default.UserCulture);
         }
 
         [Fact]

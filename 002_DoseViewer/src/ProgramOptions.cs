@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using AlertLib.Util;
 using DoseViewer.Localization;
 using DoseViewer.Properties;
 using VelroRia;
@@ -14,12 +15,16 @@ namespace DoseViewer
 {
     /// <summary>
     /// The program options: the program language, chosen among the languages the program has texts
-    /// for and stored as the user's culture (it takes effect at the next start), and the program
-    /// version.
+    /// for and stored as the user's culture (it takes effect at the next start), the password that
+    /// locks the dosimeter settings, and the program version.
     /// </summary>
     public class ProgramOptions : Form
     {
         private readonly ComboBox cbLanguage = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 200, DisplayMember = "Value", ValueMember = "Key" };
+        private readonly Label lblPassword = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
+        private readonly TextBox txtCurrentPassword = new TextBox { UseSystemPasswordChar = true, Width = 200 };
+        private readonly TextBox txtNewPassword = new TextBox { UseSystemPasswordChar = true, Width = 200 };
+        private readonly TextBox txtVerifyPassword = new TextBox { UseSystemPasswordChar = true, Width = 200 };
 
         public ProgramOptions()
         {
@@ -47,24 +52,44 @@ namespace DoseViewer
             table.Controls.Add(this.cbLanguage, 1, 0);
             table.Controls.Add(new Label { Tag = "ProgramVersion", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 1);
             table.Controls.Add(new Label { Text = Assembly.GetExecutingAssembly().GetName().Version.ToString(), AutoSize = true }, 1, 1);
-            table.Controls.Add(buttons, 0, 2);
+            table.Controls.Add(this.lblPassword, 0, 2);
+            table.SetColumnSpan(this.lblPassword, 2);
+            table.Controls.Add(new Label { Tag = "CurrentPassword", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 3);
+            table.Controls.Add(this.txtCurrentPassword, 1, 3);
+            table.Controls.Add(new Label { Tag = "NewPassword", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 4);
+            table.Controls.Add(this.txtNewPassword, 1, 4);
+            table.Controls.Add(new Label { Tag = "VerifyPassword", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 5);
+            table.Controls.Add(this.txtVerifyPassword, 1, 5);
+            table.Controls.Add(buttons, 0, 6);
             table.SetColumnSpan(buttons, 2);
             this.Controls.Add(table);
             this.AcceptButton = ok;
             this.CancelButton = cancel;
 
             new ResourceTagMapper<Strings>().MapControlTree(this);
+            this.lblPassword.Text = Settings.Default.Password == PasswordUtils.CalculateMD5(string.Empty) ? this.NoPasswordText : this.PasswordSetText;
         }
 
         public string LanguageChangedCaption { get; set; }
 
         public string LanguageChangedText { get; set; }
 
+        public string NoPasswordText { get; set; }
+
+        public string PasswordSetText { get; set; }
+
         /// <summary>
-        /// A new language is stored at once and the user is told that it needs a restart.
+        /// The new password is stored when the current one is right (or none is set) and the new one
+        /// is verified. A new language is stored at once and the user is told that it needs a restart.
         /// </summary>
         private void ok_Click(object sender, EventArgs e)
         {
+            if ((Settings.Default.Password == PasswordUtils.CalculateMD5(string.Empty) || Settings.Default.Password == PasswordUtils.CalculateMD5(this.txtCurrentPassword.Text))
+                && this.txtNewPassword.Text == this.txtVerifyPassword.Text)
+            {
+                Settings.Default.Password = PasswordUtils.CalculateMD5(this.txtNewPassword.Text);
+                Settings.Default.Save();
+            }
             string culture = ((KeyValuePair<string, string>)this.cbLanguage.SelectedItem).Key;
             if (culture == Settings.Default.UserCulture)
                 return;

@@ -4,6 +4,9 @@ using AlertLib;
 using AlertLib.Commands;
 using AlertLib.PAL;
 using AlertLib.RealPDM;
+using DoseViewer.Localization;
+using DoseViewer.Properties;
+using VelroRia;
 
 namespace DoseViewer.Controls
 {
@@ -120,12 +123,14 @@ namespace DoseViewer.Controls
 
         /// <summary>
         /// The settings dialog is owned by the main window, which closes it when the dosimeter
-        /// leaves the cradle.
+        /// leaves the cradle. It shows the program's texts and is locked by the password set in the
+        /// program options.
         /// </summary>
         private void btnSettings_Click(object sender, EventArgs e)
         {
-            using (PDMSettings settings = new PDMSettings())
+            using (PDMSettings settings = new PDMSettings { UsePassword = true, Password = Settings.Default.Password })
             {
+                new ResourceTagMapper<Strings>().MapControlTree(settings);
                 settings.PDM = this.doseManager.PDM;
                 settings.Owner = this.FindForm();
                 settings.ShowDialog();

@@ -4,8 +4,8 @@ using System.Configuration;
 namespace DoseViewer.Properties
 {
     /// <summary>
-    /// The user's settings: the cache files of the dosimeters loaded, newest first, and the program
-    /// language.
+    /// The user's settings: the cache files of the dosimeters loaded, newest first, the program
+    /// language and the password of the dosimeter settings.
     /// </summary>
     public sealed class Settings : ApplicationSettingsBase
     {
@@ -14,6 +14,18 @@ namespace DoseViewer.Properties
         public static Settings Default
         {
             get { return defaultInstance; }
+        }
+
+        /// <summary>
+        /// Mono writes a setting that still holds its default value as an empty value, which is
+        /// what it reads at the next start: the text settings are set first so that they are
+        /// written as they read.
+        /// </summary>
+        public override void Save()
+        {
+            this.UserCulture = this.UserCulture;
+            this.Password = this.Password;
+            base.Save();
         }
 
         [UserScopedSetting]
@@ -32,6 +44,18 @@ namespace DoseViewer.Properties
         {
             get { return (string)this["UserCulture"]; }
             set { this["UserCulture"] = value; }
+        }
+
+        /// <summary>
+        /// The MD5 of the password that locks the dosimeter settings (PasswordUtils.CalculateMD5);
+        /// the default, the hash of an empty text, means that no password is set.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("d41d8cd98f00b204e9800998ecf8427e")]
+        public string Password
+        {
+            get { return (string)this["Password"]; }
+            set { this["Password"] = value; }
         }
     }
 }
