@@ -66,11 +66,6 @@ namespace Tests
 
         private static GridEX Grid { get { return Field<DoseLogGrid>("doseLogGrid").Grid; } }
 
-        private static T Member<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>Clicks a command and waits until it has run.</summary>
         private static void Run(string command)
         {

@@ -90,6 +90,11 @@ namespace Tests
             return (T)typeof(FrmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ProgramFixture.Form);
         }
 
+        internal static T Member<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
         internal static T UI<T>(Func<T> job)
         {
             return (T)ProgramFixture.Form.Invoke(job);
@@ -222,21 +227,20 @@ namespace Tests
             UI(() =>
             {
                 foreach (string box in new[] { "txtNewPassword", "txtVerifyPassword" })
-                    ((TextBox)typeof(ProgramOptions).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(options)).Text = "1234";
+                    Member<TextBox>(options, box).Text = "1234";
                 ((Button)options.AcceptButton).PerformClick();
                 return 0;
             });
             Wait(() => !options.Visible);
             try
             {
-                var settings = Field<InfoPanel>("infoPanel").Controls.OfType<GroupBox>().First().Controls.OfType<Button>().Single();
+                var settings = Member<Button>(Field<InfoPanel>("infoPanel"), "btnSettings");
                 ProgramFixture.Form.BeginInvoke((Action)(() => settings.PerformClick()));
                 PDMSettings dialog = null;
                 Wait(() => (dialog = ProgramFixture.Form.OwnedForms.OfType<PDMSettings>().FirstOrDefault()) != null && dialog.Visible);
                 UI(() =>
                 {
-                    var tab = (TabControl)typeof(PDMSettings).GetField("uiTab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                    Assert.Equal(new[] { "uiTabPageLocked" }, tab.TabPages.Cast<TabPage>().Select(p => p.Name));
+                    Assert.Equal(new[] { "uiTabPageLocked" }, Member<TabControl>(dialog, "uiTab").TabPages.Cast<TabPage>().Select(p => p.Name));
                     Assert.Equal(Strings.DosimeterSettingsDialog_ResetConfirmationText, dialog.ResetConfirmationText);
                     dialog.Close();
                     return 0;
