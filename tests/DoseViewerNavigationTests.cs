@@ -318,7 +318,8 @@ namespace Tests
             UI(() => { Clipboard.SetText("-"); return 0; });
             Key(Grid, Keys.Control | Keys.C);
             string text = null;
-            Wait(() => (text = Clipboard.GetText()) != "-");
+            // While the copy thread takes the X clipboard over, Mono reads it as empty for a moment.
+            Wait(() => (text = Clipboard.GetText()) != "-" && text != "");
             string[] lines = text.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
             Assert.Equal(25, lines.Length);
             Assert.Equal(UI(() => Doses.SelectedLog[3].Dose.ToString("0.00")), lines[4].Split('\t')[2]);
