@@ -87,6 +87,8 @@ namespace AlertLib
             {
                 while (true)
                 {
+                    try
+                    {
                     lock (lockObject)
                     {
                         if(outputSamples.Count > 0)
@@ -171,6 +173,15 @@ namespace AlertLib
                                 // Do not clear samples, will be tried again next round
                             }
                         }
+                    }
+                    }
+                    catch (IOException)
+                    {
+                        // Samples are kept and written again next round
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        // Samples are kept and written again next round
                     }
 
                     // Samples are written out in batches every 2 s. The lock is released during
