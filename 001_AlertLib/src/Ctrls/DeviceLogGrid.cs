@@ -16,6 +16,11 @@ namespace AlertLib.Ctrls
         public DeviceLogGrid()
         {
             InitializeComponent();
+            Disposed += (s, e) =>
+            {
+                if (pdm != null)
+                    pdm.DebugCounts.CountsReceived -= DebugCounts_CountsReceived;
+            };
         }
 
         public DebugPDM.DebugPDM PDM
@@ -25,6 +30,8 @@ namespace AlertLib.Ctrls
             {
                 // Assigning a PDM drops rows shown for the previous one before new counts are
                 // received.
+                if (pdm != null)
+                    pdm.DebugCounts.CountsReceived -= DebugCounts_CountsReceived;
                 pdm = value;
                 debugCountsDataBindingSource.Clear();
                 pdm.DebugCounts.CountsReceived += DebugCounts_CountsReceived;
