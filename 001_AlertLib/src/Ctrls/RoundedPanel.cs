@@ -34,7 +34,7 @@ namespace AlertLib.Ctrls {
 				  	return VisualStyleManager.ColorSchemes[VisualStyleManager.DefaultColorScheme].ControlDarkColor ;
 				  }
 				  else { return borderColor ; }}
-			set { if (VisualStyleManager == null) borderColor = value ; }
+			set { if (VisualStyleManager == null) { borderColor = value ; border.Color = value ; GenerateImages() ; } }
 		}
 		[Category("Border")]
 		public float BorderWidth
@@ -52,15 +52,15 @@ namespace AlertLib.Ctrls {
 		public Image WatermarkImage { get { return(watermarkImage) ; } set { watermarkImage = value ; } }
 		private Shadow shadowType ;
 		[Category("Appearance")]
-		public Shadow ShadowType { get { return(shadowType) ; } set { shadowType = value ; Invalidate() ; } }
+		public Shadow ShadowType { get { return(shadowType) ; } set { shadowType = value ; GenerateImages() ; Invalidate() ; } }
 		private int shadowSize = 5 ;
 		[Category("Appearance")]
-		public int ShadowSize { get { return(shadowSize) ; } set { shadowSize = value ; Invalidate() ; } }
+		public int ShadowSize { get { return(shadowSize) ; } set { shadowSize = value ; GenerateImages() ; Invalidate() ; } }
 		public new BorderStyle BorderStyle { get { return(BorderStyle.None) ; } set {} }
 		public override Color BackColor
 		{
 			get { return (VisualStyleManager != null) ? VisualStyleManager.ColorSchemes[VisualStyleManager.DefaultColorScheme].ControlDarkColor : base.BackColor ; }
-			set { if (VisualStyleManager == null) base.BackColor = value ; }
+			set { if (VisualStyleManager == null) { base.BackColor = value ; GenerateImages() ; } }
 		}
 
 		public RoundedPanel():base()
@@ -73,7 +73,7 @@ namespace AlertLib.Ctrls {
 		{
 
 			Bitmap target = new Bitmap((Image)image.Clone());
-			System.Drawing.Imaging.BitmapData targetData = target.LockBits(new Rectangle(0,0,target.Width, target.Height), ImageLockMode.ReadWrite, image.PixelFormat);
+			System.Drawing.Imaging.BitmapData targetData = target.LockBits(new Rectangle(0,0,target.Width, target.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 						
 			// The even-size check runs only after the bitmap is locked, so an even box size throws
 			// with the bits still locked.
@@ -102,14 +102,15 @@ namespace AlertLib.Ctrls {
 						for (int bx = 0; bx < boxSize; bx++)
 						{
 							// Near an edge the read pointer is reset to the current pixel so the
-							// sum stays inside the buffer; from then on the window reads forward
-							// from there.
-							if (x + (boxMid - bx) < boxMid || y + (boxMid - by) < boxMid) src = dest ;
-							if (x + (boxMid - bx) > targetData.Width - boxMid || y + (boxMid - by) > targetData.Height - boxMid) src = dest ;
-							total[0] += *src ;
-							total[1] += *(src+1) ;
-							total[2] += *(src+2) ;
-							total[3] += *(src+3) ;
+							// sum stays inside the buffer; the window pointer itself still
+							// advances normally.
+							byte* p = src ;
+							if (x + bx < boxMid || y + by < boxMid) p = dest ;
+							if (x + bx - boxMid >= targetData.Width || y + by - boxMid >= targetData.Height) p = dest ;
+							total[0] += *p ;
+							total[1] += *(p+1) ;
+							total[2] += *(p+2) ;
+							total[3] += *(p+3) ;
 							src += 4 ;
 						}
 						// Skips from the end of this window row to the start of the next; for
