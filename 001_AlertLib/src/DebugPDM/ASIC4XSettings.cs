@@ -49,7 +49,15 @@ namespace AlertLib.DebugPDM
         public byte[] CurrentChannelsData
         {
             get { return currentChannelsData; }
-            set { currentChannelsData = value; }
+            set
+            {
+                currentChannelsData = value;
+                // Keep every channel pointing at the same buffer that is stored.
+                for (int i = 0; i < currentChannels.Length; i++)
+                {
+                    currentChannels[i].RawData = currentChannelsData;
+                }
+            }
         }
 
         [System.ComponentModel.Browsable(false)]
