@@ -102,7 +102,10 @@ namespace AlertLib.DebugPDM
                 }
 
                 // These use the DeviceSocket property, so the manager must be set first; with a
-                // null manager this throws.
+                // null manager they are skipped.
+                if (mySocketManager == null)
+                    return;
+
                 myRadioParameters = new RadioParameters(DeviceSocket);
                 myRadioModuleConnection = new RadioModuleConnection(SocketManager);
                 myFirmwareVersion = new FirmwareVersion(DeviceSocket);
@@ -287,6 +290,8 @@ namespace AlertLib.DebugPDM
 
         readonly object myLockRefrechPdms = new object();
 
+        readonly object myLockPdmList = new object();
+
         public void RefreshPdmsCallback(object state)
         {
             // Quietly does nothing without a connection or with a closed socket.
@@ -306,6 +311,8 @@ namespace AlertLib.DebugPDM
                 {
                 }
 
+                lock (myLockPdmList)
+                {
                 if (pdmIDs == null)
                 {
                     // Walks backwards so RemoveAt does not shift entries yet to be visited.
@@ -343,12 +350,15 @@ namespace AlertLib.DebugPDM
                         RaisePdmDisconnected(pdm.ID);
                     }
                 }
+                }
             }
         }
 
 		private void SocketManagerIncomingFrame(
             object sender, FrameEventArgs e)
 		{
+            lock (myLockPdmList)
+            {
             switch (e.Frame.Main)
             {
                 case ApplicationCommandFrame.MainCommand.RemoteConnection:
@@ -368,11 +378,14 @@ namespace AlertLib.DebugPDM
                         AddPdm(CreatePdm(mySocketManager.GetDeviceSocket(e.Frame.Address)));
                     break;
             }
+            }
         }
 
         private void RadioModuleConnectionConnectionStop(
             object sender, PDMDisconnectionEventArgs e)
         {
+            lock (myLockPdmList)
+            {
             DebugPDM pdm = ConnectedPDMs.Find(e.Connection.ID);
 
             if (pdm == null)
@@ -391,6 +404,7 @@ namespace AlertLib.DebugPDM
             pdm.State = PDMState.Disconnected;
 
             RaisePdmDisconnected( pdm.ID  );
+            }
         }
 
         private void RaisePdmDisconnected( uint serialnumber )
@@ -404,10 +418,13 @@ namespace AlertLib.DebugPDM
         private void RadioModuleConnectionConnectionStart(
             object sender, PDMConnectionEventArgs e)
         {
+            lock (myLockPdmList)
+            {
             if (!ConnectedPDMs.Contains(e.PDMID)
                 && myAllowConnects)
             {
                 AddPdm(CreatePdm(mySocketManager.GetDeviceSocket(e.PDMID)));
+            }
             }
         }
 
