@@ -137,12 +137,27 @@ namespace AlertLib
 				if (dev != null)
 				{
 				    // The first data line in an empty box gets a header before it.
-				    if (this.Text.Length <= 0)
+                    appenddataline(dev.LogString(logstyle));
+                }
+			}
+		}
+
+		private void appenddataline(string line)
+		{
+			if (!IsDisposed)
+			{
+				if (InvokeRequired)
+				{
+					BeginInvoke(new writerdelegate(appenddataline), new object[]{line});
+				}
+				else
+				{
+					if (this.Text.Length <= 0)
 						appendheader();
 
-                    appendtext(dev.LogString(logstyle));
-                    appendtext(Environment.NewLine);
-                }
+					appendtext(line);
+					appendtext(Environment.NewLine);
+				}
 			}
 		}
 
