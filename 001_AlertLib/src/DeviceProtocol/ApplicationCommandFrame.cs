@@ -136,7 +136,7 @@ using System.Runtime.InteropServices;
         /// <summary>
         /// Masking keeps the operation and sequence bits that share the same byte.
         /// </summary>
-        public SubCommand Sub { get { return (SubCommand)(byte)(this.sub & submask); } set { this.sub = (byte)value & submask; } }
+        public SubCommand Sub { get { return (SubCommand)(byte)(this.sub & submask); } set { this.sub = ((byte)value & submask) | (this.sub & ~submask); } }
         public byte this[int dataindex] { get { return this.data[dataindex]; } set { this.data[dataindex] = value; } }
 
         /// <summary>
