@@ -365,7 +365,9 @@ namespace AlertLib.DeviceProtocol
                             throw new DeviceProtocolException("Serial port could not be closed, operation timed out");
                         }
                     }
-
+                }
+                if (framereceiver.IsBusy)
+                {
                     lock (framereceiver)
                     {
                         framereceiver.CancelAsync();
@@ -535,10 +537,9 @@ namespace AlertLib.DeviceProtocol
                 {
                     throw new DeviceProtocolException("Could not write to serial port", ex);
                 }
-                // The status from WaitAck is overwritten on the next line, so writeframe reports
-                // ACK after any write that succeeds.
+                // The status from WaitAck is kept, so writeframe reports ACK only when the device
+                // acknowledges the frame.
                 sf.txstatus = WaitAck(ACKTIMEOUT);
-                sf.txstatus = TransferStatus.ACK;
             }
             else
             {
