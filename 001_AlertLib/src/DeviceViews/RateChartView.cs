@@ -172,10 +172,10 @@ namespace AlertLib.DeviceViews {
 			DateTime now = DateTime.Now;
 			TimeSpan timesince = now.Subtract(startTime);
 			// Seconds since the widget loaded, shifted by the scroll offset. While paused, the
-			// stored scroll position is used as the absolute time instead.
+			// time and scroll position stored at the pause are used instead.
 			float sinceStart = (float)timesince.TotalSeconds + scrollPos;
 			if (paused)
-				sinceStart = pausePos;
+				sinceStart = (float)pauseTime.Subtract(startTime).TotalSeconds + pausePos;
 			// Gridlines repeat every 4 seconds, so only the remainder shifts them. Example:
 			// sinceStart 9.5 s at 400 px over 30 s gives (1.5)*13.3 = 20 px.
 			float scrolloffset = (sinceStart % 4) * ((float)margin.Width / TimeScale);
