@@ -281,7 +281,12 @@ namespace AlertLib
             DeviceBarListPersist settings = Settings;
             try
             {
-                // Min is validated against the Max in effect before this line runs.
+                // When the stored Min lies above the current Max, the stored Max is applied first
+                // so that each setter's check sees the stored partner value.
+                if (settings.Min > Max)
+                {
+                    Max = settings.Max;
+                }
                 Min = settings.Min;
                 Max = settings.Max;
                 StatusBarLevels = settings.StatusBarLevels;
