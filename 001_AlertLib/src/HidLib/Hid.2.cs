@@ -127,8 +127,7 @@ namespace HidLib {
                             // The byte count comes from GetOverlappedResult. Only that many bytes
                             // are copied out.
                             case FileIO.WAIT_OBJECT_0: {
-                                FileIO.GetOverlappedResult(readHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesRead, false);
-                                success = true;
+                                success = FileIO.GetOverlappedResult(readHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesRead, false);
                                 break;
                             }
                             // A timeout cancels the pending read and leaves success false. The
@@ -136,6 +135,7 @@ namespace HidLib {
                             case FileIO.WAIT_TIMEOUT: {
                                 if (!readHandle.IsClosed) {
                                     FileIO.CancelIo(readHandle);
+                                    FileIO.GetOverlappedResult(readHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesRead, true);
                                 }
                                 break;
                             }
