@@ -21,8 +21,8 @@ namespace HidLib {
             // Sends an output report via control transfers.
             internal override bool Write(byte[] outputReportBuffer, Microsoft.Win32.SafeHandles.SafeFileHandle hidHandle) {
                 try {
-                    // The buffer must have room for an extra byte.
-                    return HidD_SetOutputReport(hidHandle, outputReportBuffer, (outputReportBuffer.Length + 1));
+                    // The length passed is the buffer length, including the report ID byte.
+                    return HidD_SetOutputReport(hidHandle, outputReportBuffer, outputReportBuffer.Length);
                 } catch (System.Exception exception) {
                     DisplayException(ModuleName, exception);
                     throw;
@@ -69,11 +69,13 @@ namespace HidLib {
                                 // This usually means a hardware error that the device can't communicate.
                                 // Since this is an interrupt transfer the documentation suggests attempting it again.
                                 FileIO.CancelIo(writeHandle);
+                                FileIO.GetOverlappedResult(writeHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesWritten, true);
                                 break;
                             default:
                                 // This usually means a hardware error that the device can't communicate.
                                 // Since this is an interrupt transfer the documentation suggests attempting it again.
                                 FileIO.CancelIo(writeHandle);
+                                FileIO.GetOverlappedResult(writeHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesWritten, true);
                                 break;
                         }
                     }
