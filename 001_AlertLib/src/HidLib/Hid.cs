@@ -344,7 +344,8 @@ namespace HidLib {
                 if (HidP_GetCaps(preparsedData, ref this.capabilities) != 0) {
 
                     int valueCapsLength = this.capabilities.NumberInputValueCaps;
-                    var valueCaps = new byte[valueCapsLength];
+                    // Each HIDP_VALUE_CAPS structure written by HidP_GetValueCaps is 72 bytes.
+                    var valueCaps = new byte[valueCapsLength * 72];
                     HidP_GetValueCaps(HidPInput, valueCaps, ref valueCapsLength, preparsedData);
                 }
             } catch (Exception exception) {
