@@ -531,7 +531,7 @@ namespace AlertLib.PAL {
 						sample.Time.AddSeconds(-1)).AddSeconds(1);
 
 					if(removedSecond) {
-						removedSamples.Add(sample);
+						removedSamples.AddUnsorted(sample);
 						if(sample.NextSample != null) {
 							Index(sample.NextSample, sample.PreviousSample);
 						}
@@ -694,15 +694,15 @@ namespace AlertLib.PAL {
 				return;
 			}
 
-			// Keeps links to neighbours outside this log before the internal chain is rebuilt.
-			FirstSample.PreviousSample = PreviousSample;
-			LastSample.NextSample = NextSample;
-
 			foreach(ManagedDoseSample sample in this) {
 				Index(sample, lastSample);
 
 				lastSample = sample;
 			}
+
+			// Restores links to neighbours outside this log after the internal chain is rebuilt.
+			FirstSample.PreviousSample = PreviousSample;
+			LastSample.NextSample = NextSample;
 		}
 
 		public void	Dump() {
