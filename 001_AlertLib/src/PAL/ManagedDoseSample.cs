@@ -77,6 +77,10 @@ namespace AlertLib.PAL
                     // 2.0 + 0.5 gives 2.5.
                     Dose = tempPrevious.Dose + DoseRate;
                 }
+                else
+                {
+                    Dose = DoseRate;
+                }
             }
             else if (LogType == LogType.Hp10DeltaSecond)
             {
