@@ -44,7 +44,7 @@ namespace AlertLib.PAL
             {
                 return TimeRangeIntersectionMode.Outside;
             }
-            else if (this.startTime >= dateTime && this.endTime <= dateTime)
+            else if (this.startTime <= dateTime && this.endTime >= dateTime)
             {
                 return TimeRangeIntersectionMode.Inside;
             }
