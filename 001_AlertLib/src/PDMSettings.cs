@@ -862,7 +862,7 @@ namespace AlertLib
 
             btnSave.Enabled = true;
             // Tabs are rebuilt in this order: user info, then appearance unless in Zentevik mode,
-            // then dosimeter.
+            // then dosimeter, then dose in dose manager mode.
             uiTab.TabPages.Clear();
             uiTab.TabPages.Add(uiTabPageUserInfo);
             rememberPassword = cbRememberPassword.Checked;
@@ -870,6 +870,8 @@ namespace AlertLib
             if (!ZentevikMode)
                 uiTab.TabPages.Add(uiTabPageAppearance);
             uiTab.TabPages.Add(uiTabPageDosimeter);
+            if (DoseManagerMode)
+                uiTab.TabPages.Add(uiTabPageDose);
         }
 
         /// <summary>
@@ -1072,19 +1074,26 @@ namespace AlertLib
         /// </summary>
         private void InitializeTripCounter(int index)
         {
-            LoggerCurrentDose logCurrent = this.pdm.LoggerData.CurrentDose;
-            PDMTime pdmTime = new CurrentDateTime(pdm.Socket).GetCurrent();
+            try
+            {
+                LoggerCurrentDose logCurrent = this.pdm.LoggerData.CurrentDose;
+                PDMTime pdmTime = new CurrentDateTime(pdm.Socket).GetCurrent();
 
-            PDMInfo pdmInfo = ((Info)pdm.Info).Dosimeter;
-            pdmInfo.TripCounters[index].Time = pdmTime.DateTime;
-            pdmInfo.TripCounters[index].Dose = logCurrent.HP10Dose;
-            pdmInfo.Write();
+                PDMInfo pdmInfo = ((Info)pdm.Info).Dosimeter;
+                pdmInfo.TripCounters[index].Time = pdmTime.DateTime;
+                pdmInfo.TripCounters[index].Dose = logCurrent.HP10Dose;
+                pdmInfo.Write();
 
-            // This also copies the new baseline into the bound copy, so a later Save does not
-            // write back the old one.
-            this.UpdateTripCounters(pdmInfo, logCurrent.HP10Dose);
+                // This also copies the new baseline into the bound copy, so a later Save does not
+                // write back the old one.
+                this.UpdateTripCounters(pdmInfo, logCurrent.HP10Dose);
 
-            tripReset = true;
+                tripReset = true;
+            }
+            catch
+            {
+                CloseDialog();
+            }
         }
 
         private void UpdateTripCounters(PDMInfo info, double currentDose)
