@@ -162,7 +162,8 @@ namespace AlertLib
                 else
                     ignoreNames[id] = true;
             }
-            dsm.LastException = null;
+            if (dsm != null)
+                dsm.LastException = null;
         }
 
         public void RefreshConnectedDevices(uint[] devids)
