@@ -40,6 +40,8 @@ namespace AlertLib.RealPDM
 
     private T pdm;
 
+    private readonly object pollLock = new object();
+
     protected DeviceSocketManager socketManager = new DeviceSocketManager(new FtdiCradleDataLink());
 
     public T PDM
@@ -75,7 +77,8 @@ namespace AlertLib.RealPDM
         // whatever value was assigned.
         if (IsOpen)
         {
-          cradleWorker.CancelAsync();
+          if (cradleWorker != null)
+            cradleWorker.CancelAsync();
           socketManager.DataLink.Close();
         }
         else
@@ -122,23 +125,26 @@ namespace AlertLib.RealPDM
       // poll a half-set-up instance.
       PollConnection = false;
 
-      if (pdm != null)
+      lock (pollLock)
       {
-        pdm.PropertyChanged -= pdm_PropertyChanged;
-        pdm.ProgressChanged -= pdm_ProgressChanged;
+        if (pdm != null)
+        {
+          pdm.PropertyChanged -= pdm_PropertyChanged;
+          pdm.ProgressChanged -= pdm_ProgressChanged;
+        }
+
+        pdm = (CreatePDM != null)
+          ? CreatePDM()
+          : new T();
+
+        pdm.Socket = socketManager.GetDeviceSocket(0u);
+        pdm.PropertyChanged += pdm_PropertyChanged;
+        pdm.ProgressChanged += pdm_ProgressChanged;
+        pdm.Socket.SetRetries(3);
+        pdm.PollConnection();
+
+        PollConnection = true;
       }
-
-      pdm = (CreatePDM != null)
-        ? CreatePDM()
-        : new T();
-
-      pdm.Socket = socketManager.GetDeviceSocket(0u);
-      pdm.PropertyChanged += pdm_PropertyChanged;
-      pdm.ProgressChanged += pdm_ProgressChanged;
-      pdm.Socket.SetRetries(3);
-      pdm.PollConnection();
-
-      PollConnection = true;
     }
 
     protected void cradleWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -166,8 +172,9 @@ namespace AlertLib.RealPDM
       {
         // A docked dosimeter is polled every 4 seconds, otherwise every second.
         Thread.Sleep(((PDM.State == PDMState.InCradle) ? 4000 : 1000));
-        if (PollConnection)
-          pdm.PollConnection();
+        lock (pollLock)
+          if (PollConnection)
+            pdm.PollConnection();
       }
     }
 
