@@ -347,7 +347,7 @@ namespace AlertLib.RealPDM
     #region ConnectionStatus
     public class ConnectionErrorEventArgs : EventArgs
     {
-        private readonly DeviceProtocolException Exception;
+        public readonly DeviceProtocolException Exception;
 
         public ConnectionErrorEventArgs (DeviceProtocolException ex) { Exception = ex; }
     }
