@@ -32,7 +32,7 @@ namespace AlertLib.RealPDM
         /// <summary>
         /// Setting the segment also updates Length to the segment's size, so the two stay in step.
         /// </summary>
-        public MemorySegment MemorySegment { get { return memorySegment; } set { memorySegment = value; Length = memorySegment.Size; } }
+        public MemorySegment MemorySegment { get { return memorySegment; } set { memorySegment = value; if (memorySegment != null) Length = memorySegment.Size; } }
 
         public RecordEntry()
         { }
@@ -122,9 +122,10 @@ namespace AlertLib.RealPDM
             this.MainCommand = CommandBase<FRM>.MainCommand;
             SubCommand = subCommand;
             byte[] rxData;
-            // The return value is ignored; rxData is used as is, so a null response makes the next
-            // line throw.
-            socket.TryGetCmd(MainCommand, subCommand, txData, out rxData, socket.ResponseTimeout);
+            // A failed, timed-out or empty reply throws an IOException instead of using a null
+            // response.
+            if (socket.TryGetCmd(MainCommand, subCommand, txData, out rxData, socket.ResponseTimeout) <= 0)
+                throw new IOException("The device command did not return a response.");
 
             MemorySegment = new MemorySegment(0, rxData.Length);
             MemorySegment.databuffer = rxData;
