@@ -51,12 +51,12 @@ namespace AlertLib.RealPDM
     {
       RecordEntryCollection pdms = new RecordEntryCollection();
 
-      // Every entry with the DosimeterCommand id is cast to CommandRecordEntryBase, so such
-      // entries must have gone through ParseEntry first.
+      // The commands are read from each entry's TypeId, so entries that ParseEntry left as raw
+      // entries are compared too.
       foreach (RecordEntry pdm in GetById(RecordEntryId.DosimeterCommand))
       {
-        if ((pdm as CommandRecordEntryBase).MainCommand == main &&
-          (pdm as CommandRecordEntryBase).SubCommand == sub)
+        if (CommandRecordEntryBase.PeekMainCommand(pdm) == main &&
+          CommandRecordEntryBase.PeekSubCommand(pdm) == sub)
           pdms.Add(pdm);
       }
 
