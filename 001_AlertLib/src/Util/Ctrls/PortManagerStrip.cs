@@ -535,7 +535,9 @@ namespace AlertLib.Util.Ctrls
         private void port_SelectedIndexChanged(object sender, EventArgs e)
         {
             // SelectedIndexChanged also fires when Items.Clear drops the selection. SelectedItem
-            // is then null and the cast throws.
+            // is then null, and the saved comx is kept for restoring the selection.
+            if (port.SelectedItem == null)
+                return;
             comx = ((ComboBoxItem)(port.SelectedItem)).v;
             OnPortChanged(null);
         }
