@@ -244,17 +244,17 @@ namespace AlertLib
             else if (duration >= 3600 * 5 && duration < 3600 * 24) //approx 24 hours
                 SetGraphProperties(DateTimeMeasurementUnit.Hour, 1, GetLabelTitle(start.ToString("d MMM yyyy, ") + start.ToShortTimeString() + " - " + end.ToShortTimeString(), overlap, start, end), "HH:mm", graph);
             else if (duration >= 3600 * 24 && duration < 3600 * 24 * 7) //approx 1 week
-                SetGraphProperties(DateTimeMeasurementUnit.Hour, 6, GetLabelTitle(start.ToString("d MMM") + " - " + end.Date.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "HH:mm", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Hour, 6, GetLabelTitle(start.ToString("d MMM") + " - " + end.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "HH:mm", graph);
             else if (duration >= 3600 * 24 * 7 && duration < 3600 * 24 * 30) //approx 30 days
-                SetGraphProperties(DateTimeMeasurementUnit.Day, 1, GetLabelTitle(start.ToString("d MMM") + " - " + end.Date.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "dd MMM", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Day, 1, GetLabelTitle(start.ToString("d MMM") + " - " + end.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "dd MMM", graph);
             else if (duration >= 3600 * 24 * 30 && duration < 3600 * 24 * 30 * 2) //approx 2 months
-                SetGraphProperties(DateTimeMeasurementUnit.Day, 2, GetLabelTitle(start.ToString("d MMM") + " - " + end.Date.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "dd MMM", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Day, 2, GetLabelTitle(start.ToString("d MMM") + " - " + end.AddSeconds(-1).ToString("d MMM ") + start.Year, overlap, start, end), "dd MMM", graph);
             else if (duration >= 3600 * 24 * 30 * 2 && duration < 17280000) //approx half a year
-                SetGraphProperties(DateTimeMeasurementUnit.Day, 7, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.Date.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "dd MMM", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Day, 7, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "dd MMM", graph);
             else if (duration >= 17280000 && duration < 3600 * 24 * 365) //approx 1 year
-                SetGraphProperties(DateTimeMeasurementUnit.Month, 1, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.Date.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "MMM", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Month, 1, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "MMM", graph);
             else if (duration >= 3600 * 24 * 365) //more than 1 year
-                SetGraphProperties(DateTimeMeasurementUnit.Quarter, 1, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.Date.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "MMM yyyy", graph);
+                SetGraphProperties(DateTimeMeasurementUnit.Quarter, 1, GetLabelTitle(start.ToString("MMM yyyy") + " - " + end.AddSeconds(-1).ToString("MMM yyyy"), overlap, start, end), "MMM yyyy", graph);
             // A tenth of the span, e.g. a 2 h span returns 720 s.
             return TimeSpan.FromSeconds(duration / 10);
         }
@@ -307,9 +307,9 @@ namespace AlertLib
                 case Overlap.Month:
                     return start.ToString("d MMM, HH:mm") + " - " + end.ToString("d MMM, HH:mm yyyy");
                 case Overlap.Year:
-                    // end is an exclusive midnight, so one second is taken off to name the last
-                    // included day.
-                    return start.ToString("d MMM yyyy") + " - " + end.Date.AddSeconds(-1).ToString("d MMM yyyy");
+                    // end is exclusive, so one second is taken off to name the last included
+                    // day.
+                    return start.ToString("d MMM yyyy") + " - " + end.AddSeconds(-1).ToString("d MMM yyyy");
                 case Overlap.Default:
                     return start.ToString("d MMM yyyy, HH:mm") + " - " + end.ToString("d MMM yyyy, HH:mm");
                 default:
