@@ -737,7 +737,8 @@ namespace DoseViewer.Controls
                 return;
             this.redoActions.Clear();
             // The current view is pushed even when it already equals the full range.
-            this.undoActions.Push(this.currentAction);
+            if (this.currentAction != null)
+                this.undoActions.Push(this.currentAction);
             currentAction = new GraphNavigationAction()
             {
                 StartTime = doseManager.SourceLog.FirstSample.StartTime,
@@ -939,10 +940,10 @@ namespace DoseViewer.Controls
             }
             // Logs longer than 50 samples are coarsened to about 700 buckets over the current
             // action's span. For example, a 7-hour span of 25200 s / 700 gives 36 s buckets. The
-            // span is taken from currentAction, not from the axis range.
+            // span is taken from currentAction, or from the axis range when there is none.
             if (log.Count > 50)
             {
-                log = log.Coarse(TimeSpan.FromSeconds((currentAction.EndTime.Subtract(currentAction.StartTime).TotalSeconds / 700)));
+                log = log.Coarse(TimeSpan.FromSeconds(((currentAction != null ? currentAction.EndTime.Subtract(currentAction.StartTime) : minValue.Subtract(maxValue)).TotalSeconds / 700)));
             }
             UpdateBindingSource(log, false);
             UpdateYAxis();
