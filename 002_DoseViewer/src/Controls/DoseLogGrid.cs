@@ -188,16 +188,20 @@ namespace DoseViewer.Controls
 
                 try
                 {
-                    FileStream fsWrite = new FileStream(saveFileDialog.FileName, FileMode.Create);
-                    // Use codepage 1252 instead of specifying UTF8 encoding, as Excel otherwise have problems interpreting the diacritical marks correctly.
+                    using (FileStream fsWrite = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                    {
+                        // Use codepage 1252 instead of specifying UTF8 encoding, as Excel otherwise have problems interpreting the diacritical marks correctly.
 
-                    byte[] buffer = Encoding.GetEncoding(1252).GetBytes(tableAsText);
-                    fsWrite.Write(buffer, 0, buffer.Length);
-                    fsWrite.Close();
+                        byte[] buffer = Encoding.GetEncoding(1252).GetBytes(tableAsText);
+                        fsWrite.Write(buffer, 0, buffer.Length);
+                    }
                     gridEX.SelectedItems.Clear();
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    gridEX.SelectedItems.Clear();
+                    MessageBox.Show(this, ex.Message, saveFileDialog.FileName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 
@@ -387,7 +391,7 @@ namespace DoseViewer.Controls
 
         private string GetDoseLogAsText(string separator)
         {
-            string[] resultLines = gridEX.GetClipString().Split(new[] { '\r' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] resultLines = gridEX.GetClipString().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < resultLines.Length; ++i)
             {
                 string[] resultCells = resultLines[i].Split('\t');
@@ -404,10 +408,10 @@ namespace DoseViewer.Controls
                     double value;
                     if (double.TryParse(cell, out value))
                     {
-                        // Every numeric cell is rewritten to two decimals in the current culture,
-                        // e.g. 0.0456 becomes 0.05. This matches the locale list separator used
-                        // for export.
-                        cell = value.ToString("0.00");
+                        // Every numeric cell is rewritten with two or three decimals in the current
+                        // culture, without group separators. This matches the locale list separator
+                        // used for export.
+                        cell = value.ToString("0.00#");
                     }
 
                     resultCells[j] = cell;
