@@ -169,6 +169,7 @@ namespace DoseViewer
             }
             else
             {
+                fileManager.savePath = savePath;
                 return fileManager.deSerializeObject(fileName);
             }
         }
@@ -243,10 +244,16 @@ namespace DoseViewer
             lock (locker)
             {
                 System.IO.Stream Filestream = System.IO.File.Open(savePath + @"\" + filename, System.IO.FileMode.Open);
-                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter deseralizer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                deseralizer.Binder = new TextClassBinder();
-                value = ((SerializabeTextClass)deseralizer.Deserialize(Filestream)).String;
-                Filestream.Close();
+                try
+                {
+                    System.Runtime.Serialization.Formatters.Binary.BinaryFormatter deseralizer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    deseralizer.Binder = new TextClassBinder();
+                    value = ((SerializabeTextClass)deseralizer.Deserialize(Filestream)).String;
+                }
+                finally
+                {
+                    Filestream.Close();
+                }
             }
 
             return value;
