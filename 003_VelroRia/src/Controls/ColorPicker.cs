@@ -182,9 +182,11 @@ namespace VelroRia.Controls
 
 			if (_strValue.Length == 0)
 				_strValue = "0";
-			// The "###" mask plus the space removal leave only digits, and an empty box counts as
-			// 0.
-			int _value = int.Parse(_strValue);
+			// The "###" mask also lets sign characters through; text that does not parse counts as
+			// 0, as does an empty box.
+			int _value;
+			if (!int.TryParse(_strValue, out _value))
+				_value = 0;
 
 			// Writing the clamped text raises TextChanged again with an in-range value; typing 500
 			// in the hue box ends as 360.
