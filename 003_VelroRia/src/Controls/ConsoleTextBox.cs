@@ -82,7 +82,7 @@ namespace VelroRia.Controls
         TextBox textbox;
 
         /// <summary>
-        /// Only Write(string) and WriteLine(string) are overridden; other TextWriter overloads are
+        /// Only Write(char), Write(string) and WriteLine(string) are overridden; other TextWriter overloads are
         /// routed through them.
         /// </summary>
         internal FeedbackWriter(TextBox textbox) : base() {
@@ -102,6 +102,10 @@ namespace VelroRia.Controls
                 return;
             }
             ApendText(value.Replace("\n", NewLine));
+        }
+
+        public override void Write(char value) {
+            ApendText(value.ToString());
         }
 
         public override void WriteLine(string value) {
