@@ -22,18 +22,22 @@ namespace VelroRia.Controls
 			}
 		}
 		
+		private bool controlsEnabled_;
+		
 		public bool ControlsEnabled {
 			get {
-				return this.Enabled;
+				return controlsEnabled_;
 			}
 			set {
 				// While the font, size or colour control has focus, every command stays enabled
 				// whatever value is assigned.
 				if (keepCommandsEnabled_) {
+					controlsEnabled_ = true;
 					foreach (Janus.Windows.Ribbon.CommandBase c in this.Commands) {
 						c.Enabled = true;					
 					}
 				} else {
+					controlsEnabled_ = value;
 					// Only the top-level command boxes are set; their nested groups are not
 					// visited.
 					foreach (Janus.Windows.Ribbon.CommandBase c in this.Commands) {
