@@ -341,6 +341,7 @@ namespace VelroRia.Controls
 					fontSize = null;
 			}
 
+
 			bold_ = bold;
 			italic_ = italic;
 			underline_ = underline;
@@ -378,6 +379,7 @@ namespace VelroRia.Controls
 				}
 				newText.Select(0, length);
 				this.SelectedRtf = newText.SelectedRtf;
+				newText.Dispose();
 				this.Select(start, length);
 			}
 			else if (this.SelectionFont != null)
@@ -408,6 +410,7 @@ namespace VelroRia.Controls
 				}
 				newText.Select(0, length);
 				this.SelectedRtf = newText.SelectedRtf;
+				newText.Dispose();
 				this.Select(start, length);
 			}
 			else if (this.SelectionFont != null)
@@ -449,6 +452,7 @@ namespace VelroRia.Controls
 				}
 				newText.Select(0, length);
 				this.SelectedRtf = newText.SelectedRtf;
+				newText.Dispose();
 				this.Select(start, length);
 			}
 			else if (this.SelectionFont != null)
@@ -468,15 +472,17 @@ namespace VelroRia.Controls
 
 			if (this.SelectionLength > 0)
 			{
-				RichTextBox newText = new RichTextBox();
-				newText.Rtf = this.SelectedRtf;
-
-				// The length is read from this box, while the characters are read from the scratch
-				// copy. The two must match one to one.
-				for (int i = 0; i < this.SelectionLength; i++)
+				using (RichTextBox newText = new RichTextBox())
 				{
-					newText.Select(i, 1);
-					list.Add(newText.SelectionFont);
+					newText.Rtf = this.SelectedRtf;
+
+					// The length is read from this box, while the characters are read from the scratch
+					// copy. The two must match one to one.
+					for (int i = 0; i < this.SelectionLength; i++)
+					{
+						newText.Select(i, 1);
+						list.Add(newText.SelectionFont);
+					}
 				}
 			}
 			else if (this.SelectionFont != null)
@@ -488,8 +494,8 @@ namespace VelroRia.Controls
 		}
 
 		/// <summary>
-		/// Styles the family does not offer are removed first. If construction still fails with a
-		/// "does not support style" message, the family's first style that works is added and
+		/// Styles the family does not offer are removed first. If construction still fails and the
+		/// family does not offer the resulting style, the family's first style that works is added and
 		/// construction is retried. Any other ArgumentException is rethrown.
 		/// </summary>
 		private static Font CreateFont(FontFamily fontFamily, float size, FontStyle desiredStyle)
@@ -513,9 +519,9 @@ namespace VelroRia.Controls
 			{
 				font = new Font(fontFamily, size, fontStyle);
 			}
-			catch (ArgumentException ex)
+			catch (ArgumentException)
 			{
-				if (ex.Message.Contains("does not support style"))
+				if (!fontFamily.IsStyleAvailable(fontStyle))
 				{
 					font = new Font(fontFamily, size, fontStyle | RequiredFontStyle(fontFamily));
 				}
