@@ -34,8 +34,8 @@ namespace VelroRia.Controls
 			}
 			set
 			{
-				// Zero is accepted, and only negative values throw.
-				if (value < 0)
+				// Zero and negative values throw.
+				if (value <= 0)
 				{
 					throw new ArgumentOutOfRangeException("value", "The Delay value must be greater than zero.");
 				}
@@ -54,7 +54,7 @@ namespace VelroRia.Controls
 			}
 			set
 			{
-				if (value < 0)
+				if (value <= 0)
 				{
 					throw new ArgumentOutOfRangeException("value", "The Interval value must be greater than zero.");
 				}
