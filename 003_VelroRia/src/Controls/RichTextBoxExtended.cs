@@ -14,6 +14,7 @@ namespace VelroRia.Controls
 		private bool autoHideToolbar;
 		private Janus.Windows.Common.VisualStyleManager visualStyleManager;
 		private string colorScheme;
+		private bool updatingToolbar;
 		
 		#region Designer Generated Members
 
@@ -290,14 +291,29 @@ namespace VelroRia.Controls
 
 		private void cmdFontSelector_SelectedValueChanged(object sender, EventArgs e)
 		{
+			if(updatingToolbar)
+			{
+				return;
+			}
 			Janus.Windows.EditControls.UIFontPicker fontSelector = commandManager.Commands["cmdFontSelector"].GetUIFontPicker();
-			this.ChangeFont((System.Drawing.FontFamily)fontSelector.SelectedValue);
+			System.Drawing.FontFamily fontFamily = fontSelector.SelectedValue as System.Drawing.FontFamily;
+			if(fontFamily != null)
+			{
+				this.ChangeFont(fontFamily);
+			}
 		}
 
 		private void cmdFontSize_SelectedValueChanged(object sender, EventArgs e)
 		{
+			if(updatingToolbar)
+			{
+				return;
+			}
 			Janus.Windows.EditControls.UIComboBox fontSize = commandManager.Commands["cmdFontSize"].GetUIComboBox();
-			this.ChangeFontSize((int)fontSize.SelectedValue);
+			if(fontSize.SelectedValue is int)
+			{
+				this.ChangeFontSize((int)fontSize.SelectedValue);
+			}
 		}
 		
 		private void cmdFontColor_SelectedColorChanged(object sender, EventArgs e)
@@ -430,10 +446,18 @@ namespace VelroRia.Controls
 			commandManager.Commands["cmdAlignCenter"].IsChecked = (this.richTextBox.SelectionAlignment == HorizontalAlignment.Center);
 			commandManager.Commands["cmdAlignRight"].IsChecked = (this.richTextBox.SelectionAlignment == HorizontalAlignment.Right);
 
-			commandManager.Commands["cmdFontSelector"].GetUIFontPicker().SelectedValue = font.FontFamily;
-			// The size is truncated to whole points for the combo box. For example, 10.5 pt shows
-			// as 10.
-			commandManager.Commands["cmdFontSize"].GetUIComboBox().SelectedValue = (int)font.SizeInPoints;
+			updatingToolbar = true;
+			try
+			{
+				commandManager.Commands["cmdFontSelector"].GetUIFontPicker().SelectedValue = font.FontFamily;
+				// The size is truncated to whole points for the combo box. For example, 10.5 pt shows
+				// as 10.
+				commandManager.Commands["cmdFontSize"].GetUIComboBox().SelectedValue = (int)font.SizeInPoints;
+			}
+			finally
+			{
+				updatingToolbar = false;
+			}
 
 			Janus.Windows.EditControls.UIColorPicker fontColor = commandManager.Commands["cmdFontColor"].GetUIColorPicker();
 			// The swatch shows the last colour picked, not the colour of the selection.
