@@ -239,9 +239,9 @@ namespace VelroRia
 			get
 			{
 				if ((this.size <= 0) ||
-					(this.address <= 0) ||
-					(this.type <= 0) ||
-					(this.chk <= 0))
+					(this.address < 0) ||
+					(this.type < 0) ||
+					(this.chk < 0))
 				{
 					return false;
 				}
