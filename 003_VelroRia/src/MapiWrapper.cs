@@ -198,7 +198,7 @@ namespace VelroRia
                     // Getting attachment in place
                     message.GetAttachments(attachmentPaths_);
                     // Pulsing event to indicate MAPI window creation, and the MapiMessage resource allocation.
-                    manualResetEvent_.Set();
+                    if (async) manualResetEvent_.Set();
                     // Sending the email dialog.
                     // If the send is asynchronous catch the exception called when the dialog is aborted.
                     try
@@ -462,7 +462,7 @@ namespace VelroRia
                     if (this.lpRecips != IntPtr.Zero)
                     {
                         Type mapiRecipDescType = typeof(MapiRecipDesc);
-                        int ptrAddress = (int)this.lpRecips;
+                        long ptrAddress = this.lpRecips.ToInt64();
                         // Element i starts at lpRecips + i * size. For example, with 3 recipients
                         // the offsets are 0, size and 2 * size.
                         int mapiRecipDescSize = Marshal.SizeOf(mapiRecipDescType);
@@ -488,7 +488,7 @@ namespace VelroRia
                     if (this.lpFiles != IntPtr.Zero)
                     {
                         Type mapiFileDescType = typeof(MapiFileDesc);
-                        int ptrAddress = (int)this.lpFiles;
+                        long ptrAddress = this.lpFiles.ToInt64();
                         int mapiFileDescSize = Marshal.SizeOf(mapiFileDescType);
                         for (int i = 0; i < this.nFileCount; i++)
                         {
@@ -527,7 +527,7 @@ namespace VelroRia
                     IntPtr ptr = Marshal.AllocHGlobal(recipients.Count * mapiRecipDescSize);
 
                     // Get the ptrAddress of first node
-                    int ptrAddress = (int)ptr;
+                    long ptrAddress = ptr.ToInt64();
                     foreach (MapiRecipDesc rd in recipients)
                     {
                         // fDeleteOld is false because freshly allocated memory holds no earlier
@@ -567,7 +567,7 @@ namespace VelroRia
                     MapiFileDesc fileDescriptor = new MapiFileDesc();
                     fileDescriptor.nPosition = 0xFFFFFFFF;
                     // Get the ptrAddress of first node
-                    int ptrAddress = (int)ptr;
+                    long ptrAddress = ptr.ToInt64();
                     foreach (string path in attachemntPaths)
                     {
                         // The file name is the part after the last separator, for example
