@@ -316,6 +316,7 @@ namespace VelroRia
 			if (wtr != null) wtr.Close();
 			if (stm != null) stm.Close();
 			wtr = null;
+			rdr = null;
 			stm = null;
 		}
 
@@ -343,6 +344,7 @@ namespace VelroRia
 			if (rdr != null) rdr.Close();
 			if (stm != null) stm.Close();
 			rdr = null;
+			wtr = null;
 			stm = null;
 		}
 
@@ -559,6 +561,8 @@ namespace VelroRia
 							string[] part = newline.Split(new string[]{"   "}, StringSplitOptions.RemoveEmptyEntries);
 							// split each nibble...
 							string[] nibbles = (part.Length > 2) ? new string[]{part[1], part[2].Split(new string[]{"  "}, StringSplitOptions.RemoveEmptyEntries)[0]} : new string[]{part[1]};
+							// a first row that starts in its second half shows only that half
+							if (lofst >= 8) nibbles = new string[]{"", nibbles[0]};
 
 							colpos = "address";
 							// address is the first 8 bytes of the string...
@@ -577,13 +581,15 @@ namespace VelroRia
 								colpos = (i == 0) ? "00-07" : "08-0f";
 								string[] parts = nibbles[i].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
 
-								for (int j = lofst; j < 8; j++)
+								int start = Math.Max(lofst - (i * 8), 0);
+
+								for (int j = start; j < 8; j++)
 								{
 									colpos = ((i * 8) + j).ToString("X2");
 
 									if ((offset + (i * 8) + (j - lofst)) >= Size) break;
 
-									databuffer[offset + (i * 8) + (j - lofst)] = byte.Parse(parts[j - lofst], System.Globalization.NumberStyles.HexNumber);
+									databuffer[offset + (i * 8) + (j - lofst)] = byte.Parse(parts[j - start], System.Globalization.NumberStyles.HexNumber);
 								}
 							}
 
