@@ -58,7 +58,7 @@ namespace VelroRia
 				}
 
 				// if copyable then proceed...
-				if (copyable)
+				if (copyable && propertyInfo.CanRead && propertyInfo.GetIndexParameters().Length == 0)
 				{
 					// check if the target object also have this named property...
 					PropertyInfo targetProperty = targettype.GetProperty(propertyInfo.Name);
@@ -69,7 +69,10 @@ namespace VelroRia
 						throw new System.ArgumentException(string.Format("Property {0} not found in type {1}.", propertyInfo.Name, targettype.Name));
 					}
 
-					targetProperty.SetValue(target, propertyInfo.GetValue(source,null), null);
+					if (targetProperty.CanWrite && targetProperty.GetIndexParameters().Length == 0)
+					{
+						targetProperty.SetValue(target, propertyInfo.GetValue(source,null), null);
+					}
 				}
 			}
 		}
