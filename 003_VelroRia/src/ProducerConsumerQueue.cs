@@ -118,14 +118,20 @@ namespace VelroRia
         
         public bool Wait()
         {
-            // Monitor.Wait needs the caller to hold the lock on mutex, which no public member
-            // gives out, so calling this from outside throws.
-            return Monitor.Wait(mutex);
+            // Monitor.Wait needs the caller to hold the lock on mutex, so it is taken here
+            // before waiting.
+            lock (mutex)
+            {
+                return Monitor.Wait(mutex);
+            }
         }
     
         public bool Wait(int millisecondsTimeout)
         {
-            return Monitor.Wait(mutex, millisecondsTimeout);
+            lock (mutex)
+            {
+                return Monitor.Wait(mutex, millisecondsTimeout);
+            }
         }
     }
 }
