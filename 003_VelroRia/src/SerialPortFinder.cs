@@ -47,8 +47,8 @@ namespace VelroRia
         {
             base.OnDoWork(e);
 
-            // Both variables start on the same list; they part only when a scan shows fewer or
-            // more ports.
+            // Both variables start on the same list; they part only when a scan shows more
+            // ports.
             SerialPortEnumerator portsbefore = new SerialPortEnumerator(); //Current ports
             SerialPortEnumerator portsafter = portsbefore;
 
@@ -59,7 +59,7 @@ namespace VelroRia
                 SerialPortEnumerator newports = new SerialPortEnumerator();
                 // A drop lowers the baseline, so a device unplugged and plugged back in still
                 // counts as a new port.
-                if (newports.Count < portsbefore.Count) portsbefore = newports;
+                if (newports.Count < portsbefore.Count) portsbefore = portsafter = newports;
                 else if (newports.Count > portsafter.Count) portsafter = newports;
                 //Have we found the increased count?
                 if (portsbefore.Count < portsafter.Count)
