@@ -128,7 +128,9 @@ namespace VelroRia
                     var r = window.RestoreBounds;
                     location_ = new Point(r.Left, r.Top);
                     size_ = new Size(r.Width, r.Height);
-                    formWindowState_ = window.WindowState;
+                    formWindowState_ = window.WindowState == FormWindowState.Minimized
+                        ? FormWindowState.Normal
+                        : window.WindowState;
                 }
             }
 
