@@ -238,7 +238,7 @@ namespace VelroRia.Ftd2xx
         {
             // The reader thread is stopped first, even when the port is not open, so no
             // DataReceived handler runs against a handle being closed.
-            if (rxThread != null) {
+            if (rxThread != null && rxThread != Thread.CurrentThread) {
                 rxThread.Abort();
                 rxThread.Join();
             }
