@@ -473,10 +473,10 @@ namespace DoseViewer
             this.selfFilter = true;
 
             this.ccStartDate.Value = this.doseManager.StartTime.Date;
-            // Start and end on the same date show that date. Otherwise the end is treated as
-            // exclusive midnight, so one second is subtracted to show the last included day. A
-            // range from Mon 10th 00:00 to Mon 17th 00:00 shows 10th to 16th.
-            this.ccEndDate.Value = this.doseManager.StartTime.Date == this.doseManager.EndTime.Date ? this.doseManager.EndTime.Date : this.doseManager.EndTime.Date.AddSeconds(-1);
+            // Start and end on the same date show that date. Otherwise the end is exclusive, so
+            // one second is subtracted to show the last included day. A range from Mon 10th 00:00
+            // to Mon 17th 00:00 shows 10th to 16th.
+            this.ccEndDate.Value = this.doseManager.StartTime.Date == this.doseManager.EndTime.Date ? this.doseManager.EndTime.Date : this.doseManager.EndTime.AddSeconds(-1);
 
             this.selfFilter = false;
         }
