@@ -434,6 +434,9 @@ namespace VelroRia.Controls
 		}
         private void cbxPath_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Items.Clear drops the selection and raises this with no selected item.
+            if (cbxPath.SelectedItem == null)
+                return;
             path = cbxPath.SelectedItem.ToString();
             OnPathChanged();
         }
