@@ -46,10 +46,6 @@ namespace AlertLib.RealPDM
             }
         }
 
-        /// <summary>
-        /// The channel views keep the array they were built with, so assigning a new array here
-        /// leaves CurrentChannels still pointing at the old bytes until they are rebuilt.
-        /// </summary>
         [MemSegmentMember(1, Offset=0x01), Browsable(false)]
         public byte[] CurrentChannelsData
         {
@@ -60,6 +56,11 @@ namespace AlertLib.RealPDM
             set
             {
                 this.currentChannelsData = value;
+                // Keep every channel pointing at the same buffer that is stored.
+                for (int i = 0; i < this.currentChannels.Length; i++)
+                {
+                    this.currentChannels[i].RawData = this.currentChannelsData;
+                }
             }
         }
 
