@@ -229,6 +229,13 @@ namespace Tests
                 Assert.Equal(sync.Data.PLTTime, new RadioModuleConnection((DeviceSocket)null) { PDM = offline }.ConnectionStatus.PLTTime);
                 Assert.Equal(12, offline.Dose.Logs.Find(LogType.Hp10DeltaHour).Samples.Count);
                 Assert.Equal(5, offline.Dose.Logs.Find(LogType.Hp10DeltaSecond).Samples.Count);
+
+                // A stored command with no typed entry class is passed over by lookups and cleared.
+                var cached = offline.Record.Header.RecordEntries;
+                cached.Add(new RecordEntry { Id = RecordEntryId.DosimeterCommand, TypeId = (RecordEntryTypeId)0x4021 });
+                Assert.Equal(StandIn.PdmSerial, new SerialNumber(null) { PDM = offline }.ID);
+                cached.ClearDosimeterCommands(ApplicationCommandFrame.MainCommand.FirmwareVersion, ApplicationCommandFrame.SubCommand.ValueA);
+                Assert.Equal(entries.Count, cached.Count);
             });
         }
 

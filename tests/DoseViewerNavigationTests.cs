@@ -189,6 +189,10 @@ namespace Tests
             var zoomed = Shown();
             Assert.InRange((zoomed.Item1 - all.Item1.AddDays(4)).TotalHours, 0, 1);
             Assert.InRange((zoomed.Item2 - all.Item2.AddDays(-4)).TotalHours, 0, 1);
+            // the axis title and the end picker name the last day the zoomed range reaches
+            DateTime lastDay = zoomed.Item2.AddSeconds(-1);
+            Assert.Contains(UI(() => " - " + lastDay.ToString("d MMM")), UI(() => ((XYDiagram)Graph.ChartControl.Diagram).AxisX.Title.Text));
+            Assert.Equal(lastDay.Date, UI(() => Field<CalendarCombo>("ccEndDate").Value.Date));
             Assert.True(UI(() => Field<CommandBase>("cmdZoomBack").Enabled && !Field<CommandBase>("cmdZoomForward").Enabled));
             Run("cmdZoomBack");
             Assert.Equal(all, Shown());

@@ -289,6 +289,10 @@ namespace Tests
             Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { 95, 95, 95, 80, 80 }.Select(r => push(r, 0x10))); // down once below 100 - 15 %
             Assert.Equal(4, push(1000, 0x10));                                                            // two levels or more: at once
             Assert.Equal(0, push(1000, 0));                                                               // a report without bit 4 resets
+
+            // A device listed before any socket is connected keeps its empty name.
+            devices.Add(new PDMdevice(devices, 7));
+            Assert.Equal("", devices.Find(7).Name);
         }
     }
 }

@@ -83,6 +83,15 @@ namespace Tests
             var shortCopy = new MemorySegment(0x1000, 20);
             shortCopy.AsInfoHex = shortRow.AsInfoHex;
             Assert.True(shortCopy.Equals(shortRow, true));
+
+            foreach (int start in new[] { 0x14, 0x1C })
+            {
+                var unaligned = new MemorySegment(start, 20);
+                for (int i = 0; i < 20; i++) unaligned[i] = (byte)(0x30 + i);
+                var unalignedCopy = new MemorySegment(start, 20);
+                unalignedCopy.AsInfoHex = unaligned.AsInfoHex;
+                Assert.True(unalignedCopy.Equals(unaligned, true));
+            }
         }
 
         [Fact]
