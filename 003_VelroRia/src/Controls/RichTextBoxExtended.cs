@@ -494,6 +494,7 @@ namespace VelroRia.Controls
 				}
 				temporaryRichEditControl.Select(0, savedSelectionLength); 
 				this.richTextBox.SelectedRtf = temporaryRichEditControl.SelectedRtf;
+				temporaryRichEditControl.Dispose();
 				this.richTextBox.Select(savedSelectionStart, savedSelectionLength);
 			}
 		}
@@ -529,6 +530,7 @@ namespace VelroRia.Controls
 				}
 				temporaryRichEditControl.Select(0, savedSelectionLength); 
 				this.richTextBox.SelectedRtf = temporaryRichEditControl.SelectedRtf;
+				temporaryRichEditControl.Dispose();
 				this.richTextBox.Select(savedSelectionStart, savedSelectionLength);
 			}
 		}
@@ -558,6 +560,7 @@ namespace VelroRia.Controls
 				}
 				temporaryRichEditControl.Select(0, savedSelectionLength); 
 				this.richTextBox.SelectedRtf = temporaryRichEditControl.SelectedRtf;
+				temporaryRichEditControl.Dispose();
 				this.richTextBox.Select(savedSelectionStart, savedSelectionLength);
 			}
 		}
@@ -607,6 +610,7 @@ namespace VelroRia.Controls
 				}
 				temporaryRichEditControl.Select(0, savedSelectionLength); 
 				this.richTextBox.SelectedRtf = temporaryRichEditControl.SelectedRtf;
+				temporaryRichEditControl.Dispose();
 				this.richTextBox.Select(savedSelectionStart, savedSelectionLength);
 			}
 		}
@@ -672,6 +676,7 @@ namespace VelroRia.Controls
 					sFontSize = temporaryRichEditControl.Font.Size;
 				}
 
+				temporaryRichEditControl.Dispose();
 				// create the new font:
 				return new Font(sFontFamily, sFontSize, oFontStyle);
 			}
