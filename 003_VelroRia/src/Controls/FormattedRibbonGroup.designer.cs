@@ -76,18 +76,24 @@ namespace VelroRia.Controls
 		#region Font Buttons
 		private void cboFontSelector_SelectedFontFamilyChanged(object sender, EventArgs e)
 		{
+			if (updatingControls_)
+				return;
 			this.currentTextBox_.FontFamily = cboFontSelector.SelectedFontFamily;
 			this.currentTextBox_.Focus();
 		}
 		
 		private void cmdFontSize_ComboBox_SelectedValueChanged(object sender, EventArgs e)
 		{
+			if (updatingControls_)
+				return;
 			this.currentTextBox_.FontSize = cmdFontSize.ComboBox.SelectedValue as float?;
 			this.currentTextBox_.Focus();
 		}
 		
 		private void cboColorPicker_SelectedColorChanged(object sender, EventArgs e)
 		{
+			if (updatingControls_)
+				return;
 			this.currentTextBox_.SelectionColor = btnColorPicker.SelectedColor;
 			this.currentTextBox_.Focus();
 		}
@@ -159,6 +165,7 @@ namespace VelroRia.Controls
 		#endregion
 		
 		private bool keepCommandsEnabled_;
+		private bool updatingControls_;
 		
 		private void SubControl_Enter(object sender, EventArgs e)
 		{
@@ -180,9 +187,15 @@ namespace VelroRia.Controls
 				return;
 			}
 			
-			cboFontSelector.SelectedFontFamily = this.currentTextBox_.FontFamily;
-			cmdFontSize.ComboBox.SelectedValue = this.currentTextBox_.FontSize;
-			btnColorPicker.SelectedColor = this.currentTextBox_.SelectionColor;
+			// The pickers show the selection; their change handlers must not write it back.
+			updatingControls_ = true;
+			try {
+				cboFontSelector.SelectedFontFamily = this.currentTextBox_.FontFamily;
+				cmdFontSize.ComboBox.SelectedValue = this.currentTextBox_.FontSize;
+				btnColorPicker.SelectedColor = this.currentTextBox_.SelectionColor;
+			} finally {
+				updatingControls_ = false;
+			}
 			cmdBold.Checked = this.currentTextBox_.Bold;
 			cmdItalic.Checked = this.currentTextBox_.Italic;
 			cmdUnderline.Checked = this.currentTextBox_.Underline;
