@@ -133,7 +133,9 @@ namespace Tests
                 devices.ConnectSocket(radio.SocketManager);
                 AlertLevelManager.Initialize(devices);
                 for (int i = 0; i < 5; i++) AlertLevelScale.Averaging[i] = 3;
-                CSVLogger.OutputPath = Path.Combine(StandIn.Folder, "csv");
+                // the log folder appears only after the logger's first rounds, which keep their samples
+                string later = Path.Combine(StandIn.Folder, "later");
+                CSVLogger.OutputPath = Path.Combine(later, "csv");
                 Assert.True(StandIn.WaitFor(() => radio.ConnectedPDMs.Contains(20003)));
                 var logger = new CSVLogger();
                 radio.ConnectedPDMs.Find(20003).Logger = logger;
@@ -149,6 +151,8 @@ namespace Tests
                 File.WriteAllText(Away, "20001");
                 Assert.True(StandIn.WaitFor(() => devices.Find(20001) == null));
 
+                Thread.Sleep(5000);
+                Directory.CreateDirectory(later);
                 Assert.True(StandIn.WaitFor(() => File.Exists(logger.LogFilePath) && File.ReadAllLines(logger.LogFilePath).Length > 2));
                 string[] lines = File.ReadAllLines(logger.LogFilePath);
                 Assert.StartsWith("RSSI RM [];RSSI PDM [];Log Channel;Flags;Time Stamp;", lines[0]);
