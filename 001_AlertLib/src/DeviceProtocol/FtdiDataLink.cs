@@ -126,9 +126,9 @@ namespace AlertLib.DeviceProtocol
 		{
 			try
 			{
-				if (serialreceiver.IsBusy)
+				try
 				{
-					try
+					if (serialreceiver.IsBusy)
 					{
 						// must send the serialReceiver kill signal first, as it might be
 						// waiting for data, having close the port first will deadlock
@@ -151,7 +151,11 @@ namespace AlertLib.DeviceProtocol
 								throw new DeviceProtocolException("Serial port could not be closed, operation timed out");
 						}
 					}
-					finally
+				}
+				finally
+				{
+					// The frame receiver is stopped even when the serial receiver has already ended.
+					if (framereceiver.IsBusy && rxfq != null)
 					{
 						lock (framereceiver)
 						{
