@@ -80,8 +80,6 @@ namespace AlertLib.DeviceProtocol
 
 			// Wait for response
 			sf.txstatus = WaitAck(ACKTIMEOUT);
-			// The WaitAck result is overwritten, so a radio write always reports ACK.
-			sf.txstatus = TransferStatus.ACK;
 			return sf.txstatus == TransferStatus.ACK;
 		}
 
