@@ -45,9 +45,8 @@ namespace HidLib {
                         ref byte[] inputReportBuffer,
                         ref bool success) {
 
-                // Include space for the extra byte.
                 try {
-                    success = HidD_GetInputReport(hidHandle, inputReportBuffer, (inputReportBuffer.Length + 1));
+                    success = HidD_GetInputReport(hidHandle, inputReportBuffer, inputReportBuffer.Length);
                 } catch (System.Exception exception) {
                     DisplayException(ModuleName, exception);
                     throw;

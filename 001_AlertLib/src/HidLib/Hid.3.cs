@@ -58,10 +58,9 @@ namespace HidLib {
                         uint result = FileIO.WaitForSingleObject(eventObject, TimeoutMs);
 
                         switch (result) {
-                            // The signalled event counts as success, and the byte count is not
-                            // compared with the buffer length.
+                            // The write's own result decides success once the event is signalled.
                             case FileIO.WAIT_OBJECT_0:
-                                success = true;
+                                success = FileIO.GetOverlappedResult(writeHandle, (System.IntPtr)nativeOverlapped, ref numberOfBytesWritten, false);
                                 break;
                             // On timeout the pending write is cancelled and false is returned, so
                             // the caller decides whether to retry.
