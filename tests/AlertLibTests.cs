@@ -308,6 +308,11 @@ namespace Tests
             var coarse = seconds(36).Coarse(TimeSpan.FromSeconds(3));
             Assert.Equal(new[] { LogType.Hp10DeltaSecond, LogType.PlotSample, LogType.PlotSample, LogType.Hp10DeltaSecond }, coarse.Select(s => s.LogType).ToArray());
             Assert.Equal(72, coarse[1].DoseRate);
+            // coarsening a filtered part keeps the sample before it
+            var part = Log(LogType.Hp10DeltaSecond, t0, TimeSpan.FromSeconds(1), 36, 36, 36, 36, 36, 36)
+                .Filter(new TimeRange(t0.AddSeconds(2), t0.AddSeconds(5)), LogType.Hp10DeltaSecond, false, false);
+            Assert.NotNull(part.PreviousSample);
+            Assert.Same(part.PreviousSample, part.Coarse(TimeSpan.FromSeconds(3)).FirstSample.PreviousSample);
 
             // Second doses (0.08 µSv) are scaled to the hour's 0.5 µSv; the hour sample is hidden behind them.
             Exception problem = null;

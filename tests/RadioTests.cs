@@ -235,6 +235,12 @@ namespace Tests
                 set = (DevicesBarList.AlertLevelSettings)Find<ComboBox>(again).SelectedItem;
                 Assert.Equal("Site", set.Name);
                 Assert.Equal(new[] { 3, 6, 10 }, again.StatusBarLevels.Select(l => l.Value));
+                // a stored scale whose minimum lies above the default maximum loads as well
+                var scale = new DevicesBarList { Name = "radioScale", SaveSettings = true, Max = 20, Min = 12 };
+                scale.SaveComponentSettings();
+                var scaled = new DevicesBarList { Name = "radioScale" };
+                scaled.LoadComponentSettings();
+                Assert.Equal(12, scaled.Min);
                 devices.socfrmq.IsActive = false;
                 StandIn.Pump(() => false, 300);
             });
