@@ -180,7 +180,7 @@ namespace Tests
             return pdm;
         }
 
-        // ------------------------------------------------------------ issue 6: the window
+        // ------------------------------------------------------------ the window
 
         [Fact]
         public void TheWindowOpensWithItsRibbonPanelsGraphAndGridInItsTexts()
@@ -301,7 +301,7 @@ namespace Tests
             Assert.True(UI(() => series.Visible && history.Enabled));
         }
 
-        // ------------------------------------------------------------ issue 7: the dose history
+        // ------------------------------------------------------------ the dose history
 
         [Fact]
         public void ADockedDosimetersHistoryIsReadCachedAndShownByTheWeek()
