@@ -1,804 +1,872 @@
-using AlertLib.Commands;
-using AlertLib.DeviceProtocol;
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Security.Cryptography;
-using System.Text;
-using System.Xml.Serialization;
-
+using System.Diagnostics;
 using VelroRia;
+using LogType = AlertLib.PAL.LogType;
+using System.IO;
+using AlertLib.Commands;
+using FirmwareVersion = AlertLib.Commands.FirmwareVersion;
+using System.Xml.Serialization;
+using AlertLib.DebugPDM;
+using AlertLib.PAL;
+using AlertLib.DeviceProtocol;
 
 namespace AlertLib.RealPDM
 {
-    #region Serializers
-    public class PDMColorSerializer : ICustomSerializer
+    [XmlInclude(typeof(PDM))]
+    public class RealPDM : PDM, IDisposable, IReportsProgress
     {
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            // Only R, G and B are stored; alpha is dropped, and FromArgb on reading yields a fully
-            // opaque color.
-            var color = (Color)obj;
-            writer.Write(color.R);
-            writer.Write(color.G);
-            writer.Write(color.B);
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            return Color.FromArgb(reader.ReadByte(), reader.ReadByte(), reader.ReadByte());
-        }
-    }
-
-    public class EpochYearSerializer : ICustomSerializer
-    {
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            var time = (DateTime)obj;
-            // Stored as a signed offset from 2000, so years from 1872 to 2127 fit; month, day and
-            // time are dropped.
-            writer.Write((sbyte)(time.Year - 2000));
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            // Always returns the first of January of the stored year.
-            return new DateTime(2000 + reader.ReadSByte(), 01, 01);
-        }
-    }
-
-    public class AsciiStringSerializer : ICustomSerializer
-    {
+        
         /// <summary>
-        /// Writes the bytes without a terminating zero, while Deserialize reads until a zero byte,
-        /// so the terminator has to come from the surrounding layout. Characters outside ASCII are
-        /// written as '?'.
+        /// Every socket exchange is serialized on this lock, so a poll and a flash read never
+        /// interleave on the link.
         /// </summary>
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            var str = (string)obj;
+        private readonly object lockObject = new object();
 
-            var bytes = Encoding.ASCII.GetBytes(str);
-
-            foreach (var b in bytes)
-                writer.Write(b);
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            var next = reader.ReadByte();
-            var ls = new List<byte>();
-
-            // A stream that ends before a zero byte throws EndOfStreamException from ReadByte.
-            while (next != 0)
-            {
-                ls.Add(next);
-                next = reader.ReadByte();
-            }
-
-            var bytes = ls.ToArray();
-
-            return Encoding.ASCII.GetString(bytes);
-        }
-    }
-
-    public class UTCDateTimeSerializer : ICustomSerializer
-    {
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            var dateTime = (DateTime)obj;
-
-            // Seconds since 2000-01-01 as a signed 32-bit count; values before 2000 become
-            // negative, and the range ends roughly 68 years after the reference.
-            writer.Write((int)dateTime.Subtract(DateTimeReference).TotalSeconds);
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            return DateTimeReference.AddSeconds(reader.ReadInt32());
-        }
+        string firmwareVersion;
+        protected uint? id = null;
 
         /// <summary>
-        /// A new Unspecified-kind value on every call, so no time zone conversion is applied to
-        /// stored times.
+        /// The layout decides segment sizes and the address offset used by Read&lt;T&gt;() and
+        /// Write&lt;T&gt;(); changing it moves every segment.
         /// </summary>
-        public static DateTime DateTimeReference
-        {
-            get
-            {
-                return new DateTime(2000, 01, 01);
-            }
-        }
+        private ILayoutVersion layoutVersion = new ExternalFlashV1_03();
+        public ILayoutVersion LayoutVersion { get { return layoutVersion; } set { layoutVersion = value; } }
 
+		public AsicVersion ASICVersion { get { return AsicVersion.Asic4; } }
+
+        public bool IsPDM2 { get { return ((DeviceSocketManager)Socket.LinkIO).DataLink is HidDataLink; } }
+
+        AlertLib.Commands.ExternalFlash externalFlash;
+        AlertLib.Commands.LoggerData loggerData;
+        AlertLib.Commands.CurrentDateTime currentDateTime;
+
+        DeviceSocket socket;
         /// <summary>
-        /// Checks if the given DateTime is DST or not.
+        /// Setting a non-null socket rebuilds the command helpers bound to it; setting null keeps
+        /// the old helpers and their old socket.
         /// </summary>
-        /// <param name="dateTime">The DateTime to check for DST</param>
-        /// <param name="dstAdjusted">If the DateTime was DST adjusted or not. Noticed that for the clocks turning back an hour where you can have both true and false</param>
-        /// <returns>True if the time is DST otherwise false</returns>
-        public static bool DateTimeIsDST(DateTime dateTime, bool dstAdjusted)
+        public virtual DeviceSocket Socket
         {
-            // Uses the machine's current time zone for the year of the value, so results depend on
-            // where the program runs.
-            var dayLightInfo = TimeZone.CurrentTimeZone.GetDaylightChanges(dateTime.Year);
-
-            // A zero Delta means the zone has no daylight saving that year, so no time is ever
-            // DST.
-            if (dayLightInfo.Delta == TimeSpan.Zero)
-                return false;
-
-            // GetDaylightChanges reports Start after End when the daylight period spans the year
-            // boundary, as in southern-hemisphere zones; the window test below is then inverted.
-            bool dstEndIsHalf = dayLightInfo.Start > dayLightInfo.End;
-
-            // In the usual case these names are swapped on purpose: the test below checks the
-            // standard-time span, and the result is flipped for the wrapped case.
-            var dstEnds = dayLightInfo.Start;
-            var dstStarts = dayLightInfo.End;
-
-            if (dstEndIsHalf)
-            {
-                dstEnds = dayLightInfo.End;
-                dstStarts = dayLightInfo.Start;
-            }
-
-            // When the input is not yet DST-adjusted, the transition instant is shifted back by
-            // Delta so the clock time matches the boundary as read on an unadjusted clock.
-            if (!(dstAdjusted) && dstEndIsHalf)
-            {
-                // Dst adjusted as start 
-                dstEnds = dstEnds.Subtract(dayLightInfo.Delta);
-            }
-            else if (!(dstAdjusted))
-            {
-                dstStarts = dstStarts.Subtract(dayLightInfo.Delta);
-            }
-
-            // True means the time falls in the span between the two boundaries; for a wrapped year
-            // that span is the standard-time part, so the result is negated.
-            var retVal = dateTime >= dstEnds && dateTime < dstStarts;
-
-            if (dstEndIsHalf)
-                retVal = !retVal;
-
-            return retVal;
-        }
-
-        /// <summary>
-        /// Converts a stored clock value to local display time by adding Delta when the unadjusted
-        /// value falls inside DST.
-        /// </summary>
-        public static DateTime ApplyDaylightChanges(DateTime dateTime)
-        {
-            if (DateTimeIsDST(dateTime, false))
-            {
-                var dayLightInfo = TimeZone.CurrentTimeZone.GetDaylightChanges(dateTime.Year);
-
-                return dateTime.Add(dayLightInfo.Delta);
-            }
-
-            return dateTime;
-        }
-
-        /// <summary>
-        /// Inverse of ApplyDaylightChanges: treats the input as already DST-adjusted and removes
-        /// Delta when it falls inside DST.
-        /// </summary>
-        public static DateTime SubtractDaylightChanges(DateTime dateTime)
-        {
-            if (DateTimeIsDST(dateTime, true))
-            {
-                var dayLightInfo = TimeZone.CurrentTimeZone.GetDaylightChanges(dateTime.Year);
-
-                return dateTime.Subtract(dayLightInfo.Delta);
-            }
-
-            return dateTime;
-        }
-
-        //converts utc to local time
-        public static DateTime UTCToDateTime (int utc)
-        {
-            return ApplyDaylightChanges(DateTimeReference.AddSeconds(utc));
-        }
-
-        public static DateTime UTCToDateTimeNoDst (int utc)
-        {
-            return DateTimeReference.AddSeconds(utc);
-        }
-
-        /// <summary>
-        /// Returns whole seconds since 2000-01-01, removing Delta first when the value is in DST;
-        /// fractional seconds are truncated by the cast.
-        /// </summary>
-        public static int DateTimeToUTC(DateTime dateTime, bool dstAdjusted)
-        {
-            if (DateTimeIsDST(dateTime, dstAdjusted))
-            {
-                // if dst nedd to remove dst
-                return (int)dateTime.Subtract(TimeZone.CurrentTimeZone.GetDaylightChanges(dateTime.Year).Delta).Subtract(DateTimeReference).TotalSeconds;
-            }
-            else
-                return DateTimeToUTCNoDst(dateTime); 
-        }
-
-        public static int DateTimeToUTCNoDst(DateTime dateTime)
-        {
-            return (int)dateTime.Subtract(DateTimeReference).TotalSeconds;
-        }
-
-    }
-
-    public class UCFSerializer : ICustomSerializer
-    {
-        /// <summary>
-        /// Writes the raw ushort unchanged, so writing is not the inverse of Deserialize; the value
-        /// passed in must already be in packed form.
-        /// </summary>
-        public virtual void Serialize(BinaryWriter writer, object obj)
-        {
-            writer.Write((ushort)obj);
-        }
-
-        public virtual object Deserialize(BinaryReader reader)
-        {
-            var data = reader.ReadUInt16();
-
-            // The top 4 bits hold a shift and the low 12 bits a mantissa with an implied leading
-            // 0x1000. For example, 0x2001 gives ((0x1001 << 2) - 0x1000) = 12292.
-            var exp = (data & 0xF000) >> 12;
-            var base_ = (data & 0x0FFF) + 0x1000;
-
-            return (float)((base_ << exp) - 0x1000);
-        }
-    }
-
-    public class Float16Serializer : ICustomSerializer
-    {
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            // Fixed point with 8 fractional bits: 1.5 is stored as 384. The range is about -128 to
-            // +127.996, and the cast drops fractional steps below 1/256.
-            writer.Write((short)((float)obj * 256));
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            var val = (float)reader.ReadInt16() / 256f;
-
-            return val;
-        }
-    }
-
-    public class GuidSerializer : ICustomSerializer
-    {
-        #region ICustomSerializer Members
-
-        public void Serialize(BinaryWriter writer, object obj)
-        {
-            var guid = (Guid)obj;
-
-            writer.Write(guid.ToByteArray());
-        }
-
-        public object Deserialize(BinaryReader reader)
-        {
-            // Fewer than 16 bytes left makes the Guid constructor throw, because ReadBytes returns
-            // a shorter array at end of stream.
-            var data = reader.ReadBytes(16);
-
-            var guid = new Guid(data);
-
-            return guid;
-        }
-
-        #endregion
-    }
-    #endregion
-    #region LayoutVersions
-
-    public class ExternalFlashV1_0 : ILayoutVersion
-    {
-        #region ILayoutVersion Members
-        public int Offset
-        {
-            // Negative offset of -96 KiB, which differs from the zero offset of
-            // ExternalFlashV1_03.
-            get { return - 128 * 1024 + 32 * 1024; }
-        }
-
-        public System.Text.Encoding StringEncoding
-        {
-            get { return System.Text.Encoding.UTF8; }
-        }
-
-        public bool Match(DeviceSocket socket)
-        {
-            return true;
-        }
-        #endregion
-    }
-
-    public class ExternalFlashV1_03 : ILayoutVersion
-    {
-        #region ILayoutVersion Members
-        public int Offset
-        {
-            get { return 0; }
-        }
-
-        public System.Text.Encoding StringEncoding
-        {
-            get { return System.Text.Encoding.UTF8; }
-        }
-
-        public bool Match(DeviceSocket socket)
-        {
-            return true;
-        }
-        #endregion
-    }
-    #endregion
-    #region ConnectionStatus
-    public class ConnectionErrorEventArgs : EventArgs
-    {
-        public readonly DeviceProtocolException Exception;
-
-        public ConnectionErrorEventArgs (DeviceProtocolException ex) { Exception = ex; }
-    }
-    #endregion
-
-    #region Segments
-    /// <summary>
-    /// Self-referencing generic base so RawData and Write can pass the concrete segment type to the
-    /// serializer. PDM must be set before RawData, CRC16, DataString or Write is used, because the
-    /// layout version comes from it.
-    /// </summary>
-    public class FlashSegment<T> where T : FlashSegment<T>, new()
-    {
-        private RealPDM pdm;
-
-        [Browsable(false)]
-        public virtual RealPDM PDM
-        {
-            get { return pdm; }
-            set { pdm = value; }
-        }
-
-        /// <summary>
-        /// CRC over the current serialized bytes, recomputed on every read.
-        /// </summary>
-        public ushort CRC16
-        {
-            get
-            {
-                var hash = new CRC16();
-                return BitConverter.ToUInt16(hash.ComputeHash(RawData), 0);
-            }
-        }
-
-        public string DataString
-        {
-            get
-            {
-                var str = new StringBuilder();
-                foreach (byte b in RawData)
-                {
-                    str.Append("0x");
-                    str.Append(b.ToString("X2"));
-                    str.Append(" ");
-                }
-                return str.ToString();
-            }
-        }
-
-        public uint Length
-        {
-            get
-            {
-                return SegmentSerializer.GetSize(this);
-            }
-        }
-
-        [Browsable(false)]
-        public byte[] RawData
-        {
-            get
-            {
-                var ms = new MemoryStream();
-
-                SegmentSerializer.Serialize<T>(PDM.LayoutVersion, (T)this, ms);
-
-                return ms.ToArray();
-            }
-        }
-        public virtual void Write()
-        {
-            PDM.Write<T>(this as T);
-        }
-    }
-
-    [MemSegment]
-    public class SmallVersion
-    {
-        private short major;
-        [MemSegmentMember(0)]
-        public short Major
-        {
-            get { return major; }
-            set { major = value; }
-        }
-
-        private short minor;
-        [MemSegmentMember(1)]
-        public short Minor
-        {
-            get { return minor; }
-            set { minor = value; }
-        }
-
-        /// <summary>
-        /// A value of -1 in either part marks the version as not set.
-        /// </summary>
-        public bool IsValid
-        {
-            get { return Major != -1 && Minor != -1; }
-        }
-    }
-
-    [MemSegment]
-    public class LargeVersion
-    {
-        private short major;
-        [MemSegmentMember(0)]
-        public short Major
-        {
-            get { return major; }
-            set { major = value; }
-        }
-
-        private short minor;
-        [MemSegmentMember(1)]
-        public short Minor
-        {
-            get { return minor; }
-            set { minor = value; }
-        }
-
-        private short build;
-        /// <summary>
-        /// The member order skips index 2.
-        /// </summary>
-        [MemSegmentMember(3)]
-        public short Build
-        {
-            get { return build; }
-            set { build = value; }
-        }
-    }
-
-    [MemSegment]
-    public class TripCounter : FlashSegment<TripCounter>
-    {
-        DateTime time;
-
-        [MemSegmentMember(0, Serializer = typeof(UTCDateTimeSerializer))]
-        public DateTime Time
-        {
-            get { return time; }
-            set { time = value; }
-        }
-
-        /// <summary>
-        /// Time is kept without daylight adjustment; this view adds or removes Delta depending on
-        /// DST.
-        /// </summary>
-        public DateTime LocalTime
-        {
-            get { return UTCDateTimeSerializer.ApplyDaylightChanges(Time); }
-            set { Time = UTCDateTimeSerializer.SubtractDaylightChanges(value); }
-        }
-
-        private double dose;
-        [MemSegmentMember(1, Serializer = typeof(LoggerHP10Serializer))]
-        public double Dose
-        {
-            get { return dose; }
-            set { dose = value; }
-        }
-    }
-
-    [MemSegment(typeof(ExternalFlashV1_03), 1152)]
-    public class PDMInfo : FlashSegment<PDMInfo>
-    {
-        private TripCounter[] tripCounters = new[] { new TripCounter(), new TripCounter() };
-
-        /// <summary>
-        /// The segment is written first, then its CRC is stored in the shared VersionHandlers
-        /// segment and that segment is written as well, so the two stay consistent.
-        /// </summary>
-        public override void Write()
-        {
-            base.Write();
-
-            var versionHandlers = PDM.VersionHandlers;
-            versionHandlers.PDMInfoCRC = this.CRC16;
-            versionHandlers.Write();
-        }
-
-        public override RealPDM PDM
-        {
-            get
-            {
-                return base.PDM;
-            }
-            // Passes the owner down to the nested trip counters, since they serialize through
-            // their own PDM reference. Arrays assigned later through TripCounters do not get it.
+            get { return socket; }
             set
             {
-                base.PDM = value;
-                foreach (var t in tripCounters)
+                socket = value;
+                if (socket != null)
                 {
-                    t.PDM = PDM;
+                    externalFlash = new ExternalFlash(socket){ PDM = this };
+                    loggerData = new AlertLib.Commands.LoggerData(socket){ PDM = this };
+                    currentDateTime = new CurrentDateTime(socket){ PDM = this };
                 }
             }
         }
 
-        [MemSegmentMember(0)]
-        public TripCounter[] TripCounters
+        internal string FirmwareVersion
         {
-            get { return tripCounters; }
-            set { tripCounters = value; }
+            // Queried from the device once and then kept for the life of this object, even if
+            // another device is docked later.
+            get
+            {
+                if (firmwareVersion == null)
+                    firmwareVersion = (new FirmwareVersion(Socket)).Main;
+                return firmwareVersion;
+            }
         }
 
-        private int pattern;
-        [MemSegmentMember(1)]
-        public int Pattern
+        internal int EEPROMVersion { get { return 0; } }
+        public object LockObject { get { return lockObject; } }
+
+        protected string ProgressMessage { get { return progressMessage; } set { progressMessage = value; } }
+
+        public event ProgressChangedEventHandler ProgressChanged;
+
+        DosimeterRecord record = new DosimeterRecord();
+        public DosimeterRecord Record { get { return record; } set { record = value; } }
+
+        public RealPDM()
+            : this(null)
         {
-            get { return pattern; }
-            set { pattern = value; }
         }
 
-        private byte colorAReserved;
-        [MemSegmentMember(2)]
-        public byte ColorAReserved
+        public RealPDM(DeviceSocket socket)
         {
-            get { return colorAReserved; }
-            set { colorAReserved = value; }
-        }
-
-        private Color colorA;
-        [MemSegmentMember(3, Serializer = typeof(PDMColorSerializer))]
-        public Color ColorA
-        {
-            get { return colorA; }
-            set { colorA = value; }
-        }
-
-        private byte colorBReserved;
-        [MemSegmentMember(4)]
-        public byte ColorBReserved
-        {
-            get { return colorBReserved; }
-            set { colorBReserved = value; }
-        }
-
-        private Color colorB;
-        [MemSegmentMember(5, Serializer = typeof(PDMColorSerializer))]
-        public Color ColorB
-        {
-            get { return colorB; }
-            set { colorB = value; }
-        }
-
-        private int image;
-        [MemSegmentMember(6)]
-        public int Image
-        {
-            get { return image; }
-            set { image = value; }
-        }
-
-        private float annualAllowedDose;
-        [MemSegmentMember(7)]
-        public float AnnualAllowedDose
-        {
-            get { return annualAllowedDose; }
-            set { annualAllowedDose = value; }
+            this.Socket = socket;
+            info = new Info(this);
+            info.ProgressChanged += OnProgressChanged;
+            dose = new Dose(this);
+            dose.ProgressChanged += OnProgressChanged;
         }
 
         /// <summary>
-        /// Shows the stored value divided by 1000; setting it multiplies by 1000 again.
+        /// A serial number read on each poll tells whether the same device is still docked; a
+        /// different number forces a pass through Disconnected so listeners see a fresh connection.
         /// </summary>
-        public float AnnualAllowedDoseScaled
+        public void PollConnection()
         {
-            get { return annualAllowedDose / 1000; }
-            set { annualAllowedDose = value * 1000f; }
-        }
-
-        private DisplayFlags displayFlags;
-        [MemSegmentMember(8)]
-        public DisplayFlags DisplayFlags
-        {
-            get { return displayFlags; }
-            set { displayFlags = value; }
-        }
-
-        DateTime annualUpdateYear;
-
-        [MemSegmentMember(9, Serializer = typeof(EpochYearSerializer))]
-        public DateTime AnnualUpdateYear
-        {
-            get { return annualUpdateYear; }
-            set { annualUpdateYear = value; }
-        }
-        public DateTime AnnualUpdateYearLocal
-        {
-            get { return UTCDateTimeSerializer.ApplyDaylightChanges(AnnualUpdateYear); }
-            set { AnnualUpdateYear = UTCDateTimeSerializer.SubtractDaylightChanges(value); }
-        }
-
-        private double annualStartDose;
-        [MemSegmentMember(10, Serializer = typeof(LoggerHP10Serializer))]
-        public double AnnualStartDose
-        {
-            get { return annualStartDose; }
-            set { annualStartDose = value; }
-        }
-    }
-
-    [MemSegment(typeof(ExternalFlashV1_03), 64)]
-    public class VersionHandlers : FlashSegment<VersionHandlers>
-    {
-        SmallVersion externalDataVersion = new SmallVersion();
-        [MemSegmentMember(0)]
-        public SmallVersion ExternalDataVersion
-        {
-            get
+            lock (LockObject)
             {
-                return externalDataVersion;
+                try
+                {
+                    // Retries drop to 1 so an empty cradle fails fast. If the read throws, the old
+                    // retry counts are not put back.
+                    int old = socket.TrySimplexIORetries;
+                    socket.TrySimplexIORetries = socket.TryDuplexIORetries = 1;
+                    uint tempID = new SerialNumber(socket).ID;
+                    socket.TrySimplexIORetries = socket.TryDuplexIORetries = old;
+                    if (id != tempID)
+                    {
+                        id = tempID;
+                        State = PDMState.Disconnected;
+                    }
+                    // The progress handler is hooked only when coming from Disconnected; every
+                    // later reconnect hooks it again, so it can end up attached more than once.
+                    if (State == PDMState.Disconnected)
+                        socket.ProgressChanged += this.OnProgressChanged;
+                    State = PDMState.InCradle;
+                }
+                catch (Exception)
+                {
+                    State = PDMState.Disconnected;
+                }
             }
+        }
+
+        protected void OnProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            // In-progress reports that carry no text are given the current ProgressMessage; final
+            // (100%) reports pass through as they are.
+            if (ProgressChanged != null)
+            {
+                if (e.ProgressPercentage < 100 && e.UserState == null)
+                    ProgressChanged(sender, new ProgressChangedEventArgs(e.ProgressPercentage, ProgressMessage));
+                else
+                    ProgressChanged(sender, e);
+            }
+        }
+
+        string progressMessage;
+
+        PDMState state;
+        public override PDMState State
+        {
+            get { return state; }
             set
             {
-                externalDataVersion = value;
+                if (state != value)
+                {
+                    state = value;
+                    OnPropertyChanged(this, "State");
+                }
             }
         }
 
-        private ushort userInfoCRC;
-        [MemSegmentMember(1)]
-        public ushort UserInfoCRC
-        {
-            get { return userInfoCRC; }
-            set { userInfoCRC = value; }
-        }
+        Info info;
+        public override IInfo Info { get { return info; } }
 
-        private ushort pdmInfoCRC;
-        [MemSegmentMember(2)]
-        public ushort PDMInfoCRC
-        {
-            get { return pdmInfoCRC; }
-            set { pdmInfoCRC = value; }
-        }
+        public override ISettings Settings { get { return null; } }
 
-        private ushort assignmentInfoCRC;
-        [MemSegmentMember(3)]
-        public ushort AssignmentInfoCRC
-        {
-            get { return assignmentInfoCRC; }
-            set { assignmentInfoCRC = value; }
-        }
+        Dose dose;
+        public override IDose Dose { get { return dose; } }
 
-        private ushort ownerInfoCRC;
-        [MemSegmentMember(4)]
-        public ushort OwnerInfoCRC
-        {
-            get { return ownerInfoCRC; }
-            set { ownerInfoCRC = value; }
-        }
-
-        private ushort userSettingsCRC;
-        [MemSegmentMember(5)]
-        public ushort UserSettingsCRC
-        {
-            get { return userSettingsCRC; }
-            set { userSettingsCRC = value; }
-        }
-    }
-
-    [MemSegment]
-    public class SyncOccasion : FlashSegment<SyncOccasion>
-    {
-        private string message = string.Empty;
-
-        [MemSegmentMember(0, Serializer = typeof(UTCDateTimeSerializer))]
-        public DateTime DateTime
-        {
-            get { return dateTime; }
-            set { dateTime = value; }
-        }
-
-        [MemSegmentMember(1)]
-        public SyncStatus Status
-        {
-            get { return status; }
-            set { status = value; }
-        }
-
-        [MemSegmentMember(2)]
-        public int PLTTime
-        {
-            get { return pltTime; }
-            set { pltTime = value; }
-        }
-
-        [MemSegmentMember(3)]
-        public int HourSamplesRead
-        {
-            get { return hourSamplesRead; }
-            set { hourSamplesRead = value; }
-        }
-
-        [MemSegmentMember(4)]
-        public int SecondSamplesRead
-        {
-            get { return secondSamplesRead; }
-            set { secondSamplesRead = value; }
-        }
-
-        [MemSegmentMember(5)]
-        public string Message
-        {
-            get { return message; }
-            set { message = value; }
-        }
-
-        public PDMConnectionStatus ConnectionStatus
+        /// <summary>
+        /// Uses the socket's cached id first and asks the device only when that id is 0. A failed
+        /// query leaves id null, so the getter returns 0 and tries again next time.
+        /// </summary>
+        public override uint ID
         {
             get
             {
-                if (PDM == null)
+                if (!id.HasValue && Socket != null)
+                {
+                    id = Socket.Id;
+                    if (id.Value == 0)
+                        try { id = new SerialNumber(Socket).ID;}
+                        catch { id = null;}
+                }
+                return id.HasValue ? id.Value : 0;
+            }
+        }
+
+        public VersionHandlers VersionHandlers
+        {
+            get
+            {
+                // An invalid external data version is stamped as 1.0 and written back on first
+                // read. Any failure returns null instead of throwing.
+                try
+                {
+                    VersionHandlers versions = this.Read<VersionHandlers>();
+                    if (!versions.ExternalDataVersion.IsValid)
+                    {
+                        versions.ExternalDataVersion.Major = 1;
+                        versions.ExternalDataVersion.Minor = 0;
+                        versions.Write();
+                    }
+                    return versions;
+                }
+                catch (Exception)
+                {
                     return null;
-
-                // Returns the first logged status response whose PLTTime matches this record's;
-                // returns null if none matches or if PDM is unset.
-                foreach (var recordEntry in 
-                    PDM.Record.Header.RecordEntries.GetDosimeterCommand(
-                        ApplicationCommandFrame.MainCommand.RemoteConnection,
-                        ApplicationCommandFrame.SubCommand.Status))
-                {
-                    // The "as" cast gives null for any other entry type, and reading Response from
-                    // that null throws.
-                    var radioModuleConnection = recordEntry as CommandRecordEntry<RadioModuleConnection, PDMConnectionStatus>;
-
-                    if (radioModuleConnection.Response.PLTTime == pltTime)
-                        return radioModuleConnection.Response;
                 }
-
-                return null;
             }
         }
 
-        private DateTime dateTime;
-        private SyncStatus status;
-        private int pltTime;
-        private int hourSamplesRead;
-        private int secondSamplesRead;
+        public UserGeneralSettings UserSettings { get { return this.Read<UserGeneralSettings>(); } }
+
+        public AlertLib.Commands.ExternalFlash ExternalFlash { get { return externalFlash; } }
+
+        public AlertLib.Commands.LoggerData LoggerData { get { return loggerData; } }
+
+        public AlertLib.Commands.CurrentDateTime CurrentDateTime { get { return currentDateTime; } }
+
+        public AlertLib.PAL.EventLog EventLog { get { return new AlertLib.PAL.EventLog(this); } }
+
+        bool enableCache;
+        public bool EnableCache { get { return enableCache; } set { enableCache = value; } }
 
         /// <summary>
-        /// Always holds exactly one element, which may be null.
+        /// Cache off: addresses below 128 KiB go to the device in 1024-byte blocks and the data
+        /// read is also copied into the cache. Cache on, or addresses from 128 KiB up: the read is
+        /// served from the cache only.
         /// </summary>
-        public List<PDMConnectionStatus> ConnectionStatusList
+        public bool ReadExtFlash(MemorySegment seg)
         {
-            get
+            // When disconnected with the cache off this returns false before touching the socket,
+            // and seg keeps its old contents.
+            if(EnableCache == false && state == PDMState.Disconnected)
+                return false;
+            if (!EnableCache && seg.Address < 128*1024)
             {
-                return new List<PDMConnectionStatus> { ConnectionStatus };
+                bool res = false;
+                lock (LockObject)
+                {
+                    socket.LastException = null;
+                    res = Socket.ReadExtFlash(seg, 1024);
+                    // The socket reports some failures through LastException rather than a return
+                    // value, so it is cleared before the call and checked after it.
+                    if (socket.LastException != null)
+                        throw socket.LastException;
+                }
+                if (res)
+                    WriteExtFlashCache(seg);
+                else
+                    throw new DeviceProtocolException("Couldn't read external flash");
+
+                return res;
+            }
+
+            ReadExtFlashCache(seg);
+            return true;
+        }
+
+        protected void ReadExtFlashCache(MemorySegment seg)
+        {            
+            record.Read(seg);
+        }
+
+        bool writeCache;
+        public bool WriteOnlyCache { get { return writeCache; } set { writeCache = value; } }
+
+        /// <summary>
+        /// The cache is always updated first. The device is written only when WriteOnlyCache is off
+        /// and the address is below 128 KiB.
+        /// </summary>
+        public bool WriteExtFlash(MemorySegment seg)
+        {
+            WriteExtFlashCache(seg);
+            if ((WriteOnlyCache == true) || (seg.Address >= 128 * 1024))
+                return true;
+            bool res = false;
+            lock (LockObject)
+            {
+                res = Socket.WriteExtFlash(seg);
+            }
+            return res;
+        }
+
+        private void WriteExtFlashCache(MemorySegment seg)
+        {
+            // A zero-length segment is skipped, for example a log with CurrentPointer 0.
+            if (seg.Size == 0)
+                return;
+            record.Write(seg);
+        }
+
+        /// <summary>
+        /// Any failure marks the device Disconnected and rethrows, so callers and the UI see a
+        /// failed transfer as a lost link.
+        /// </summary>
+        public T Read<T>(int address) where T : new()
+        {
+            try
+            {
+                MemorySegment seg = new MemorySegment(address, (int)SegmentSerializer.GetSize(LayoutVersion, new T()));
+
+                ReadExtFlash(seg);
+
+                MemoryStream stream = new MemoryStream(seg.AsBytes);
+
+                return SegmentSerializer.Deserialize<T>(LayoutVersion, stream);
+            }
+            catch 
+            {
+                this.State = PDMState.Disconnected;
+                throw;
             }
         }
+
+        public T Read<T>() where T : FlashSegment<T>, new()
+        {
+            try
+            {
+                MemSegmentAttribute attribute = null;
+                // The first MemSegment attribute that matches the current layout, or applies to
+                // all layouts, gives the address. With none, attribute stays null and the
+                // dereference below throws.
+                foreach (object attr in typeof(T).GetCustomAttributes(typeof(MemSegmentAttribute), true))
+                {
+                    if ((attr as MemSegmentAttribute).LayoutVersion == LayoutVersion.GetType() ||
+                        (attr as MemSegmentAttribute).LayoutVersion == typeof(AllLayoutVersions))
+                    {
+                        attribute = attr as MemSegmentAttribute;
+                        break;
+                    }
+                }
+
+                MemorySegment seg = new MemorySegment(LayoutVersion.Offset + attribute.Address, (
+                    int)SegmentSerializer.GetSize(LayoutVersion, new T()));
+                ReadExtFlash(seg);
+
+                MemoryStream stream = new MemoryStream(seg.AsBytes);
+                T obj = SegmentSerializer.Deserialize<T>(LayoutVersion, stream);
+                obj.PDM = this;
+                return obj;
+            }
+            catch
+            {
+                this.State = PDMState.Disconnected;
+                throw;
+            }
+        }
+
+        public void Write<T>(T obj, int address) where T : new()
+        {
+            MemorySegment seg = new MemorySegment(address, (int)SegmentSerializer.GetSize(LayoutVersion, obj));
+
+            MemoryStream stream = new MemoryStream(seg.AsBytes);
+            SegmentSerializer.Serialize<T>(LayoutVersion, obj, stream);
+
+            WriteExtFlash(seg);
+        }
+
+        public void Write<T>(T obj) where T : new()
+        {
+            try
+            {
+                MemSegmentAttribute attribute = null;
+                // Unlike Read<T>() there is no break here, so the last matching attribute wins.
+                foreach (object attr in typeof(T).GetCustomAttributes(typeof(MemSegmentAttribute), true))
+                {
+                    if ((attr as MemSegmentAttribute).LayoutVersion == LayoutVersion.GetType() ||
+                        (attr as MemSegmentAttribute).LayoutVersion == typeof(AllLayoutVersions))
+                    {
+                        attribute = attr as MemSegmentAttribute;
+                    }
+                }
+                MemorySegment seg = new MemorySegment(LayoutVersion.Offset + attribute.Address, (
+                    int)SegmentSerializer.GetSize(LayoutVersion, obj));
+
+                MemoryStream stream = new MemoryStream(seg.AsBytes);
+                SegmentSerializer.Serialize<T>(LayoutVersion, obj, stream);
+
+                WriteExtFlash(seg);
+            }
+            catch
+            {
+                this.State = PDMState.Disconnected;
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Compares the stored CRC with the cached copy first. On a mismatch it reads the device
+        /// and hands the device CRC back through crc. Returns true when the device matches. The
+        /// caller's cache flag is restored on success only; if a read throws, EnableCache stays
+        /// changed.
+        /// </summary>
+        public bool CheckRead<T>(ref ushort crc) where T : FlashSegment<T>, new()
+        {
+            bool oldFlag = EnableCache;
+            EnableCache = true;
+            T obj = this.Read<T>();
+            bool ret = obj.CRC16 == crc;
+            EnableCache = false;
+
+            if (ret == false)
+            {
+                obj = this.Read<T>();
+                ret = crc == obj.CRC16;
+                crc = obj.CRC16;
+            }
+            EnableCache = oldFlag;
+            return ret;
+        }
+
+        public void UpdateAnnualDose(double totalDose)
+        {
+            // The settings are used as they are in the cache; no new read is made here.
+            PDMInfo pdminfo = (Info as Info).Dosimeter; // not refreshed here
+
+            // A NaN limit means the field was never set, so 50000 is written as the default.
+            if(Single.IsNaN(pdminfo.AnnualAllowedDose))
+            {
+                pdminfo.AnnualAllowedDose = 50000;
+                pdminfo.Write();
+            }
+            // Recomputes at the first sync of a new year, or when the device total drops below the
+            // stored start (a counter reset).
+            if (pdminfo.AnnualUpdateYear.Year != DateTime.Now.Year ||
+                (pdminfo.AnnualStartDose > totalDose))
+            {
+                int year = DateTime.Now.Year;
+                pdminfo.AnnualUpdateYear = new DateTime(year, 1, 1);
+                DoseLogSample lastSample = null;
+                double total = 0;
+
+				AlertLib.PAL.IDoseLogSampleCollection sortedsamples = dose.Logs.Find(LogType.Hp10DeltaHour).Samples.Sort();
+				if (sortedsamples.Count > 0) //#1394, No samples in collection may cause exceptions
+				{
+					if (sortedsamples[0].Time < pdminfo.AnnualUpdateYear)
+					{
+						// Adds up samples in time order up to and including the first one from
+						// this year. Example: values 3, 4, then 2 from this year give a start dose
+						// of 9.
+						foreach (DoseLogSample sample in dose.Logs.Find(LogType.Hp10DeltaHour).Samples.Sort())
+						{
+							total += sample.Value;
+							if (sample.Time.Year == year)
+							{
+								lastSample = sample;
+								break;
+							}
+						}
+					}
+				}
+                if (lastSample == null)
+                {
+                    // no data for this year
+                    pdminfo.AnnualStartDose = 0;
+                }
+                else
+                {
+                    pdminfo.AnnualStartDose = (float)total;
+                }
+                pdminfo.Write();
+            }
+        }
+
+
+        /// <summary>
+        /// Merges new device data into the cache record. Returns false only when the second log was
+        /// reset and read again from its start.
+        /// </summary>
+        public bool SynchronizeCache()
+        {
+            // Set to false only by the reset branch below.
+            bool logResetFlag = true;
+
+            EnableCache = false;
+
+            VersionHandlers versions = VersionHandlers;
+            bool modified = false;
+
+            // A CRC mismatch means the settings were changed on the device, so the version table
+            // takes the device CRC.
+            ushort crc = versions.UserInfoCRC;
+            if (!CheckRead<UserInfo>(ref crc))
+            {
+                modified = true;
+                versions.UserInfoCRC = crc;
+            }
+            crc = versions.PDMInfoCRC;
+            if (!CheckRead<PDMInfo>(ref crc))
+            {
+                modified = true;
+                versions.PDMInfoCRC = crc;
+            }
+            crc = versions.UserSettingsCRC;
+            if (!CheckRead<UserGeneralSettings>(ref crc))
+            {
+                modified = true;
+                versions.UserSettingsCRC = crc;
+            }
+
+            if (modified)
+                versions.Write();
+
+            MiscSettings settings = this.Read<MiscSettings>();
+
+            // Get previous record made on client machine (by GetState) if any
+            RecordEntryCollection recordEntries = Record.Header.RecordEntries;
+            // True when the record already holds entries from an earlier sync; false means the
+            // record is built from scratch.
+            bool newRecord = recordEntries.Count > 0;
+
+            if (!newRecord)
+            {
+                // Command to be called always once while cradle sync
+                // In a new ClientRecord, the device SN is not available from the start
+                MemorySegment seg = new MemorySegment(0,1024);
+                // Loads the first 1024 bytes into the cache before any other entries are added.
+                ReadExtFlash(seg);
+                recordEntries.Add(new CommandRecordEntry<AlertLib.Commands.SerialNumber, ValueTypeMemSegment<uint>>(Socket, DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA, null));
+            }
+
+            // Remove ClientRecord comands to be called every time a while cradle sync happens
+            recordEntries.ClearDosimeterCommands(
+                DeviceProtocol.ApplicationCommandFrame.MainCommand.CurrentDateTime,
+                DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA);
+
+            recordEntries.ClearDosimeterCommands(
+                DeviceProtocol.ApplicationCommandFrame.MainCommand.Energy,
+                DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA);
+
+            recordEntries.ClearDosimeterCommands(
+                DeviceProtocol.ApplicationCommandFrame.MainCommand.FirmwareVersion,
+                DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA);
+            
+            // Add ClientRecord commands that needs to be called at every cradle sync
+            CommandRecordEntry<AlertLib.Commands.RadioModuleConnection, PDMConnectionStatus> radioRecord =
+                new CommandRecordEntry<AlertLib.Commands.RadioModuleConnection, PDMConnectionStatus>(
+                Socket, DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueC, null);
+            recordEntries.Add(radioRecord);
+
+            CommandRecordEntry<AlertLib.Commands.Energy, EnergyCounters> energyRecord =
+                new CommandRecordEntry<AlertLib.Commands.Energy, EnergyCounters>(
+                Socket, DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA, null);
+            recordEntries.Add(energyRecord);
+
+            recordEntries.Add(new CommandRecordEntry<AlertLib.Commands.CurrentDateTime, PDMTime>(
+                Socket, DeviceProtocol.ApplicationCommandFrame.SubCommand.ValueA, null));
+
+            Record.Header.RecordEntries = recordEntries;
+
+            // From here on, writes change only the cache, so header and pointer updates are never
+            // pushed to the device.
+            WriteOnlyCache = true;
+
+            SyncOccasion syncOccasion = new SyncOccasion();
+            syncOccasion.DateTime = DateTime.Now;
+            syncOccasion.Status = SyncStatus.Ok;
+            syncOccasion.PLTTime = radioRecord.Response.PLTTime;
+
+            EnableCache = true;
+            // Previous headers come from the cache and current headers from the device; the flag
+            // order around these two reads matters.
+            LogHeader[] previousLogHeaders = newRecord ? (this.Dose as Dose).LogHeaders : null;
+            EnableCache = false;
+            LogHeader[] currentLogHeaders = (this.Dose as Dose).LogHeaders;
+
+            bool resetSecondData = false;
+            if (newRecord)
+            {
+                LogHeader currentHeader = currentLogHeaders.FirstOrDefault(header => header.LogType == LogType.Hp10DeltaSecond);
+                LogHeader lastHeader = previousLogHeaders.FirstOrDefault(header => header.LogType == LogType.Hp10DeltaSecond);
+                // A changed start time of the second log means the device restarted that log, so
+                // it must be read again in full.
+                resetSecondData = currentHeader.StartTime != lastHeader.StartTime;
+            }
+
+            // Handle log data
+            int j = 0;
+            int totalCopied;
+            foreach (LogHeader currentHeader in currentLogHeaders)
+            {
+                totalCopied = 0;
+                if (currentHeader.LogType == LogType.Hp10DeltaHour ||
+                    currentHeader.LogType == LogType.Hp10DeltaSecond)
+                {
+                    if (newRecord) // update last client record if there is any
+                    {
+                        LogHeaderRecordEntry logHeaderEntry = recordEntries.GetLogHeader(currentHeader.LogType);
+                        LogHeader lastHeader = logHeaderEntry.LogHeader;
+                        DoseLogRecordEntry logDataEntry = null;
+                        if (currentHeader.LogType == LogType.Hp10DeltaSecond)
+                            logDataEntry = recordEntries.GetDoseLog(LogType.Hp10DeltaSecond);
+                        if (currentHeader.LogType == LogType.Hp10DeltaHour)
+                        {
+                            if (currentHeader.StartTime.Minute != 0 || currentHeader.StartTime.Second != 0)
+                            {
+                                // Rounds the hour log start to the nearest hour (:31 and later go
+                                // up), so small clock drift does not look like a new log.
+                                currentHeader.StartTime = new DateTime(currentHeader.StartTime.Year, currentHeader.StartTime.Month, currentHeader.StartTime.Day,
+                                    currentHeader.StartTime.Hour, 0, 0).AddHours(currentHeader.StartTime.Minute > 30 ? 1 : 0);
+                            }
+                        }
+
+                        if (lastHeader.StartTime != currentHeader.StartTime) // start time for the cache is set
+                        {
+                            lastHeader.StartTime = currentHeader.StartTime;
+                            logHeaderEntry.LogHeader = lastHeader;
+                        }
+
+                        // j counts only hour and second logs, so previousLogHeaders must list them
+                        // in the same order as currentLogHeaders.
+                        LogHeader previousHeader = previousLogHeaders[j];
+                        // Copy remaining data
+                        if (resetSecondData || previousHeader.CurrentPointer != currentHeader.CurrentPointer || previousHeader.WrapAround != currentHeader.WrapAround)
+                        {
+                            int pointerAdvance = currentHeader.CurrentPointer - previousHeader.CurrentPointer;
+                            int wrapAdvance = currentHeader.WrapAround - previousHeader.WrapAround;
+                            // Same lap, pointer moved ahead: copy only the new bytes. Example:
+                            // pointer 100 to 160 copies 60 bytes from offset 100.
+                            if (!resetSecondData && pointerAdvance > 0 && wrapAdvance == 0)
+                            {
+                                MemorySegment memseg = new MemorySegment(currentHeader.StartAddress + previousHeader.CurrentPointer, pointerAdvance);
+                                ReadExtFlash(memseg);
+                                if (logDataEntry == null) // cache disabled, write to device
+                                {
+                                    memseg.Address = lastHeader.StartAddress + lastHeader.CurrentPointer;
+                                    WriteExtFlashCache(memseg);
+                                }
+                                else
+                                {
+                                    int originalSize = logDataEntry.MemorySegment.Size;
+                                    logDataEntry.MemorySegment.Size += pointerAdvance;
+                                    logDataEntry.Length = logDataEntry.MemorySegment.Size;
+                                    logDataEntry.MemorySegment.MemoryStream.Position = originalSize;
+                                    logDataEntry.MemorySegment.MemoryStream.Write(memseg.databuffer, 0, memseg.Size);
+                                }
+                                totalCopied = pointerAdvance;
+                                lastHeader.CurrentPointer += totalCopied;
+                            }
+                            else if (!resetSecondData && wrapAdvance > 0)
+                            {
+                                if (wrapAdvance == 1)
+                                {
+                                    // One wrap: copy the tail from the old pointer to the end,
+                                    // then the head from 0 to the new pointer. Example: size 1000,
+                                    // pointers 900 to 50 copy 100 and then 50.
+                                    int startPoint = Math.Max(previousHeader.CurrentPointer, currentHeader.CurrentPointer);
+                                    int sizeToCopy = totalCopied = currentHeader.TotalSize - startPoint;
+                                    MemorySegment memseg = new MemorySegment(currentHeader.StartAddress + startPoint, sizeToCopy);
+                                    ReadExtFlash(memseg);
+                                    if (logDataEntry == null) // cache disabled, write to device
+                                    {
+                                        memseg.Address = lastHeader.StartAddress + lastHeader.CurrentPointer;
+                                        WriteExtFlashCache(memseg);
+                                    }
+                                    else
+                                    {
+                                        int originalSize = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.Size += sizeToCopy;
+                                        logDataEntry.Length = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.MemoryStream.Position = originalSize;
+                                        logDataEntry.MemorySegment.MemoryStream.Write(memseg.databuffer, 0, memseg.Size);
+                                    }
+                                    lastHeader.CurrentPointer += sizeToCopy;
+
+                                    // Copy from device
+                                    memseg = new MemorySegment(currentHeader.StartAddress, currentHeader.CurrentPointer);
+                                    ReadExtFlash(memseg);
+                                    if (logDataEntry == null) // cache disabled, write to device
+                                    {
+                                        memseg.Address = lastHeader.StartAddress + lastHeader.CurrentPointer;
+                                        WriteExtFlashCache(memseg);
+                                    }
+                                    else
+                                    {
+                                        int originalSize = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.Size += currentHeader.CurrentPointer;
+                                        logDataEntry.Length = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.MemoryStream.Position = originalSize;
+                                        logDataEntry.MemorySegment.MemoryStream.Write(memseg.databuffer, 0, memseg.Size);
+                                    }
+                                    lastHeader.CurrentPointer += currentHeader.CurrentPointer;
+                                    totalCopied += currentHeader.CurrentPointer;
+                                    syncOccasion.Status |= SyncStatus.WrapAround;
+                                }
+                                else
+                                {
+                                    // More than one wrap: the old position is lost, so the whole
+                                    // buffer is taken. If the cache entry is null, nothing is
+                                    // written to the cache.
+                                    MemorySegment memseg = new MemorySegment(currentHeader.StartAddress, currentHeader.TotalSize);
+                                    ReadExtFlash(memseg);
+                                    if (logDataEntry != null)
+                                    {
+                                        int originalSize = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.Size += currentHeader.TotalSize;
+                                        logDataEntry.Length = logDataEntry.MemorySegment.Size;
+                                        logDataEntry.MemorySegment.MemoryStream.Position = originalSize;
+                                        logDataEntry.MemorySegment.MemoryStream.Write(memseg.databuffer, 0, memseg.Size);
+                                    }
+                                    lastHeader.CurrentPointer += currentHeader.TotalSize;
+                                    totalCopied += currentHeader.TotalSize;
+                                    syncOccasion.Status |= SyncStatus.WrapAround;
+                                }
+                            }
+                            else if (resetSecondData)
+                            {
+                                // A wrapped buffer is full, so the read is TotalSize; otherwise it
+                                // stops at the pointer.
+                                int memSize = currentHeader.WrapAround > 0 ? currentHeader.TotalSize : currentHeader.CurrentPointer;
+                                MemorySegment memseg = new MemorySegment(currentHeader.StartAddress, memSize);
+                                ReadExtFlash(memseg);
+                                if (logDataEntry == null) // cache disabled, write to device
+                                {
+                                    memseg.Address = lastHeader.StartAddress;
+                                    WriteExtFlashCache(memseg);
+                                }
+                                else
+                                {
+                                    logDataEntry.MemorySegment = memseg;
+                                }
+                                lastHeader.CurrentPointer = memSize;
+                                totalCopied = memSize;
+                                logResetFlag = false;
+                                syncOccasion.Status |= SyncStatus.LogReset;
+                            }
+                            logHeaderEntry.LogHeader = lastHeader;
+                        }
+                        if(lastHeader.LogType == LogType.Hp10DeltaSecond) {
+                            // The cached second log grows without bound, so its size follows the
+                            // pointer.
+                            lastHeader.TotalSize = lastHeader.CurrentPointer;
+                        }
+                    }
+                    else // new CLient record, get full log and add entry
+                    {
+                        int memSize = currentHeader.WrapAround > 0 ? currentHeader.TotalSize : currentHeader.CurrentPointer;
+                        MemorySegment memseg = new MemorySegment(currentHeader.StartAddress, memSize);
+                        ReadExtFlash(memseg);
+
+                        if (currentHeader.LogType == LogType.Hp10DeltaSecond)
+                        {
+                            // In the record the second log is stored flat, so its wrap count is
+                            // cleared and the pointer is set to the bytes copied.
+                            currentHeader.WrapAround = 0;
+                            DoseLogRecordEntry newDoseLogEntry = new DoseLogRecordEntry();
+                            newDoseLogEntry.LogType = currentHeader.LogType;
+                            newDoseLogEntry.MemorySegment = memseg;
+                            recordEntries.Add(newDoseLogEntry);
+                        }
+
+                        currentHeader.CurrentPointer = memSize;
+                        totalCopied = memSize;
+
+                        LogHeaderRecordEntry logHeaderEntry = new LogHeaderRecordEntry();
+                        logHeaderEntry.LogType = currentHeader.LogType;
+                        logHeaderEntry.LogHeader = currentHeader;
+                        recordEntries.Add(logHeaderEntry);
+                    }
+                    j++;
+                }
+
+                // Sample counts assume 2 bytes per hour sample and 6 bytes per second sample.
+                if(currentHeader.LogType == LogType.Hp10DeltaHour)
+                    syncOccasion.HourSamplesRead = totalCopied/2;
+                else if (currentHeader.LogType == LogType.Hp10DeltaSecond)
+                    syncOccasion.SecondSamplesRead = totalCopied/6;
+            }
+            // Calculate yearly dose 
+            UpdateAnnualDose(new RadioModuleConnection(Socket) { PDM = this }.ConnectionStatus.Hp10Dose);
+
+            MemSegmentRecordEntry<SyncOccasion> syncEntry =
+                new MemSegmentRecordEntry<SyncOccasion>();
+            syncEntry.Id = RecordEntryId.CradleSyncOccasion;
+            syncEntry.Data = syncOccasion;
+            recordEntries.Add(syncEntry);
+            Record.Header.RecordEntries = recordEntries;
+
+            EnableCache = true;
+
+            UserInfo userInfo = Info.User as UserInfo;
+            // 255 in these fields is treated as an unset value and replaced with Other.
+            if (userInfo.Function == (Function)255 || userInfo.Position == (PositionOnBody)255){
+                if(userInfo.Position == (PositionOnBody)255)
+                    userInfo.Position = PositionOnBody.Other;
+                if(userInfo.Function == (Function)255)
+                    userInfo.Function = Function.Other;
+
+                userInfo.Write();
+            }
+
+            WriteOnlyCache = false;
+            return logResetFlag;
+        }
+
+        /// <summary>
+        /// Copies the hour log from the device into the cache up to its pointer and returns the
+        /// number of bytes.
+        /// </summary>
+        public int ReloadHourLog()
+        {
+            EnableCache = false;
+            WriteOnlyCache = true;
+            LogHeader lastHeader = (Dose as Dose).LogHeaders.FirstOrDefault(header => header.LogType == LogType.Hp10DeltaHour);
+            MemorySegment memseg = new MemorySegment(lastHeader.StartAddress, lastHeader.CurrentPointer);
+            ReadExtFlash(memseg);
+            EnableCache = true;
+            WriteOnlyCache = false;
+            return lastHeader.CurrentPointer;
+        }
+
+        public void ResetCache()
+        {
+            record = new DosimeterRecord();
+        }
+
+        public virtual void SetID(uint id)
+        {
+            this.id = id;
+        }
+
+        /// <summary>
+        /// Unlike the State setter, this raises no property-changed event.
+        /// </summary>
+        public virtual void SetState(PDMState state) 
+        { 
+            this.state = state; 
+        }
+
+        public void SaveCache(Stream stream)
+        {
+            record.DataStream.Position = 0;
+            record.DataStream.WriteTo(stream);
+        }
+
+        /// <summary>
+        /// Replaces the cache with the stream's contents and switches reads to the cache. The id is
+        /// refreshed only when a socket is present and answers.
+        /// </summary>
+        public void ReadCache(Stream stream)
+        {
+            this.ResetCache();
+
+            byte[] data = new byte[stream.Length];
+            // Assumes a seekable stream that returns everything in a single Read call.
+            stream.Read(data, 0, (int)stream.Length);
+
+            record.DataStream.Position = 0;
+            record.DataStream.Write(data, 0, data.Length);
+
+            EnableCache = true;
+            if (Socket != null)
+            {
+                try { id = new SerialNumber(Socket) { PDM = this }.ID; }
+                catch { }
+            }
+        }
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+        }
+
+        #endregion
+
     }
-    #endregion
 }
