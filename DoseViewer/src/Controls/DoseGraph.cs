@@ -162,13 +162,13 @@ namespace DoseViewer.Controls
             set
             {
                 doseText = value;
-                XYDiagram diagram1 = (this.chartControl.Diagram as XYDiagram);
+                XYDiagram diagram = (this.chartControl.Diagram as XYDiagram);
                 // value is a format string whose {0} receives the unit. For example, "Dose [{0}]"
                 // gives "Dose [µSv]". UpdateYAxis formats DoseText and DoseRateText again, so both
                 // must be set before it runs, or string.Format throws on null.
-                string diagrams1 = string.Format(value, "µSv");
-                ((diagram1.AxisY as Axis2D).Title as Title).Text =
-                  (this.chartControl.Series["Dose"] as Series).LegendText = diagrams1;
+                string title = string.Format(value, "µSv");
+                ((diagram.AxisY as Axis2D).Title as Title).Text =
+                  (this.chartControl.Series["Dose"] as Series).LegendText = title;
             }
         }
         public string DoseRateText
@@ -177,8 +177,8 @@ namespace DoseViewer.Controls
             set
             {
                 doseRateText = value;
-                XYDiagram diagram2 = (this.chartControl.Diagram as XYDiagram);
-                (((diagram2.SecondaryAxesY[0] as Axis2D).Title as Title)).Text =
+                XYDiagram diagram = (this.chartControl.Diagram as XYDiagram);
+                (((diagram.SecondaryAxesY[0] as Axis2D).Title as Title)).Text =
                   (this.chartControl.Series["Dose Rate"] as Series).LegendText = string.Format(value, "µSv");
             }
         }
@@ -211,16 +211,6 @@ namespace DoseViewer.Controls
             (this.chartControl.Diagram as XYDiagram).AxisY.NumericOptions.Precision = 0;
             (this.chartControl.Diagram as XYDiagram).SecondaryAxesY[0].NumericOptions.Precision =
               0;
-            try
-            {
-                string location = Assembly.GetExecutingAssembly().Location;
-                string directoryName = Path.GetDirectoryName(location);
-                if (!directoryName.EndsWith("\\"))
-                    directoryName = directoryName + "\\";
-            }
-            catch
-            {
-            }
         }
 
         #region Data manipulation methods
@@ -280,7 +270,7 @@ namespace DoseViewer.Controls
         {
             if (this.InvokeRequired)
             {
-               this.BeginInvoke(new UpdateBindingSourceDelegate(this.UpdateBindingSource), (object) doseLog, (object) initial);               
+               this.BeginInvoke(new UpdateBindingSourceDelegate(this.UpdateBindingSource), doseLog, initial);               
             }
             else
             {
@@ -463,8 +453,7 @@ namespace DoseViewer.Controls
         /// <summary>
         /// Double-click drills down one level, chosen by the visible span. Up to 24 h gives the
         /// clicked hour, under 7 days the clicked day, up to 31 days the clicked week, up to 365
-        /// days the clicked month, and anything longer the clicked year. Here maxValue holds the
-        /// start of the range and minValue the end.
+        /// days the clicked month, and anything longer the clicked year.
         /// </summary>
         private void chartControl_DoubleClick(object sender, MouseEventArgs e)
         {
@@ -474,19 +463,19 @@ namespace DoseViewer.Controls
                 return;
             GraphNavigationMode navigationMode = GraphNavigationMode.Free;
             AxisX axisX = (this.chartControl.Diagram as XYDiagram).AxisX;
-            DateTime maxValue = (DateTime)((AxisBase)axisX).Range.MinValue;
-            DateTime minValue = (DateTime)((AxisBase)axisX).Range.MaxValue;
+            DateTime rangeStart = (DateTime)axisX.Range.MinValue;
+            DateTime rangeEnd = (DateTime)axisX.Range.MaxValue;
             DateTime dateTimeArgument = (this.chartControl.Diagram as XYDiagram2D).PointToDiagram(
                 e.Location).DateTimeArgument;
             // MinValue means the click fell outside the diagram.
             if (dateTimeArgument == DateTime.MinValue)
                 return;
-            TimeSpan timeSpan = minValue.Subtract(maxValue);
+            TimeSpan timeSpan = rangeEnd.Subtract(rangeStart);
             double totalDays = timeSpan.TotalDays;
             if (timeSpan == TimeSpan.Parse("363.23:59:59"))
             {
-                maxValue = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month, 1, 0, 0, 0);
-                minValue = maxValue.AddMonths(1);
+                rangeStart = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month, 1, 0, 0, 0);
+                rangeEnd = rangeStart.AddMonths(1);
                 navigationMode = GraphNavigationMode.Month;
             }
             else if (timeSpan <= TimeSpan.FromMinutes(60.0))
@@ -508,44 +497,44 @@ namespace DoseViewer.Controls
             }
             else if (timeSpan <= TimeSpan.FromHours(24.0) && totalDays < 1.0)
             {
-                maxValue = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month,
+                rangeStart = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month,
                   dateTimeArgument.Day, dateTimeArgument.Hour, 0, 0);
                 // Hour 23 ends at the next midnight, because an hour of 24 throws in the DateTime
                 // constructor.
                 if (dateTimeArgument.Hour < 23)
-                    minValue = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month,
+                    rangeEnd = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month,
                       dateTimeArgument.Day, dateTimeArgument.Hour + 1, 0, 0);
                 else
-                    minValue = dateTimeArgument.Date.AddDays(1.0);
+                    rangeEnd = dateTimeArgument.Date.AddDays(1.0);
                 navigationMode = GraphNavigationMode.Free;
             }
             else if (timeSpan <= TimeSpan.FromDays(7.0) && totalDays < 7.0)
             {
-                maxValue = dateTimeArgument.Date;
-                minValue = dateTimeArgument.Date.AddDays(1.0);
+                rangeStart = dateTimeArgument.Date;
+                rangeEnd = dateTimeArgument.Date.AddDays(1.0);
                 navigationMode = GraphNavigationMode.Day;
             }
             else if (totalDays <= 31.0)
             {
-                maxValue = this.GetFirstDayOfWeek(dateTimeArgument);
-                minValue = maxValue.AddDays(7.0);
+                rangeStart = this.GetFirstDayOfWeek(dateTimeArgument);
+                rangeEnd = rangeStart.AddDays(7.0);
                 navigationMode = GraphNavigationMode.Week;
             }
             else if (totalDays <= 365.0)
             {
-                maxValue = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month, 1, 0, 0, 0);
+                rangeStart = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month, 1, 0, 0, 0);
                 // December rolls over to January of the next year, because a month of 13 throws.
                 if (dateTimeArgument.Month < 12)
-                    minValue = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month + 1, 1,
+                    rangeEnd = new DateTime(dateTimeArgument.Year, dateTimeArgument.Month + 1, 1,
                       0, 0, 0);
                 else
-                    minValue = new DateTime(dateTimeArgument.Year + 1, 1, 1, 0, 0, 0);
+                    rangeEnd = new DateTime(dateTimeArgument.Year + 1, 1, 1, 0, 0, 0);
                 navigationMode = GraphNavigationMode.Month;
             }
             else if (totalDays > 365.0)
             {
-                maxValue = new DateTime(dateTimeArgument.Year, 1, 1, 0, 0, 0);
-                minValue = maxValue.AddYears(1);
+                rangeStart = new DateTime(dateTimeArgument.Year, 1, 1, 0, 0, 0);
+                rangeEnd = rangeStart.AddYears(1);
                 navigationMode = GraphNavigationMode.Year;
             }
             // The press before the double-click pushed the previous action in MouseDown. Popping
@@ -557,39 +546,39 @@ namespace DoseViewer.Controls
             catch
             {
             }
-            this.Navigate(maxValue, minValue, navigationMode);
+            this.Navigate(rangeStart, rangeEnd, navigationMode);
         }
         private void chartControl1_Paint(object sender, PaintEventArgs e)
         {
             if (this.isDragging)
             {
                 // The selection band is tinted red and the zoom band blue.
-                Color color1 = this.dragSelect
+                Color fillColor = this.dragSelect
                                    ? Color.FromArgb(
-                                        (int) byte.MaxValue,
-                                        (int) (byte) 104,
-                                        (int) (byte) 104)
+                                        byte.MaxValue,
+                                        104,
+                                        104)
                                    : Color.FromArgb(
-                                      (int) (byte) 104,
-                                        (int) (byte) 167,
-                                        (int) byte.MaxValue);
-                Color color2 = this.dragSelect
+                                      104,
+                                        167,
+                                        byte.MaxValue);
+                Color borderColor = this.dragSelect
                                    ? Color.FromArgb(
-                                        (int) (byte) 147,
-                                        (int) (byte) 60,
-                                        (int) (byte) 60)
+                                        147,
+                                        60,
+                                        60)
                                    : Color.FromArgb(
-                                        (int) (byte) 61,
-                                        (int) (byte) 69,
-                                        (int) (byte) 150);
+                                        61,
+                                        69,
+                                        150);
                 // The same colour at alpha 67 is used as a translucent hatch background.
-                Color color3 = Color.FromArgb(
-                  (int) (byte) 67,
-                  (int) color1.R,
-              (int) color1.G,
-              (int) color1.B);
-            Brush brush = new HatchBrush(HatchStyle.Percent10, color1, color3);
-            Pen pen = new Pen(color2);
+                Color hatchBackColor = Color.FromArgb(
+                  67,
+                  fillColor.R,
+              fillColor.G,
+              fillColor.B);
+            Brush brush = new HatchBrush(HatchStyle.Percent10, fillColor, hatchBackColor);
+            Pen pen = new Pen(borderColor);
             e.Graphics.FillRectangle(brush, (this.DragRect));
             e.Graphics.DrawRectangle(pen, this.DragRect);
             }
@@ -598,13 +587,13 @@ namespace DoseViewer.Controls
             // manager and a diagram.
             if (this.doseManager == null || this.chartControl.Diagram == null)
                return;
-            Font font1 = new Font(FontFamily.GenericSansSerif, 18f, FontStyle.Bold);
-            Font font2 = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold);
+            Font valueFont = new Font(FontFamily.GenericSansSerif, 18f, FontStyle.Bold);
+            Font unitFont = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold);
             DoseValue doseValue = new DoseValue(this.currentDeltaDose);
-            string s1 = doseValue.ToString("U");
-            string s2 = doseValue.ToString("u");
-            System.Drawing.SizeF sizeF1 = e.Graphics.MeasureString(s1, font1);
-            System.Drawing.SizeF sizeF2 = e.Graphics.MeasureString(s2, font2);
+            string valueText = doseValue.ToString("U");
+            string unitText = doseValue.ToString("u");
+            System.Drawing.SizeF valueSize = e.Graphics.MeasureString(valueText, valueFont);
+            System.Drawing.SizeF unitSize = e.Graphics.MeasureString(unitText, unitFont);
             SolidBrush solidBrush = new SolidBrush(Color.FromArgb(250, 90, 90, 90));
             try
             {
@@ -622,13 +611,13 @@ namespace DoseViewer.Controls
             }
             try
             {
-                e.Graphics.DrawString(accumulatedDoseOverlayText + doseLabelInterval, font2,
-                  (Brush) solidBrush, new System.Drawing.PointF(100f, 30f));
-                e.Graphics.DrawString(s1, font1, (Brush) solidBrush, new System.Drawing.PointF(120f, 57f));
+                e.Graphics.DrawString(accumulatedDoseOverlayText + doseLabelInterval, unitFont,
+                  solidBrush, new System.Drawing.PointF(100f, 30f));
+                e.Graphics.DrawString(valueText, valueFont, solidBrush, new System.Drawing.PointF(120f, 57f));
                 // The unit text starts right after the value and is bottom-aligned 3 px higher.
                 // For example, heights of 29 and 23 give y = 55 + 3 = 58.
-                e.Graphics.DrawString(s2, font2, (Brush) solidBrush, new System.Drawing.PointF(
-                  120f + sizeF1.Width, 55f + (sizeF1.Height - sizeF2.Height - 3f)));
+                e.Graphics.DrawString(unitText, unitFont, solidBrush, new System.Drawing.PointF(
+                  120f + valueSize.Width, 55f + (valueSize.Height - unitSize.Height - 3f)));
             }
             catch
             {
@@ -659,9 +648,9 @@ namespace DoseViewer.Controls
             // on the action.
             if (action.EndTime < action.StartTime)
             {
-                DateTime startTime = action.EndTime;
+                DateTime swap = action.EndTime;
                 action.EndTime = action.StartTime;
-                action.StartTime = startTime;
+                action.StartTime = swap;
             }
             double totalSeconds = action.EndTime.Subtract(action.StartTime).TotalSeconds;
             // Short windows are widened symmetrically to 10 s. For example, a 4 s window gains 3 s
@@ -672,33 +661,33 @@ namespace DoseViewer.Controls
                 action.EndTime = action.EndTime.AddSeconds((10.0 - totalSeconds) / 2.0);
             }
             if (this.NavigationStarted != null)
-                this.NavigationStarted((object)this,
+                this.NavigationStarted(this,
                   new GraphNavigationEventArgs() {Action = action});
             // Back and Forward must be assigned before any navigation, or this throws.
             this.Forward.Enabled = this.redoActions.Count > 0;
             this.Back.Enabled = this.undoActions.Count > 0;
             DateTime endTime = action.EndTime;
-            DateTime startTime1 = action.StartTime;
+            DateTime startTime = action.StartTime;
             AxisX axisX = (this.chartControl.Diagram as XYDiagram).AxisX;
             // A missing start or end shows the whole source log, with all axes on automatic range.
-            if (startTime1 == DateTime.MinValue || endTime == DateTime.MinValue)
+            if (startTime == DateTime.MinValue || endTime == DateTime.MinValue)
             {
                 this.doseManager.TimeRange = this.doseManager.SourceLog.TimeRange;
-                ((AxisBase)axisX).Range.Auto = true;
-                ((AxisBase)(this.chartControl.Diagram as XYDiagram).AxisY).Range.Auto = true;
-                ((AxisBase)(this.chartControl.Diagram as XYDiagram).SecondaryAxesY[0]).Range.Auto = true;
+                axisX.Range.Auto = true;
+                (this.chartControl.Diagram as XYDiagram).AxisY.Range.Auto = true;
+                (this.chartControl.Diagram as XYDiagram).SecondaryAxesY[0].Range.Auto = true;
                 this.UpdateTimeRange(true);
             }
             else
             {
-                DateTime maxValue = startTime1 < endTime ? startTime1 : endTime;
-                DateTime minValue = endTime > startTime1 ? endTime : startTime1;
-                this.SetRange(maxValue, minValue);
+                DateTime rangeStart = startTime < endTime ? startTime : endTime;
+                DateTime rangeEnd = endTime > startTime ? endTime : startTime;
+                this.SetRange(rangeStart, rangeEnd);
                 this.UpdateTimeRange(true);
             }
             if (this.NavigationFinished == null)
                 return;
-            this.NavigationFinished((object)this,
+            this.NavigationFinished(this,
               new GraphNavigationEventArgs() {Action = action});
         }
         public void NavigateBack()
@@ -754,7 +743,7 @@ namespace DoseViewer.Controls
         {
             if (this.chartControl.Diagram == null)
                return;
-            ((AxisBase) (this.chartControl.Diagram as XYDiagram).AxisX).Range.Auto = true;
+            (this.chartControl.Diagram as XYDiagram).AxisX.Range.Auto = true;
             this.UpdateTimeRange(true);
         }
         public void PanLeft()
@@ -762,24 +751,24 @@ namespace DoseViewer.Controls
             if (this.chartControl.Diagram == null)
                 return;
             AxisX axisX = (this.chartControl.Diagram as XYDiagram).AxisX;
-            DateTime maxValue = (DateTime)((AxisBase)axisX).Range.MinValue;
+            DateTime rangeStart = (DateTime)axisX.Range.MinValue;
             // The end gets one second added before the shift, so a range ending at hh:59:59 moves
             // by whole units.
-            DateTime minValue = ((DateTime)((AxisBase)axisX).Range.MaxValue).AddSeconds(1.0);
+            DateTime rangeEnd = ((DateTime)axisX.Range.MaxValue).AddSeconds(1.0);
             // TimeSpan.MaxValue marks a year-wide view and shifts by calendar year. A span equal
             // to the days in the start month shifts by calendar month, so month boundaries stay
             // aligned when months differ in length.
             if (panSpan == TimeSpan.MaxValue)
             {
-                SetRange(maxValue.AddYears(-1), minValue.AddYears(-1));
+                SetRange(rangeStart.AddYears(-1), rangeEnd.AddYears(-1));
             }
-            else if (panSpan.TotalDays == DateTime.DaysInMonth(maxValue.Year, maxValue.Month))
+            else if (panSpan.TotalDays == DateTime.DaysInMonth(rangeStart.Year, rangeStart.Month))
             {
-                SetRange(maxValue.AddMonths(-1), minValue.AddMonths(-1));
+                SetRange(rangeStart.AddMonths(-1), rangeEnd.AddMonths(-1));
             }
             else
             {
-                SetRange(maxValue.Subtract(panSpan), minValue.Subtract(panSpan));
+                SetRange(rangeStart.Subtract(panSpan), rangeEnd.Subtract(panSpan));
             }
             this.UpdateTimeRange(true);
         }
@@ -788,19 +777,19 @@ namespace DoseViewer.Controls
             if (this.chartControl.Diagram == null)
                 return;
             AxisX axisX = (this.chartControl.Diagram as XYDiagram).AxisX;
-            DateTime maxValue = (DateTime)((AxisBase)axisX).Range.MinValue;
-            DateTime minValue = ((DateTime)((AxisBase)axisX).Range.MaxValue).AddSeconds(1.0);
+            DateTime rangeStart = (DateTime)axisX.Range.MinValue;
+            DateTime rangeEnd = ((DateTime)axisX.Range.MaxValue).AddSeconds(1.0);
             if (panSpan == TimeSpan.MaxValue)
             {
-                SetRange(maxValue.AddYears(1), minValue.AddYears(1));
+                SetRange(rangeStart.AddYears(1), rangeEnd.AddYears(1));
             }
-            else if (panSpan.TotalDays == DateTime.DaysInMonth(maxValue.Year, maxValue.Month))
+            else if (panSpan.TotalDays == DateTime.DaysInMonth(rangeStart.Year, rangeStart.Month))
             {
-                SetRange(maxValue.AddMonths(1), minValue.AddMonths(1));
+                SetRange(rangeStart.AddMonths(1), rangeEnd.AddMonths(1));
             }
             else
             {
-                SetRange(maxValue.Add(panSpan), minValue.Add(panSpan));
+                SetRange(rangeStart.Add(panSpan), rangeEnd.Add(panSpan));
             }
             this.UpdateTimeRange(true);
         }
@@ -846,29 +835,29 @@ namespace DoseViewer.Controls
             chartControl.BeginInit();
             XYDiagram diagram = (this.chartControl.Diagram as XYDiagram);
             AxisX axisX = diagram.AxisX;
-            DateTime maxValue = (DateTime) ((AxisBase) axisX).Range.MinValue;
-            DateTime minValue = (DateTime) ((AxisBase) axisX).Range.MaxValue;
+            DateTime rangeStart = (DateTime) axisX.Range.MinValue;
+            DateTime rangeEnd = (DateTime) axisX.Range.MaxValue;
             // The end of the visible range is snapped to the whole hour. For example, an end of
             // 13:59:59 becomes 14:00:00, and 14:00:01 also becomes 14:00:00. PanLeft and PanRight
             // add one second before shifting for the same reason.
-            if ((minValue.Second == 59) && (minValue.Minute == 59))
+            if ((rangeEnd.Second == 59) && (rangeEnd.Minute == 59))
             {
-                minValue = minValue.AddSeconds(1.0);
+                rangeEnd = rangeEnd.AddSeconds(1.0);
             }
-            else if ((minValue.Second == 1) && (minValue.Minute == 0))
+            else if ((rangeEnd.Second == 1) && (rangeEnd.Minute == 0))
             {
-                minValue = minValue.AddSeconds(-1.0);
+                rangeEnd = rangeEnd.AddSeconds(-1.0);
             }
             if (formatChart)
             {
                 // panSpan comes from the formatter, so panning steps follow the unit the chart was
                 // last formatted to.
-                this.panSpan = ChartControlFormatter.FormatChart(ref maxValue, ref minValue, this.chartControl, this.weekText);
+                this.panSpan = ChartControlFormatter.FormatChart(ref rangeStart, ref rangeEnd, this.chartControl, this.weekText);
             }
             // selfFilter tells doseManager_FilterChanged to skip its rebind while TimeRange is set
             // here, because this method binds its own padded log right after.
             this.selfFilter = true;
-            doseManager.TimeRange = new TimeRange(maxValue, minValue);
+            doseManager.TimeRange = new TimeRange(rangeStart, rangeEnd);
             this.selfFilter = false;
 
             // Up to two samples before and two after the filtered range are added, so the plotted
@@ -905,15 +894,15 @@ namespace DoseViewer.Controls
                 {
                     DateTime time = log[0].Time;
                     DateTime time2 = new DateTime(time.Year, time.Month, time.Day, time.Hour, 0, 0);
-                    ManagedDoseSample item = new ManagedDoseSample
+                    ManagedDoseSample hourPlaceholder = new ManagedDoseSample
                     {
                         Time = time2,
                         Dose = -10.0,
                         DoseRate = -10.0
                     };
-                    ManagedDoseSample item2 = new ManagedDoseSample
+                    ManagedDoseSample startPlaceholder = new ManagedDoseSample
                     {
-                        PreviousSample = item,
+                        PreviousSample = hourPlaceholder,
                         NextSample = log[0],
                         Time = log[0].StartTime,
                         Dose = -10.0,
@@ -922,19 +911,19 @@ namespace DoseViewer.Controls
                     // When the first sample's StartTime already falls on the hour, only one
                     // placeholder is inserted, so the log never holds two samples at the same
                     // time.
-                    if (item.Time != item2.Time)
+                    if (hourPlaceholder.Time != startPlaceholder.Time)
                     {
-                        item.NextSample = item2;
-                        log.Insert(0, item);
-                        log.SetupSampleScaleParameters(item);
-                        log.Insert(1, item2);
-                        log.SetupSampleScaleParameters(item2);
+                        hourPlaceholder.NextSample = startPlaceholder;
+                        log.Insert(0, hourPlaceholder);
+                        log.SetupSampleScaleParameters(hourPlaceholder);
+                        log.Insert(1, startPlaceholder);
+                        log.SetupSampleScaleParameters(startPlaceholder);
                     }
                     else
                     {
-                        item.NextSample = log[0];
-                        log.Insert(0, item);
-                        log.SetupSampleScaleParameters(item);
+                        hourPlaceholder.NextSample = log[0];
+                        log.Insert(0, hourPlaceholder);
+                        log.SetupSampleScaleParameters(hourPlaceholder);
                     }
                 }
             }
@@ -943,7 +932,7 @@ namespace DoseViewer.Controls
             // span is taken from currentAction, or from the axis range when there is none.
             if (log.Count > 50)
             {
-                log = log.Coarse(TimeSpan.FromSeconds(((currentAction != null ? currentAction.EndTime.Subtract(currentAction.StartTime) : minValue.Subtract(maxValue)).TotalSeconds / 700)));
+                log = log.Coarse(TimeSpan.FromSeconds(((currentAction != null ? currentAction.EndTime.Subtract(currentAction.StartTime) : rangeEnd.Subtract(rangeStart)).TotalSeconds / 700)));
             }
             UpdateBindingSource(log, false);
             UpdateYAxis();
@@ -963,73 +952,73 @@ namespace DoseViewer.Controls
             }
             else
             {
-                AxisY axisY1 = (this.chartControl.Diagram as XYDiagram).AxisY;
-                SecondaryAxisY secondaryAxesY = (this.chartControl.Diagram as XYDiagram).SecondaryAxesY[0];
+                AxisY doseAxis = (this.chartControl.Diagram as XYDiagram).AxisY;
+                SecondaryAxisY doseRateAxis = (this.chartControl.Diagram as XYDiagram).SecondaryAxesY[0];
                 AxisX axisX = (this.chartControl.Diagram as XYDiagram).AxisX;
-                TimeRange visibleTimeRange = new TimeRange((DateTime) ((AxisBase) axisX).Range.MinValue,
-                  (DateTime) ((AxisBase) axisX).Range.MaxValue);
-                ManagedDoseLog shownDoseLog = new ManagedDoseLog(this.shownDoseLog);
-                ManagedDoseSample managedDoseSample = shownDoseLog.PeakSample;
+                TimeRange visibleTimeRange = new TimeRange((DateTime) axisX.Range.MinValue,
+                  (DateTime) axisX.Range.MaxValue);
+                ManagedDoseLog shownLog = new ManagedDoseLog(this.shownDoseLog);
+                ManagedDoseSample peakRateSample = shownLog.PeakSample;
                 // Leading -10 placeholders are removed before scaling. The new first sample's
                 // PreviousSample is cleared so that Interpolate starts from 0 instead of the
                 // placeholder's -10.
-                while (shownDoseLog.FirstSample != null && shownDoseLog.FirstSample.DoseRate == -10.0)
+                while (shownLog.FirstSample != null && shownLog.FirstSample.DoseRate == -10.0)
                 {
-                    shownDoseLog.RemoveAt(0);
-                    if (shownDoseLog.FirstSample != null)
-                        shownDoseLog.FirstSample.PreviousSample = (ManagedDoseSample) null;
+                    shownLog.RemoveAt(0);
+                    if (shownLog.FirstSample != null)
+                        shownLog.FirstSample.PreviousSample = null;
                 }
 
-                managedDoseSample = null;
+                peakRateSample = null;
                 // The dose-rate axis is sized from the highest rate among the samples that touch
                 // the visible window, not from the whole log.
-                foreach (ManagedDoseSample managedDoseSample1 in shownDoseLog)
+                foreach (ManagedDoseSample sample in shownLog)
                 {
-                    if (managedDoseSample1.TimeRange.ClassifyIntersection(visibleTimeRange) !=
-                        TimeRangeIntersectionMode.Outside && (managedDoseSample == null ||
-                                                              managedDoseSample1.DoseRate > managedDoseSample.DoseRate))
-                        managedDoseSample = managedDoseSample1;
+                    if (sample.TimeRange.ClassifyIntersection(visibleTimeRange) !=
+                        TimeRangeIntersectionMode.Outside && (peakRateSample == null ||
+                                                              sample.DoseRate > peakRateSample.DoseRate))
+                        peakRateSample = sample;
                 }
 
-                axisY1.Range.AlwaysShowZeroLevel = false;
+                doseAxis.Range.AlwaysShowZeroLevel = false;
                 // A ScaleFactor of 0.001 means the scaled values are in mSv. In that case the axis
                 // title shows mSv with two decimals, and the overlay delta is multiplied back by
                 // 1000 so it is always in µSv.
-                bool flag1 = shownDoseLog.DoseScaleParameters.ScaleFactor == 0.001;
-                bool flag2 = shownDoseLog.DoseRateScaleParameters.ScaleFactor == 0.001;
+                bool doseUnitMilli = shownLog.DoseScaleParameters.ScaleFactor == 0.001;
+                bool doseRateUnitMilli = shownLog.DoseRateScaleParameters.ScaleFactor == 0.001;
                 // Both axes default to the range 0 to 10 when there is no sample to size them
                 // from.
-                double[] numArray1 = new double[2] {0.0, 10.0};
-                double[] numArray2 = new double[2] {0.0, 10.0};
-                if (shownDoseLog.FirstSample != null && shownDoseLog.LastSample != null)
+                double[] doseMinMax = new double[2] {0.0, 10.0};
+                double[] doseRateMinMax = new double[2] {0.0, 10.0};
+                if (shownLog.FirstSample != null && shownLog.LastSample != null)
                 {
-                    if (shownDoseLog.TimeRange.ClassifyIntersection(visibleTimeRange) !=
+                    if (shownLog.TimeRange.ClassifyIntersection(visibleTimeRange) !=
                         TimeRangeIntersectionMode.Outside
-                        && shownDoseLog.FirstSample != null && shownDoseLog.LastSample != null)
+                        && shownLog.FirstSample != null && shownLog.LastSample != null)
                     {
 
-                        numArray1[0] = this.Interpolate(shownDoseLog.FirstSample, visibleTimeRange.StartTime);
-                        numArray1[1] = this.Interpolate(shownDoseLog.LastSample, visibleTimeRange.EndTime);
+                        doseMinMax[0] = this.Interpolate(shownLog.FirstSample, visibleTimeRange.StartTime);
+                        doseMinMax[1] = this.Interpolate(shownLog.LastSample, visibleTimeRange.EndTime);
                         // Gives the dose gathered inside the visible window, read by the Paint
                         // handler for the overlay.
-                        this.currentDeltaDose = (numArray1[1] - numArray1[0])*(flag1 ? 1000.0 : 1.0);
+                        this.currentDeltaDose = (doseMinMax[1] - doseMinMax[0])*(doseUnitMilli ? 1000.0 : 1.0);
                     }
                     else
                     {
                         // When the log lies wholly outside the window, the overlay shows zero and
                         // the dose axis falls back to µSv.
-                        flag1 = false;
+                        doseUnitMilli = false;
                         this.currentDeltaDose = 0.0;
                     }
                 }
 
-                if (managedDoseSample != null)
-                    numArray2[1] = managedDoseSample.DoseRateScaled;
-                AlertLib.ChartControlFormatter.FormatYAxis(axisY1, secondaryAxesY, numArray1, numArray2, flag1, flag2);
-                (secondaryAxesY.Title as Title).Text = string.Format(this.DoseRateText, flag2 ? (object) "mSv" : (object) "µSv");
-                ((AxisBase) secondaryAxesY).NumericOptions.Precision = flag2 ? 2 : 0;
-                (axisY1.Title as Title).Text = string.Format(this.DoseText, flag1 ? (object) "mSv" : (object) "µSv");
-                ((AxisBase) axisY1).NumericOptions.Precision = flag1 ? 2 : 0;
+                if (peakRateSample != null)
+                    doseRateMinMax[1] = peakRateSample.DoseRateScaled;
+                AlertLib.ChartControlFormatter.FormatYAxis(doseAxis, doseRateAxis, doseMinMax, doseRateMinMax, doseUnitMilli, doseRateUnitMilli);
+                (doseRateAxis.Title as Title).Text = string.Format(this.DoseRateText, doseRateUnitMilli ? "mSv" : "µSv");
+                doseRateAxis.NumericOptions.Precision = doseRateUnitMilli ? 2 : 0;
+                (doseAxis.Title as Title).Text = string.Format(this.DoseText, doseUnitMilli ? "mSv" : "µSv");
+                doseAxis.NumericOptions.Precision = doseUnitMilli ? 2 : 0;
             }
         }
 
@@ -1041,11 +1030,11 @@ namespace DoseViewer.Controls
         /// </summary>
         private double Interpolate(ManagedDoseSample intersectingSample, DateTime intersection)
         {
-            double num = intersection.Subtract(intersectingSample.StartTime).TotalSeconds/
+            double t = intersection.Subtract(intersectingSample.StartTime).TotalSeconds/
                          intersectingSample.TimeRange.TimeSpan.TotalSeconds;
             return this.Interpolate(intersectingSample.PreviousSample != null
                                         ? intersectingSample.PreviousSample.DoseScaled
-                                          : 0.0, intersectingSample.DoseScaled, num);
+                                          : 0.0, intersectingSample.DoseScaled, t);
         }
 
         private double Interpolate(double v1, double v2, double t)
@@ -1056,14 +1045,13 @@ namespace DoseViewer.Controls
             return v1*(1.0 - t) + v2*t;
         }
         /// <summary>
-        /// Callers pass the start of the window first and the end second, whatever their local
-        /// variable names.
+        /// Callers pass the start of the window first and the end second.
         /// </summary>
         private void SetRange(DateTime minValue, DateTime maxValue)
         {
             if (this.chartControl.Diagram == null)
                 return;
-            TimeSpan timeSpan = ((DateTime) ((AxisBase)(this.chartControl.Diagram as XYDiagram).AxisX).Range.MaxValue).Subtract((DateTime) ((AxisBase)(this.chartControl.Diagram as XYDiagram).AxisX).Range.MinValue);
+            TimeSpan timeSpan = ((DateTime) (this.chartControl.Diagram as XYDiagram).AxisX.Range.MaxValue).Subtract((DateTime) (this.chartControl.Diagram as XYDiagram).AxisX.Range.MinValue);
             // A window shorter than 10 s that did not come from a drag is widened to 10 s around
             // its midpoint, rounded to whole seconds. For example, 14:00:00–14:00:04 becomes
             // 13:59:57–14:00:07. If the view is already exactly 10 s, the pending undo entry is
@@ -1084,8 +1072,8 @@ namespace DoseViewer.Controls
             // previous range.
             try
             {
-                ((AxisBase) (this.chartControl.Diagram as XYDiagram).AxisX).Range.SetMinMaxValues((object) minValue,
-                  (object) maxValue);
+                (this.chartControl.Diagram as XYDiagram).AxisX.Range.SetMinMaxValues(minValue,
+                  maxValue);
             }
             catch (Exception)
             {
