@@ -21,8 +21,8 @@ namespace AlertLib.DeviceProtocol
 		{
 			// The header goes out as 5A A5, but the receiver expects the device to answer starting
 			// with A5 5A.
-			sod[0] = 0x5A;
-			sod[1] = 0xA5;
+			sod[0] = TOS;
+			sod[1] = SOT;
 		}
 
 		protected override int responsetimeout { get { return CRADLERESPONSETIMEOUT; } set { CRADLERESPONSETIMEOUT = value; } }
@@ -99,14 +99,14 @@ namespace AlertLib.DeviceProtocol
 					count = Read(framebuffer, 0, 1);
 					if (count > 0)
 					{
-						if (framebuffer[0] == 0xF9)
+						if (framebuffer[0] == RxACKchr)
 							SetAck(TransferStatus.ACK);
-						else if (framebuffer[0] == 0xEA)
+						else if (framebuffer[0] == RxNAKchr)
 							SetAck(TransferStatus.NAK);
-						else if (framebuffer[0] == 0xA5)
+						else if (framebuffer[0] == SOT)
 						{
 							count = Read(framebuffer, 1, 1);
-							if (count == 1 && framebuffer[1] == 0x5A)
+							if (count == 1 && framebuffer[1] == TOS)
 							{
 								//Read in the payload
 								count = Read(framebuffer, 2, 2);

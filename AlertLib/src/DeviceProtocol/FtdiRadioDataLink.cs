@@ -20,7 +20,7 @@ namespace AlertLib.DeviceProtocol
 		public FtdiRadioDataLink()
 			: base()
 		{
-			sod[0] = 0x02;
+			sod[0] = SOH;
 		}
 
 		protected override int responsetimeout { get { return RADIORESPONSETIMEOUT; } set { RADIORESPONSETIMEOUT = value; } }
@@ -104,9 +104,9 @@ namespace AlertLib.DeviceProtocol
 					if (count > 0)
 					{
 						// 0x06 (ACK) and 0x15 (NAK) are cast directly into TransferStatus.
-						if (framebuffer[0] == 0x06 || framebuffer[0] == 0x15)
+						if (framebuffer[0] == ACK || framebuffer[0] == NAK)
 							SetAck((TransferStatus)framebuffer[0]);
-						else if (framebuffer[0] == 0x02)
+						else if (framebuffer[0] == SOH)
 						{
 							count = Read(framebuffer, 1, 1);
 							if (count == 1 && (framebuffer[1] > 0))
@@ -122,7 +122,7 @@ namespace AlertLib.DeviceProtocol
 									{
 										// Only frames that pass the checksum and validity check
 										// are acknowledged and queued.
-										Write(new byte[] { 0x06 }, 0, 1);
+										Write(new byte[] { ACK }, 0, 1);
 										PushFrame(frame, FrameDirection.Rx);
 									}
 								}
