@@ -330,14 +330,14 @@ namespace AlertLib.PAL
                             var menable_bits8 = reader.ReadByte();
                             // Bit 0 names the accelerometer and bit 1 the radio; other bits are
                             // ignored and a value with neither gives an empty string.
-                            var str1 = (menable_bits8 & 0x1) == 1 ? "Accelerometer" : string.Empty;
-                            var str2 = (menable_bits8 & 0x2) == 2 ? "Radio" : string.Empty;
+                            var accelerometerText = (menable_bits8 & 0x1) == 1 ? "Accelerometer" : string.Empty;
+                            var radioText = (menable_bits8 & 0x2) == 2 ? "Radio" : string.Empty;
 
                             // " AND " goes in only when both bits are set, e.g. 0x03 gives
                             // "Accelerometer AND Radio".
-                            var separator = string.IsNullOrEmpty(str1) || string.IsNullOrEmpty(str2) ? string.Empty : " AND ";
+                            var separator = string.IsNullOrEmpty(accelerometerText) || string.IsNullOrEmpty(radioText) ? string.Empty : " AND ";
 
-                            var sf = str1 + separator + str2;
+                            var sf = accelerometerText + separator + radioText;
                             dataValues[i] = sf;
                             break;
                         default:

@@ -134,36 +134,36 @@ namespace AlertLib.RealPDM
 
             // GetDaylightChanges reports Start after End when the daylight period spans the year
             // boundary, as in southern-hemisphere zones; the window test below is then inverted.
-            bool dstEndIsHalf = dayLightInfo.Start > dayLightInfo.End;
+            bool dstWrapsYear = dayLightInfo.Start > dayLightInfo.End;
 
-            // In the usual case these names are swapped on purpose: the test below checks the
-            // standard-time span, and the result is flipped for the wrapped case.
-            var dstEnds = dayLightInfo.Start;
-            var dstStarts = dayLightInfo.End;
+            // The window runs from the year's earlier boundary to its later one: the DST span in
+            // the usual case, the standard-time span when DST wraps the year end.
+            var windowStart = dayLightInfo.Start;
+            var windowEnd = dayLightInfo.End;
 
-            if (dstEndIsHalf)
+            if (dstWrapsYear)
             {
-                dstEnds = dayLightInfo.End;
-                dstStarts = dayLightInfo.Start;
+                windowStart = dayLightInfo.End;
+                windowEnd = dayLightInfo.Start;
             }
 
             // When the input is not yet DST-adjusted, the transition instant is shifted back by
             // Delta so the clock time matches the boundary as read on an unadjusted clock.
-            if (!(dstAdjusted) && dstEndIsHalf)
+            if (!(dstAdjusted) && dstWrapsYear)
             {
                 // Dst adjusted as start 
-                dstEnds = dstEnds.Subtract(dayLightInfo.Delta);
+                windowStart = windowStart.Subtract(dayLightInfo.Delta);
             }
             else if (!(dstAdjusted))
             {
-                dstStarts = dstStarts.Subtract(dayLightInfo.Delta);
+                windowEnd = windowEnd.Subtract(dayLightInfo.Delta);
             }
 
             // True means the time falls in the span between the two boundaries; for a wrapped year
             // that span is the standard-time part, so the result is negated.
-            var retVal = dateTime >= dstEnds && dateTime < dstStarts;
+            var retVal = dateTime >= windowStart && dateTime < windowEnd;
 
-            if (dstEndIsHalf)
+            if (dstWrapsYear)
                 retVal = !retVal;
 
             return retVal;

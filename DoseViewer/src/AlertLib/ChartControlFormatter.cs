@@ -268,10 +268,10 @@ namespace AlertLib
         {
             if (!System.Globalization.CultureInfo.CurrentCulture.Name.Equals("en-US"))
             {
-                var cul = System.Globalization.CultureInfo.InvariantCulture.Calendar;
-                if (cul.GetDayOfWeek(datePassed) >= DayOfWeek.Monday && cul.GetDayOfWeek(datePassed) <= DayOfWeek.Wednesday)
+                var calendar = System.Globalization.CultureInfo.InvariantCulture.Calendar;
+                if (calendar.GetDayOfWeek(datePassed) >= DayOfWeek.Monday && calendar.GetDayOfWeek(datePassed) <= DayOfWeek.Wednesday)
                     datePassed = datePassed.AddDays(3);
-                return cul.GetWeekOfYear(datePassed, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+                return calendar.GetWeekOfYear(datePassed, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
             }
             else
                 return System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(datePassed, System.Globalization.CalendarWeekRule.FirstFullWeek, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek);
@@ -295,9 +295,9 @@ namespace AlertLib
             diagram.AxisX.DateTimeOptions.FormatString = labelformat;
         }
 
-        private static string GetLabelTitle(string defaultString, Overlap intover, DateTime start, DateTime end)
+        private static string GetLabelTitle(string defaultString, Overlap overlap, DateTime start, DateTime end)
         {
-            switch (intover)
+            switch (overlap)
             {
                 case Overlap.NoOverlap:
                     return defaultString;

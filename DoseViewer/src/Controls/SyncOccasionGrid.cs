@@ -43,7 +43,7 @@ namespace DoseViewer.Controls
                         var current = enumerator.Current;
                         // Every entry must be a MemSegmentRecordEntry<SyncOccasion>, or the cast
                         // throws.
-                        var data = ((MemSegmentRecordEntry<SyncOccasion>)(object)current).Data;
+                        var data = ((MemSegmentRecordEntry<SyncOccasion>)current).Data;
                         // Each occasion gets a reference to the PDM before it is bound.
                         data.PDM = value;
                         syncOccasionBindingSource.Add(data);
