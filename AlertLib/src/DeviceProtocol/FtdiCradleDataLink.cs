@@ -114,7 +114,7 @@ namespace AlertLib.DeviceProtocol
 								// drops the header.
 								if (count == 2 && framebuffer[2] == (byte)~framebuffer[3] && framebuffer[2] > 0)
 								{
-									//CR: 19693: wait up to 1/10 sec for a long (>512) transfer to complete.  Slow download issues.
+									//wait up to 1/10 sec for a long (>512) transfer to complete.  Slow download issues.
 									for(int tries = count = 0; tries < 10 && count < (framebuffer[2] + 2); tries++) count += Read(framebuffer, 4 + count, (framebuffer[2] + 2) - count);
 									if (count == (framebuffer[2] + 2))
 									{

@@ -435,7 +435,7 @@ namespace AlertLib.RealPDM
                 double total = 0;
 
 				AlertLib.PAL.IDoseLogSampleCollection sortedsamples = dose.Logs.Find(LogType.Hp10DeltaHour).Samples.Sort();
-				if (sortedsamples.Count > 0) //#1394, No samples in collection may cause exceptions
+				if (sortedsamples.Count > 0) //No samples in collection may cause exceptions
 				{
 					if (sortedsamples[0].Time < pdminfo.AnnualUpdateYear)
 					{
