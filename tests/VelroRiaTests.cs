@@ -179,6 +179,26 @@ namespace Tests
             mem[0].Write(0, 0, 4, new byte[] { 4, 3, 0xFB, 0x43 });
             sb.MemmoryBuffer = mem;
             Assert.Equal(new[] { "0x0304", "-5", "CB" }, sb.Items.Take(3).Select(i => i.ValueString));
+
+            // A date item keeps its seconds where local time is not UTC.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                foreach (string type in new[] { "DateTime2000", "DateTime1970" })
+                {
+                    var date = new StructItem("0x20\tstamp\t\t" + type + "\t4\t", 0);
+                    date.Binary = BitConverter.GetBytes(86400u);
+                    Assert.True(date.IsValid);
+                    Assert.Equal(86400u, BitConverter.ToUInt32(date.Binary, 0));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
     }
 

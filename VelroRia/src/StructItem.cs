@@ -432,7 +432,7 @@ namespace VelroRia
                                 // This is the inverse of the getter: seconds after the 2000 epoch,
                                 // shown in local time.
                                 DateTime dt = new DateTime(2000,1,1).AddSeconds((double)BitConverter.ToUInt32(value,0));
-                                sourcestrings[2] = dt.ToLocalTime().ToString("u");
+                                sourcestrings[2] = dt.ToLocalTime().ToString("s");
                             }
                             break;
 
@@ -440,7 +440,7 @@ namespace VelroRia
                             if (this.size == 4)
                             {
                                 DateTime dt = new DateTime(1970, 1, 1).AddSeconds((double)BitConverter.ToUInt32(value, 0));
-                                sourcestrings[2] = dt.ToLocalTime().ToString("u");
+                                sourcestrings[2] = dt.ToLocalTime().ToString("s");
                             }
                             break;
 
