@@ -423,9 +423,10 @@ namespace VelroRia.Ftd2xx
             FtParity ftParity = (FtParity)Enum.Parse(typeof(FtParity), parity.ToString());
 
             D2XX.SetDataCharacteristics(handle, ftWordLength, ftStopBits, ftParity);
-            // The Handshake value is passed through as a number, so FtFlowControl values must
-            // match it. 0x11 and 0x13 are passed as the xon and xoff characters.
-            D2XX.SetFlowControl(handle, (FtFlowControl)(ushort)handshake, 0x11, 0x13);
+            // The driver takes one flow control, so request-to-send with XOn/XOff uses RTS/CTS.
+            // 0x11 and 0x13 are passed as the xon and xoff characters.
+            FtFlowControl ftFlowControl = handshake == Handshake.XOnXOff ? FtFlowControl.XonXoff : handshake == Handshake.None ? FtFlowControl.None : FtFlowControl.RtsCts;
+            D2XX.SetFlowControl(handle, ftFlowControl, 0x11, 0x13);
         }
 
         /// <summary>
