@@ -396,10 +396,11 @@ namespace AlertLib
         {
             deviceBarRows_ = new List<DeviceBarRow>();
 
-            foreach (PDMdevice pdm in devices_)
-            {
-                deviceBarRows_.Add(new DeviceBarRow(pdm.Id, pdm.Name, pdm.Counts.Cr(5)));
-            }
+            lock (devices_)
+                foreach (PDMdevice pdm in devices_)
+                {
+                    deviceBarRows_.Add(new DeviceBarRow(pdm.Id, pdm.Name, pdm.Counts.Cr(5)));
+                }
         }
 
         private delegate void RowInfoUpdatedDelegate(DeviceBarRow value);

@@ -308,8 +308,9 @@ namespace AlertLib
                 // The whole list is rebuilt from devices on every refresh, so the rows always
                 // mirror the current collection order.
                 lstView.Items.Clear();
-                for (i = 0; i < devices.Count; i++)
-                    lstView.Items.Add(new DeviceListViewItem(devices[i], logstyle));
+                lock (devices)
+                    for (i = 0; i < devices.Count; i++)
+                        lstView.Items.Add(new DeviceListViewItem(devices[i], logstyle));
             }
         }
 

@@ -84,9 +84,10 @@ namespace AlertLib
 
         public PDMdevice Find(uint id)
         {
-            foreach (PDMdevice dev in this)
-                if (dev.Id == id)
-                    return dev;
+            lock (this)
+                foreach (PDMdevice dev in this)
+                    if (dev.Id == id)
+                        return dev;
             return null;
         }
 
@@ -96,7 +97,8 @@ namespace AlertLib
         /// </summary>
         public void Remove(uint id)
         {
-            Remove(Find(id));
+            lock (this)
+                Remove(Find(id));
             OnDataChanged(new DataChangedArgs(id, DeviceEvent.DeviceRemoved));
         }
 
@@ -106,7 +108,8 @@ namespace AlertLib
         /// </summary>
         new public void Add(PDMdevice item)
         {
-            base.Add(item);
+            lock (this)
+                base.Add(item);
             // Tries the flash read only once per id while it stays cached; a failed read leaves
             // the key absent, so the next Add tries again.
             if (!deviceNames.ContainsKey(item.Id))
@@ -147,7 +150,8 @@ namespace AlertLib
                 dsm.GetDeviceSocket(id).ReadExtFlash(einfo);
                 dsoc.LastException = null;
 
-                deviceNames[id] = einfo.Get().LongName;
+                lock (this)
+                    deviceNames[id] = einfo.Get().LongName;
                 // Find runs after the device is in the list; in a call before Add it gives null,
                 // the throw lands in the catch, and the name just cached is removed again.
                 Find(id).Name = deviceNames[id];
@@ -156,11 +160,14 @@ namespace AlertLib
             {
                 // A failed read counts toward the give-up rule, so a device gets two attempts
                 // before it is ignored for good.
-                deviceNames.Remove(id);
-                if (!ignoreNames.ContainsKey(id))
-                    ignoreNames[id] = false;
-                else
-                    ignoreNames[id] = true;
+                lock (this)
+                {
+                    deviceNames.Remove(id);
+                    if (!ignoreNames.ContainsKey(id))
+                        ignoreNames[id] = false;
+                    else
+                        ignoreNames[id] = true;
+                }
             }
             if (dsm != null)
                 dsm.LastException = null;
@@ -170,9 +177,12 @@ namespace AlertLib
         {
 			// Every current device is reported as removed before the list is cleared, so views can
 			// drop all rows and rebuild them from the new ids.
-			foreach (PDMdevice dev in this)
-				OnDataChanged(new DataChangedArgs(dev.Id, DeviceEvent.DeviceRemoved));
-            this.Clear();
+			lock (this)
+			{
+				foreach (PDMdevice dev in this)
+					OnDataChanged(new DataChangedArgs(dev.Id, DeviceEvent.DeviceRemoved));
+				this.Clear();
+			}
             if (devids != null)
                 for (int i = 0; i < devids.Length; i++)
                 {
